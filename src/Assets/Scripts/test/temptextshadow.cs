@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class tempTextShadow : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+}

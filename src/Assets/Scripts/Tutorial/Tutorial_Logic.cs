@@ -1,0 +1,169 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// Runs the 00_Tutorial scene (object "TutorialSettings"). ScriptManager.Start calls startManually once the level
+// is loaded (Level_0). The steps, each with its own instruction object:
+//   1. Swipe to aim: cannonMovement counts the sideways drag and calls compeltedSwipeToAimObjective().
+//   2. Tap to shoot: cannonShoot calls completedTabToShootObjective() on the first tap that fires an egg.
+//   3. When that egg is gone (ballManager.destroyBall calls enableTryCookWithTomatoObjective()), the ingredients
+//      pop in (ingredientManager.ingredientHeightList(true)), which hands the cannon back through enableFireBall().
+//   4. Cooking with the tomato (textAnimeController / cannonManager call completedTryCookWithTomatoObjective())
+//      ends the tutorial: PlayerPrefs "CompletedTutorial" = 1 and the map is loaded.
+// Eggs are not counted in the tutorial (cannonShoot's tutorial mode), so the egg bubble reads "Infinite".
+public class Tutorial_Logic : MonoBehaviour {
+
+	[UnityEngine.Header("Instruction Objects")]
+	public GameObject swipeToAimObj;
+	public GameObject tapToShootObj;
+	public GameObject tryCookWithTomatoObj;
+	public GameObject completedObj;
+
+	[UnityEngine.Header("Settings")]
+	public float swipeDistance = 3f;			// sideways drag (world units) that completes the swipe step
+	public float delayBeforeMap = 2f;			// how long the completed message shows before the map loads
+
+	public cannonShoot cannonShootComponent;
+
+	private DeviceCheck deviceCheckComponent;
+	private popupMenu popupMenuComponent;
+	private cannonMovement cannonMovementComponent;
+	private cannonManager cannonManagerComponent;
+	private ScriptManager scriptManagerComponent;
+
+	private enum tutorialSteps { none, swipeToAim, tapToShoot, waitForEgg, tryCookWithTomato, completed }
+	private tutorialSteps currentStep = tutorialSteps.none;
+
+	void Awake () {
+		showInstruction(null);
+	}
+
+	public void startManually (DeviceCheck deviceCheck, popupMenu popupMenuScript, cannonMovement cannonMovementScript, cannonShoot cannonShootScript) {
+		deviceCheckComponent = deviceCheck;
+		popupMenuComponent = popupMenuScript;
+		cannonMovementComponent = cannonMovementScript;
+		cannonShootComponent = cannonShootScript;
+		cannonManagerComponent = cannonMovementScript.GetComponent<cannonManager>();
+		scriptManagerComponent = cannonManagerComponent.scriptManagerScript;
+
+		// ingredientManager calls back enableFireBall() on this component when the ingredients have appeared
+		scriptManagerComponent.ingredientManagerScript.tutorialLogicComponent = this;
+		scriptManagerComponent.gameStatusScript.currentStatus = gameStatus.gameStatuses.inProgress;
+
+		// one egg at a time until the cannon is handed over (ingredientManager sets it back to 3)
+		cannonShootComponent.maxedBall = 1;
+		cannonMovementComponent.enableTutorialMode(this, swipeDistance);
+		cannonShootComponent.enableTutorialMode(this);
+
+		Debug.Log("Tutorial: swipe to aim");
+		currentStep = tutorialSteps.swipeToAim;
+		showInstruction(swipeToAimObj);
+
+		// load the first egg; the cannon unlocks once it has dropped in
+		cannonManagerComponent.checkSpawnBallCondition(false);
+	}
+
+	public void compeltedSwipeToAimObjective () {
+		if (currentStep != tutorialSteps.swipeToAim) {
+			return;
+		}
+		Debug.Log("Tutorial: tap to shoot");
+		currentStep = tutorialSteps.tapToShoot;
+		showInstruction(tapToShootObj);
+	}
+
+	public void completedTabToShootObjective () {
+		if (currentStep != tutorialSteps.tapToShoot) {
+			return;
+		}
+		Debug.Log("Tutorial: egg fired");
+		currentStep = tutorialSteps.waitForEgg;
+		showInstruction(null);
+	}
+
+	// called each time an egg is removed; acts once, after the first shot
+	public void enableTryCookWithTomatoObjective () {
+		if (currentStep != tutorialSteps.waitForEgg) {
+			return;
+		}
+		Debug.Log("Tutorial: try cook with tomato");
+		currentStep = tutorialSteps.tryCookWithTomato;
+		showInstruction(tryCookWithTomatoObj);
+
+		// hold the cannon while the ingredients appear
+		cannonMovementComponent.lockPlayerInput = true;
+		cannonManagerComponent.triggerAimer(false);
+
+		slideTopPanelDown();
+		scriptManagerComponent.ingredientManagerScript.ingredientHeightList(true);
+	}
+
+	// ingredientManager: the ingredients have all appeared
+	public void enableFireBall () {
+		Debug.Log("Tutorial: cannon enabled");
+		cannonManagerComponent.enableFiringNRotation();
+	}
+
+	public void completedTryCookWithTomatoObjective () {
+		if (currentStep != tutorialSteps.waitForEgg && currentStep != tutorialSteps.tryCookWithTomato) {
+			return;
+		}
+		Debug.Log("Tutorial: completed");
+		currentStep = tutorialSteps.completed;
+		showInstruction(completedObj);
+
+		cannonMovementComponent.lockPlayerInput = true;
+		cannonManagerComponent.triggerAimer(false);
+
+		PlayerPrefs.SetInt("CompletedTutorial", 1);
+		StartCoroutine(loadMapScene(delayBeforeMap));
+	}
+
+	private IEnumerator loadMapScene (float waitTime) {
+		yield return new WaitForSeconds(waitTime);
+
+		loadScreen loadScreenComponent = null;
+		GameObject fadeSprite = GameObject.Find("FadeSprite");
+		if (fadeSprite != null) {
+			loadScreenComponent = fadeSprite.GetComponent<loadScreen>();
+		} else {
+			GameObject fadeCanvas = GameObject.Find("FadeCanvas");
+			if (fadeCanvas != null && fadeCanvas.transform.childCount > 0) {
+				loadScreenComponent = fadeCanvas.transform.GetChild(0).GetComponent<loadScreen>();
+			}
+		}
+
+		if (loadScreenComponent != null) {
+			loadScreenComponent.loadSceneAnime("Map");
+		} else {
+			Debug.Log("Tutorial_Logic: no FadeSprite, loading 02_Map directly");
+			SceneManager.LoadScene("02_Map");
+		}
+	}
+
+	// the top panel (targets) slides down as the ingredients appear, as popupMenu does when a level starts
+	private void slideTopPanelDown () {
+		if (popupMenuComponent == null || popupMenuComponent.woodenPanel == null) {
+			return;
+		}
+		Animator topPanelAnimator = popupMenuComponent.woodenPanel.GetComponent<Animator>();
+		if (topPanelAnimator == null) {
+			return;
+		}
+		if (deviceCheckComponent != null && deviceCheckComponent.modelNumber == "iPhone X") {
+			topPanelAnimator.Play("iPhoneXTopPanelSlideDown");
+		} else {
+			topPanelAnimator.Play("TopPanelSlideDown");
+		}
+	}
+
+	// show one instruction object, hide the others
+	private void showInstruction (GameObject instructionObj) {
+		GameObject[] allInstructions = { swipeToAimObj, tapToShootObj, tryCookWithTomatoObj, completedObj };
+		foreach (GameObject obj in allInstructions) {
+			if (obj != null) {
+				obj.SetActive(obj == instructionObj);
+			}
+		}
+	}
+}

@@ -1,0 +1,271 @@
+// Stand-in for the Unity engine (UnityEngine): the built-in components the scripts use — Camera, renderers, Animator,
+// AudioSource, ParticleSystem, Canvas — and the assets they hold (sprites, clips, meshes). Nothing is drawn or heard:
+// each records what it was told (state played, clip playing, colour set) so the host and tests can see it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+        public float aspect => (float)Screen.width / Screen.height;
+        public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
+
+        public Vector3 ScreenToWorldPoint(Vector3 s)
+        {
+            var p = transform.position;
+            return new Vector3(p.x + (s.x / Screen.width * 2 - 1) * orthographicSize * aspect, p.y + (s.y / Screen.height * 2 - 1) * orthographicSize, p.z + s.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 w)
+        {
+            var p = transform.position;
+            return new Vector3(((w.x - p.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width, ((w.y - p.y) / orthographicSize + 1) / 2 * Screen.height, w.z - p.z);
+        }
+    }
+
+    public class Material : Object
+    {
+        public Material() { }
+        public Material(Material source) { name = source?.name; }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect = new Rect(0, 0, 100, 100);
+    }
+
+    public class Texture2D : Object { }
+    public class Font : Object { }
+
+    public class Mesh : Object
+    {
+        public readonly List<Mesh> combinedFrom = new List<Mesh>();
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices) =>
+            combinedFrom.AddRange(combine.Select(c => c.mesh).Where(m => m != null));
+    }
+
+    public struct CombineInstance
+    {
+        public Mesh mesh;
+        public Matrix4x4 transform;
+        public int subMeshIndex;
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial;
+        public Material[] sharedMaterials { get => sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; set => sharedMaterial = value.FirstOrDefault(); }
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        public string sortingLayerName = "Default";
+        public int sortingOrder;
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class ParticleSystemRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public AnimationClip() { }
+        public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+        public RuntimeAnimatorController() { }
+        public RuntimeAnimatorController(string name, params AnimationClip[] clips) { this.name = name; animationClips = clips; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public bool IsName(string name) => state == name;
+    }
+
+    public class Animator : Behaviour
+    {
+        static readonly Dictionary<int, string> hashes = new Dictionary<int, string>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public bool applyRootMotion;
+        public float speed = 1f;
+        /// <summary>The state last played (the controller's first clip until something plays).</summary>
+        public string currentState;
+        float stateStart;
+
+        public static int StringToHash(string name)
+        {
+            int h = name.Aggregate(17, (acc, ch) => unchecked(acc * 31 + ch));
+            hashes[h] = name;
+            return h;
+        }
+
+        public void Play(string stateName) { currentState = stateName; stateStart = Time.time; }
+        public void Play(string stateName, int layer) => Play(stateName);
+        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
+        public void Play(int stateNameHash) => Play(hashes.TryGetValue(stateNameHash, out var n) ? n : stateNameHash.ToString());
+        public void Play(int stateNameHash, int layer, float normalizedTime) => Play(stateNameHash);
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            var clips = runtimeAnimatorController?.animationClips ?? new AnimationClip[0];
+            var state = currentState ?? clips.FirstOrDefault()?.name;
+            var clip = clips.FirstOrDefault(c => c.name == state);
+            float len = clip?.length ?? 1f;
+            return new AnimatorStateInfo { state = state, length = len, normalizedTime = len <= 0 ? 1 : (Time.time - stateStart) / len };
+        }
+    }
+
+    public class Animation : Behaviour { }
+
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+        public int frequency = 44100;
+        public int samples => (int)(length * frequency);
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool mute, loop, playOnAwake = true;
+        public float volume = 1f;
+        public bool isPlaying { get; private set; }
+        public bool paused { get; private set; }
+        float startedAt, pausedAt;
+        /// <summary>Every clip played, newest last (nothing is heard; the host shows this).</summary>
+        public readonly List<string> played = new List<string>();
+
+        public float time
+        {
+            get
+            {
+                float t = (paused ? pausedAt : Time.time) - startedAt;
+                float len = clip?.length ?? 0;
+                return len > 0 && loop ? t % len : Math.Min(t, Math.Max(len, 0));
+            }
+            set => startedAt = (paused ? pausedAt : Time.time) - value;
+        }
+        public int timeSamples { get => (int)(time * (clip?.frequency ?? 44100)); set => time = value / (float)(clip?.frequency ?? 44100); }
+
+        public void Play() { isPlaying = true; paused = false; startedAt = Time.time; played.Add(clip?.name); }
+        public void PlayOneShot(AudioClip c) => played.Add(c?.name);
+        public void Stop() { isPlaying = false; paused = false; }
+        public void Pause() { if (!isPlaying) return; paused = true; pausedAt = Time.time; isPlaying = false; }
+        public void UnPause() { if (!paused) return; startedAt += Time.time - pausedAt; paused = false; isPlaying = true; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        [Obsolete("duration property is deprecated. Use main.duration instead.")]
+        public float duration { get; set; } = 1f;
+        [Obsolete("loop property is deprecated. Use main.loop instead.")]
+        public bool loop { get; set; }
+        [Obsolete("startLifetime property is deprecated. Use main.startLifetime instead.")]
+        public float startLifetime { get; set; } = 1f;
+        [Obsolete("startSize property is deprecated. Use main.startSize instead.")]
+        public float startSize { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
+        public int playCount;
+        public void Play() { isPlaying = true; playCount++; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+        public Camera worldCamera;
+        public RenderMode renderMode;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public abstract class UnityEventBase
+    {
+        internal readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void RemoveAllListeners() => listeners.Clear();
+        internal UnityEventBase Copy()
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            copy.listeners.AddRange(listeners);
+            return copy;
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+        public void Invoke() { foreach (var l in listeners.ToList()) EngineHost.Call(() => { l(); return null; }); }
+        public int listenerCount => listeners.Count;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => transform as RectTransform;
+        public virtual void SetNativeSize() { }
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public override void SetNativeSize() { if (sprite != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height); }
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public Vector2 velocity;
+    }
+
+    public class GraphicRaycaster : Behaviour { }
+}

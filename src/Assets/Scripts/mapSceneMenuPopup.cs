@@ -1,10 +1,9 @@
 using UnityEngine;
-using UnityEngine.UI;
 
-// The map's settings menu (menuCanvas). mapButtons.menuButton opens and closes the canvas and calls
-// enablePopup(true/false); the music, SFX and vibration buttons toggle PlayerPrefs "Music", "SFX" and
-// "Vibration" (1 on, 0 off), the keys MusicController, sfxController, cannonShoot, collectorScript and
-// powerUpObj read, and apply music and SFX at once the way menuManager does in the level.
+// The map's settings menu (menuCanvas). mapButtons.menuButton opens and closes it with enablePopup(true/false);
+// the music, SFX and vibration buttons toggle PlayerPrefs "Music", "SFX" and "Vibration" (1 on, 0 off), the keys
+// MusicController, sfxController, cannonShoot, collectorScript and powerUpObj read, and apply music and SFX at once
+// as menuManager does in the level.
 public class mapSceneMenuPopup : MonoBehaviour {
 
     [UnityEngine.Header("Sound Options")]
@@ -17,141 +16,48 @@ public class mapSceneMenuPopup : MonoBehaviour {
 
     public MusicController musicScript;
     public sfxController sfxScript;
-    public mapUI mapUIScript;
-
-    private bool popupEnabled;
 
     public void enablePopup(bool triggerOn) {
-        popupEnabled = triggerOn;
-        findScripts();
-
         if (triggerOn) {
-            updateMusicButton();
-            updateSfxButton();
-            updateVibrationButton();
+            showToggle(musicOnButton, musicOffButton, isOn("Music"));
+            showToggle(sfxOnButton, sfxOffButton, isOn("SFX"));
+            showToggle(vibrationOnButton, vibrationOffButton, PlayerPrefs.GetInt("Vibration") == 1);
         }
-
-        // the buttons only answer while the menu is open (not while it slides out)
-        setButtonsInteractable(triggerOn);
     }
 
-    // music button (on or off image)
     public void musicButton() {
-        if (!popupEnabled) {
-            return;
-        }
-        playSound();
-
-        int music = musicIsOn() ? 0 : 1;
-        PlayerPrefs.SetInt("Music", music);
+        sfxScript.playSound("MenuClose", false);
+        bool on = !isOn("Music");
+        PlayerPrefs.SetInt("Music", on ? 1 : 0);
         Debug.Log("trigger music " + PlayerPrefs.GetInt("Music"));
-
-        if (musicScript != null) {
-            musicScript.triggerMapMusic(music == 1);
-        }
-        updateMusicButton();
+        musicScript.triggerMapMusic(on);
+        showToggle(musicOnButton, musicOffButton, on);
     }
 
-    // sfx button (on or off image)
     public void sfxButton() {
-        if (!popupEnabled) {
-            return;
-        }
-        // the click is heard before the sound goes off, as in menuManager
-        playSound();
-
-        int sfx = sfxIsOn() ? 0 : 1;
-        PlayerPrefs.SetInt("SFX", sfx);
+        sfxScript.playSound("MenuClose", false);
+        bool on = !isOn("SFX");
+        PlayerPrefs.SetInt("SFX", on ? 1 : 0);
         Debug.Log("trigger sfx " + PlayerPrefs.GetInt("SFX"));
-
-        if (sfxScript != null) {
-            sfxScript.sfxOn = (sfx == 1);
-        }
-        updateSfxButton();
+        sfxScript.sfxOn = on;
+        showToggle(sfxOnButton, sfxOffButton, on);
     }
 
-    // vibration button (on or off image)
     public void vibrationButton() {
-        if (!popupEnabled) {
-            return;
-        }
-        playSound();
-
-        int vibration = vibrationIsOn() ? 0 : 1;
-        PlayerPrefs.SetInt("Vibration", vibration);
+        sfxScript.playSound("MenuClose", false);
+        bool on = PlayerPrefs.GetInt("Vibration") != 1;
+        PlayerPrefs.SetInt("Vibration", on ? 1 : 0);
         Debug.Log("trigger vibration " + PlayerPrefs.GetInt("Vibration"));
-
-        updateVibrationButton();
+        showToggle(vibrationOnButton, vibrationOffButton, on);
     }
 
-    // MusicController plays the map music while "Music" is missing or 1
-    private bool musicIsOn() {
-        return !PlayerPrefs.HasKey("Music") || PlayerPrefs.GetInt("Music") == 1;
+    // music and sound effects are on until the player turns them off (as MusicController reads "Music" on the map)
+    private bool isOn(string key) {
+        return !PlayerPrefs.HasKey(key) || PlayerPrefs.GetInt(key) == 1;
     }
 
-    // sound effects are on unless "SFX" is 0
-    private bool sfxIsOn() {
-        return !PlayerPrefs.HasKey("SFX") || PlayerPrefs.GetInt("SFX") == 1;
-    }
-
-    // cannonShoot, collectorScript and powerUpObj vibrate only when "Vibration" is 1
-    private bool vibrationIsOn() {
-        return PlayerPrefs.GetInt("Vibration") == 1;
-    }
-
-    private void updateMusicButton() {
-        showToggle(musicOnButton, musicOffButton, musicIsOn());
-    }
-
-    private void updateSfxButton() {
-        showToggle(sfxOnButton, sfxOffButton, sfxIsOn());
-    }
-
-    private void updateVibrationButton() {
-        showToggle(vibrationOnButton, vibrationOffButton, vibrationIsOn());
-    }
-
-    private void showToggle(GameObject onButton, GameObject offButton, bool isOn) {
-        if (onButton != null) {
-            onButton.SetActive(isOn);
-        }
-        if (offButton != null) {
-            offButton.SetActive(!isOn);
-        }
-    }
-
-    private void setButtonsInteractable(bool interactable) {
-        GameObject[] buttons = { musicOnButton, musicOffButton, sfxOnButton, sfxOffButton, vibrationOnButton, vibrationOffButton };
-        foreach (GameObject buttonObj in buttons) {
-            if (buttonObj != null && buttonObj.GetComponent<Button>() != null) {
-                buttonObj.GetComponent<Button>().interactable = interactable;
-            }
-        }
-    }
-
-    private void findScripts() {
-        if (mapUIScript == null) {
-            GameObject mapObj = GameObject.Find("Map");
-            if (mapObj != null) {
-                mapUIScript = mapObj.GetComponent<mapUI>();
-            }
-        }
-        if (sfxScript == null) {
-            if (mapUIScript != null) {
-                sfxScript = mapUIScript.sfxScript;
-            }
-            if (sfxScript == null && GameObject.Find("sfxController") != null) {
-                sfxScript = GameObject.Find("sfxController").GetComponent<sfxController>();
-            }
-        }
-        if (musicScript == null) {
-            musicScript = FindObjectOfType<MusicController>();
-        }
-    }
-
-    private void playSound() {
-        if (sfxScript != null) {
-            sfxScript.playSound("MenuClose", false);
-        }
+    private void showToggle(GameObject onButton, GameObject offButton, bool on) {
+        onButton.SetActive(on);
+        offButton.SetActive(!on);
     }
 }

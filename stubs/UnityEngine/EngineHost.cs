@@ -91,8 +91,19 @@ namespace UnityEngine
             if (deferred != null) deferred.Add(go); else Refresh(go, false);
         }
 
+        static readonly HashSet<Assembly> nativeResolved = new HashSet<Assembly>();
+
+        // As Unity's player links plug-ins into the app, "__Internal" resolves to the native stand-in beside the program.
+        static void ResolveInternal(Assembly scripts)
+        {
+            if (!nativeResolved.Add(scripts)) return;
+            System.Runtime.InteropServices.NativeLibrary.SetDllImportResolver(scripts, (name, asm, path) =>
+                name == "__Internal" ? System.Runtime.InteropServices.NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libInternal.so")) : IntPtr.Zero);
+        }
+
         internal static void ComponentAdded(Component c)
         {
+            ResolveInternal(c.GetType().Assembly);
             var go = c.gameObject;
             if (go.isAsset || (deferred != null && deferred.Contains(go))) return;
             Refresh(go, false);

@@ -168,6 +168,9 @@ namespace UnityEngine
         }
         public int timeSamples { get => (int)(time * (clip?.frequency ?? 44100)); set => time = value / (float)(clip?.frequency ?? 44100); }
 
+        bool awoken;
+        internal void Awaken() { if (awoken) return; awoken = true; if (playOnAwake && clip != null && enabled) Play(); }
+
         public void Play() { isPlaying = true; paused = false; startedAt = Time.time; played.Add(clip?.name); }
         public void PlayOneShot(AudioClip c) => played.Add(c?.name);
         public void Stop() { isPlaying = false; paused = false; }

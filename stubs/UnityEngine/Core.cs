@@ -76,6 +76,7 @@ namespace UnityEngine
             if ((type.Namespace == "UnityEngine.UI" || type == typeof(Canvas)) && !(transform is RectTransform)) MakeRectTransform();
             var c = (Component)Activator.CreateInstance(type);
             c.gameObjectRef = this;
+            EngineHost.InitSerialized(c);
             components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(req.type) == null) AddComponent(req.type);

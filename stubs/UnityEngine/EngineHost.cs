@@ -66,7 +66,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, prefab, timer and input: a fresh player.</summary>
         public static void Reset()
         {
-            foreach (var go in sceneObjects.ToList()) go.destroyed = true;
+            foreach (var go in sceneObjects.ToList()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             sceneObjects.Clear(); pendingStart.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             sceneBuilders.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             deferred = null; buildingAsset = 0; pendingScene = null; fixedAccumulator = 0; tweenUpdate = null;
@@ -132,6 +132,7 @@ namespace UnityEngine
                 }
             }
             if (!go.activeInHierarchy) StopCoroutines(go);
+            else foreach (var audio in go.GetComponents<AudioSource>()) audio.Awaken();
             if (recursive)
                 foreach (var child in go.transform.children.ToList()) Refresh(child.gameObject);
         }
@@ -413,6 +414,21 @@ namespace UnityEngine
             }
             if (src is RectTransform sr && dst is RectTransform dr) { dr.sizeDelta = sr.sizeDelta; dr.pivot = sr.pivot; dr.offsetMin = sr.offsetMin; dr.offsetMax = sr.offsetMax; }
             if (src is Behaviour sb) ((Behaviour)dst).SetEnabledQuiet(sb.enabled);
+        }
+
+        /// <summary>As Unity's serializer does, a script's serialized strings, arrays and lists start empty, not null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            if (c.GetType().Namespace?.StartsWith("UnityEngine") == true) return;
+            for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || !Serialized(f) || f.GetValue(c) != null) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType) f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         static bool Serialized(FieldInfo f)

@@ -141,19 +141,20 @@ namespace UnityEngine
                 if (rb.angularVelocity != 0) rb.rotation += rb.angularVelocity * dt;
             }
 
-            var cols = Colliders();
+            var cols = Colliders().Select(c => (c, body: c.attachedRigidbody, center: c.Center, bound: c.BoundRadius)).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>(SamePair.Instance);
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
-                    Collider2D a = cols[i], b = cols[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    var (a, ra, ca, ba) = cols[i];
+                    var (b, rb, cb, bb) = cols[j];
                     if (ra == null && rb == null || ra == rb) continue;
+                    if (Vector2.Distance(ca, cb) > ba + bb + 1e-3f) continue;
                     if (ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool dynamic = (ra != null && ra.bodyType == RigidbodyType2D.Dynamic) || (rb != null && rb.bodyType == RigidbodyType2D.Dynamic);
                     if (!trigger && !dynamic) continue;
-                    if (Vector2.Distance(a.Center, b.Center) > a.BoundRadius + b.BoundRadius + 1e-3f || !a.Overlaps(b)) continue;
+                    if (!a.Overlaps(b)) continue;
                     now.Add((a, b));
                 }
 
@@ -192,15 +193,28 @@ namespace UnityEngine
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance)
         {
             var dir = direction.normalized;
-            var cols = Colliders().Where(c => queriesHitTriggers || !c.isTrigger).ToList();
             float step = Math.Max(0.02f, radius / 2);
-            for (float d = 0; d <= distance; d += step)
+            var best = new RaycastHit2D();
+            float bestDistance = float.MaxValue;
+            foreach (var c in Colliders().Where(c => queriesHitTriggers || !c.isTrigger))
             {
-                var p = origin + dir * d;
-                var hit = cols.FirstOrDefault(c => c.Contains(p, radius));
-                if (hit != null) return new RaycastHit2D { collider = hit, centroid = p, point = p + dir * radius, distance = d };
+                // Only step where the cast can touch the collider's bounding circle.
+                Vector2 center = c.Center;
+                float reach = c.BoundRadius + radius, along = Vector2.Dot(center - origin, dir);
+                float off2 = (center - origin).sqrMagnitude - along * along;
+                if (off2 > reach * reach) continue;
+                float half = Mathf.Sqrt(reach * reach - off2);
+                float from = Math.Max(0, along - half), to = Math.Min(Math.Min(distance, along + half), bestDistance);
+                for (float d = (float)Math.Floor(from / step) * step; d <= to; d += step)
+                {
+                    var p = origin + dir * d;
+                    if (!c.Contains(p, radius)) continue;
+                    bestDistance = d;
+                    best = new RaycastHit2D { collider = c, centroid = p, point = p + dir * radius, distance = d };
+                    break;
+                }
             }
-            return new RaycastHit2D();
+            return best;
         }
     }
 }

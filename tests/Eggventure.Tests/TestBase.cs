@@ -22,6 +22,19 @@ public abstract class TestBase : IDisposable
         EngineHost.log = logs.Add;
     }
 
+    /// <summary>Starts the game in a scene as Play does: the scene's builder, then one frame.</summary>
+    protected static void StartIn(string scene)
+    {
+        Scenes.Register();
+        EngineHost.LoadScene(scene);
+        EngineHost.Frame();
+    }
+
+    /// <summary>A typed Play command (wait S, click NAME, tap X Y, drag X1 Y1 X2 Y2, show, prefs, scene).</summary>
+    protected static string Do(string command) => Program.Command(command);
+
+    protected static void NoScriptErrors() => Assert.Empty(EngineHost.errors);
+
     public void Dispose()
     {
         EngineHost.Reset();

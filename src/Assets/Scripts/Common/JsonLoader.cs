@@ -82,7 +82,7 @@ public class JsonLoader : MonoBehaviour
 		findAndAssignByTag ("platforms");
 		findAndAssignByTag ("obstacles");
 		findAndAssignByTag ("collectors");
-		findAndAssignByTag ("powerups");
+		findAndAssignByTag ("powerUps");
 		Debug.Log ("current level = " + basicSettingsScript.currentLevel);
 	}
 

@@ -161,7 +161,7 @@ public class mapUI : MonoBehaviour {
             dailyGiftNotificationButton.SetActive(false);
         }
 
-        adManagerObj = GameObject.Find("Manager");
+        adManagerObj = GameObject.Find("Managers");
         if (adManagerObj != null)
             adManagerComponent = adManagerObj.GetComponent<AdManager>();
     }

@@ -72,6 +72,7 @@ namespace UnityEngine
             deferred = null; buildingAsset = 0; pendingScene = null; fixedAccumulator = 0; tweenUpdate = null;
             errors.Clear(); Time.Reset(); Input.Reset(); Physics2D.Reset(); PlayerPrefs.Reset(); GUI.labels.Clear();
             Application.loadedLevelName = ""; asyncLoad = null;
+            Application.platform = RuntimePlatform.LinuxPlayer; Application.targetFrameRate = -1; Screen.width = 1080; Screen.height = 1920;
         }
 
         public static void Run(float seconds)

@@ -66,6 +66,7 @@ public static class LevelScene
         var adManager = managers.AddComponent<AdManager>();
         managers.AddComponent<JsonAchievement>();
         managers.AddComponent<AppManager>();
+        B.Obj("IAP").AddComponent<InGamePurchase.Purchaser>();   // the store page's packs (StorePopup finds "IAP")
 
         var sfx = Persistent.SfxController();
 
@@ -240,7 +241,9 @@ public static class LevelScene
         var freeEgg = freeEggBtn.transform.Find("Text").GetComponent<Text>();
         var watchVideoAnimator = B.Animator(freeEggBtn.gameObject, "freeEggLoop", 1f);
         watchVideoAnimator.enabled = false;
-        Btn("outOfEggGiveUpButton", outOfEgg.transform, () => { popup.switchAnimator("outOfEggs"); popup.delayTriggerFailPopup(); }, "X");
+        // "no thanks": two OnClick calls, close this popup, then the fail (or out-of-hearts) popup
+        var giveUp = Btn("outOfEggGiveUpButton", outOfEgg.transform, () => popup.triggerOutOfEggPopup(false), "X");
+        giveUp.onClick.AddListener(popup.delayTriggerFailPopup);
 
         // fail popup: Canvas/levelText, hearts, Bttn-yellow (retry) with levelUIButton
         var failed = Popup("FailPopup", popupCanvas.transform);
@@ -298,7 +301,8 @@ public static class LevelScene
         var menuButton = Btn("MenuButton", canvas.transform, () => menu.triggerLevelMenu(true), "II");
         var menuCanvas = Canvas("MenuCanvas", menuObj.transform, false);
         var inGameMenu = B.Inactive("inGameMenu", menuCanvas.transform);
-        Btn("resumeButton", inGameMenu.transform, () => menu.triggerLevelMenu(false), "Resume");
+        // resume: triggerCancel closes the menu (triggerLevelMenu(false)) and applies the Music setting to the level music
+        Btn("resumeButton", inGameMenu.transform, menu.triggerCancel, "Resume");
         var musicOn = Btn("musicOnButton", inGameMenu.transform, () => menu.updateMusicButton(true), "Music on").gameObject;
         var musicOff = Btn("musicOffButton", inGameMenu.transform, () => menu.updateMusicButton(true), "Music off").gameObject;
         var sfxOn = Btn("sfxOnButton", inGameMenu.transform, () => menu.updateSfxButton(true), "SFX on").gameObject;
@@ -313,6 +317,7 @@ public static class LevelScene
         Btn("noButton", endGameMenu.transform, menu.triggerCancel, "No");
 
         // ---------- music (layered by eggs left) ----------
+        // every layer starts muted: AudioController plays them all and unmutes the set for the eggs left
         var music = B.Obj("music");
         var layers = new AudioSource[4];
         for (int i = 0; i < layers.Length; i++)
@@ -321,6 +326,7 @@ public static class LevelScene
             layers[i].clip = B.Clip(i == 0 ? "LevelMusicBase" : "LevelMusicLayer" + i, 60f);
             layers[i].loop = true;
             layers[i].playOnAwake = false;
+            layers[i].mute = true;
         }
         var audio = music.AddComponent<AudioController>();
         audio.targetAudio = layers[0];
@@ -363,6 +369,7 @@ public static class LevelScene
             Btn("devCoinsMinus", group.transform, dev.minusCoins, "-Coins");
             Btn("devFps", group.transform, dev.triggerFpsDisplay, "FPS");
             Btn("devUnlockAll", group.transform, dev.unlockAllLevels, "Unlock");
+            Btn("devSaveLevel", group.transform, jsonLoader.jsonSave, "Save");   // level editor: JsonLoader.jsonSave
             for (int d = 0; d <= 9; d++) { int n = d; Btn("devNum" + n, group.transform, () => dev.insertNumber(n), n.ToString()); }
             Btn("devLoadTyped", group.transform, dev.loadLevel, "Go");
             Btn("devClear", group.transform, dev.clearLevelText, "C");
@@ -506,6 +513,13 @@ public static class LevelScene
         popup.popupMoveDown = new RuntimeAnimatorController("popupMoveDown", new AnimationClip("popupMoveDown", 0.5f));
         popup.objectiveTextIconScript = objectiveTextIcon;
         popup.adManagerScript = adManager;
+        // [HideInInspector] values held by the scene file: 3 extra eggs for 10 coins, all hearts for 18 (the map's refill price),
+        // the star text at once when the level is won, the fail message after 1 s
+        popup.revivalCost = 10;
+        popup.retryCost = 18;
+        popup.delayedWinMsgS = 0f;
+        popup.delayedFailMsgS = 1f;
+        popup.storePagePrefab = Resources.Load<GameObject>(Prefabs.StorePagePath);
         popup.stove = TipText(deathTrapTip, "stove");
         popup.stoveBeware = TipText(deathTrapTip, "stoveBeware");
         popup.stoveClose = CloseText(deathTrapTip);

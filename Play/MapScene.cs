@@ -11,7 +11,7 @@ using B = global::Build;
 /// what a script reads.
 /// Buttons a player clicks (Play's `click NAME`): level buttons "Button 1".. (made by mapUI); HUD "HeartsBtn",
 /// "StoreBtn", "MenuBtn"; notice buttons "GiftBoxBtn", "EggGiftBtn", "DailyGiftBtn", "EventGiftBtn",
-/// "CharacterBtn" (shown once an egg gift is bought), "GalleryBtn", "AchievementBtn"; map info "CookButton",
+/// "CharacterBtn", "GalleryBtn", "AchievementBtn"; map info "CookButton",
 /// "MapInfoClose", difficulty page "CookEasy", "CookNormal", "CookHard", "DifficultyClose"; menu "MusicOn"/"MusicOff",
 /// "SfxOn"/"SfxOff", "VibrationOn"/"VibrationOff", "CreditsBtn", "MenuClose"; "CreditsClose"; store "BuySmall",
 /// "BuyMedium", "BuyLarge", "BuyExtraLarge", "RemoveAds", "StoreClose"; hearts popup "RefillAll", "FreeHeart",
@@ -72,12 +72,13 @@ public static class MapScene
             B.Obj("Level_" + i, levelParent.transform, i % 2 == 1 ? -1.5f : 1.5f, (i - 1) * 3f);
         var characterIcon = Ui("characterIcon", mapGo.transform);
 
-        // a decoration that slides sideways as the map scrolls
+        // a decoration that slides sideways (up to 2 units) once the map has scrolled 9 units up; MapObjSlide
+        // clamps endPos at startPos - maxOffSet, so the offset is given negative
         var decoration = B.Obj("MapDecoration", null, 2.5f, 9f);
         decoration.AddComponent<SpriteRenderer>();
         var slide = decoration.AddComponent<MapObjSlide>();
         slide.TriggerMapPosY = 9f;
-        slide.maxOffSet = 2f;
+        slide.maxOffSet = -2f;
 
         var controllerGo = B.Obj("MapSceneController");
         var controller = controllerGo.AddComponent<mapSceneScriptController>();
@@ -121,9 +122,9 @@ public static class MapScene
         var dailyEffectAnim = B.Animator(dailyEffect, "dailyGiftButtonAnime", 1f, "Empty", 0.1f);
         var eventBtn = B.Button("EventGiftBtn", notice.transform, () => eventPopup.activatePopup());
         var eventMark = Ui("EventGiftExclamation", eventBtn.transform, false);   // child 0 (mapSceneEventGiftPopup)
-        // the character page is switched on when the first egg gift is bought (mapSceneGiftPopup.spawnGift)
+        // the character page is on in the scene: EnableCharacterPage, which mapSceneGiftPopup.spawnGift writes when the
+        // first egg gift is bought, is read nowhere, so a player who bought one before could not reach it otherwise
         var characterBtn = B.Button("CharacterBtn", notice.transform, () => { characterPopup.enablePopup(); tutorial.triggerCharacterSelectionButton(); });
-        characterBtn.gameObject.SetActive(false);
         var galleryBtn = B.Button("GalleryBtn", notice.transform, () => gallery.enablePopup());
         var achievementBtn = B.Button("AchievementBtn", notice.transform, () => achievementPopup.enablePopup());
         var badge = B.Image("AchievementBadge", achievementBtn.transform);
@@ -205,22 +206,7 @@ public static class MapScene
         var storeContainer = Ui("StoreContainer", storeCanvas.transform);
         var storeAnim = B.Animator(storeContainer, "StoreEnter", SlideTime, "StoreQuit", SlideTime);
         var storeBase = Ui("StoreBaseBg", storeContainer.transform);
-        store.store = B.Text("storeTitle", storeContainer.transform);
-        store.removeAds = B.Text("removeAdsTitle", storeContainer.transform);
-        var goldTexts = new List<Text>();
-        foreach (var pack in new[] { "BuySmall", "BuyMedium", "BuyLarge", "BuyExtraLarge" })
-        {
-            var packButton = B.Button(pack, storeContainer.transform);
-            store.purchaseButtons.Add(packButton);
-            store.buttonImage.Add(packButton.GetComponent<Image>());
-            store.buttonText.Add(B.Text("price", packButton.transform));
-            store.coins.Add(B.Text("coinsLabel", packButton.transform));
-            goldTexts.Add(B.Text("goldAmount", packButton.transform));
-        }
-        store.smallGoldText = goldTexts[0];
-        store.mediumGoldText = goldTexts[1];
-        store.largeGoldText = goldTexts[2];
-        store.extraLargeGoldText = goldTexts[3];
+        Prefabs.StorePacks(store, storeContainer.transform);
         store.removeAdsButton = B.Button("RemoveAds", storeContainer.transform);
         store.removeAdsButtonText = B.Text("price", store.removeAdsButton.transform);
         B.Button("StoreClose", storeContainer.transform, () => buttons.storeButton());
@@ -269,7 +255,9 @@ public static class MapScene
         gift.background = Ui("GiftBackground", giftGo.transform, false);
         var giftPanel = B.Image("GiftPanel", giftGo.transform);
         giftPanel.enabled = false;
-        var giftPanelAnim = Fade(giftPanel.gameObject);
+        // its fade is shorter than the 0.28 s after which an egg gift bought without coins opens the store: the popup
+        // counts as closed (numOfPopupEnabled = 0) only once the fade is over, and the store opens only then
+        var giftPanelAnim = B.Animator(giftPanel.gameObject, "map_background_fade_in", 0.25f, "map_background_fade_out", 0.25f);
         gift.giftPanel = giftPanel.gameObject;
         gift.giftBox = Ui("GiftBoxItem", giftGo.transform, false);
         B.Animator(gift.giftBox, "Box-motion", 2f);
@@ -425,6 +413,8 @@ public static class MapScene
         var characterView = Ui("CharacterScrollView", characterPanel.transform);
         characterPopup.scrollRectComponent = characterView.AddComponent<ScrollRect>();
         characterPopup.cScrollViewContainer = Ui("CharacterContainer", characterView.transform);
+        characterPopup.scrollRectComponent.content = (RectTransform)characterPopup.cScrollViewContainer.transform;
+        characterPopup.scrollRectComponent.vertical = false;   // the skins are swiped sideways
         characterPopup.cScrollViewCenterPoint = Ui("CharacterCenterPoint", characterView.transform);
         characterPopup.cTargetLocation = Ui("CharacterTargetLocation", characterView.transform);
         var characterSelect = B.Button("CharacterSelect", characterPanel.transform, () => characterPopup.selectCharacter());

@@ -29,6 +29,7 @@ public static class Prefabs
     public const string DotPath = "Prefabs/Scene/Level/trajectoryDot";
     public const string CentralTargetPath = "Prefabs/Scene/Level/ObjectivePopup/targetIngredient";
     public const string TopTargetPath = "Prefabs/Scene/Level/TopPanel/targetIngredient";
+    public const string StorePagePath = "Prefabs/Scene/Level/storePage";
     public const string BallCollisionPath = "Prefabs/Effects/ballCollision";
     public const string RipplePath = "Prefabs/Effects/ingredientRipple";
     public const string ColorlessRipplePath = "Prefabs/Effects/ingredientColorlessRipple";
@@ -55,8 +56,13 @@ public static class Prefabs
         EngineHost.RegisterPrefab("Prefabs/02_Level/level_1", () => Level1(0));
         EngineHost.RegisterPrefab("Prefabs/02_Level/level_1_normal", () => Level1(1));
         EngineHost.RegisterPrefab("Prefabs/02_Level/level_1_hard", () => Level1(2));
-        EngineHost.RegisterPrefab("Prefabs/02_Level/level_2", Level2);
-        EngineHost.RegisterPrefab("Prefabs/02_Level/level_3", Level3);
+        string[] suffixes = { "", "_normal", "_hard" };
+        for (int d = 0; d < suffixes.Length; d++)
+        {
+            int difficulty = d;
+            EngineHost.RegisterPrefab("Prefabs/02_Level/level_2" + suffixes[d], () => Level2(difficulty));
+            EngineHost.RegisterPrefab("Prefabs/02_Level/level_3" + suffixes[d], () => Level3(difficulty));
+        }
 
         // collector effects
         EngineHost.RegisterPrefab("Prefabs/Animations/celeEffect/53_celeEffectObj", CeleEffect);
@@ -79,6 +85,7 @@ public static class Prefabs
         EngineHost.RegisterPrefab(DotPath, TrajectoryDot);
         EngineHost.RegisterPrefab(CentralTargetPath, CentralTarget);
         EngineHost.RegisterPrefab(TopTargetPath, TopTarget);
+        EngineHost.RegisterPrefab(StorePagePath, StorePage);
     }
 
     // ---------------- small shapes ----------------
@@ -194,6 +201,21 @@ public static class Prefabs
         return go;
     }
 
+    /// <summary>An on/off switch (level_onOffSwitch, trigger box): an egg passing it scales its objects out, or back in.</summary>
+    static GameObject Switch(Transform parent, float x, float y, params GameObject[] objects)
+    {
+        var go = SpriteObj("onOffSwitch", parent, x, y);
+        Collider<CircleCollider2D>(go, true, c => c.radius = 0.3f);  // Start adds the trigger box
+        B.Add<level_onOffSwitch>(go, s =>
+        {
+            s.status = level_onOffSwitch.statuses.on;
+            s.objectList.AddRange(objects);
+            s.switchOnSprite = Resources.Load<Sprite>("Graphics/Sprites/switchOn");
+            s.switchOffSprite = Resources.Load<Sprite>("Graphics/Sprites/switchOff");
+        });
+        return go;
+    }
+
     /// <summary>A power-up: tag "powerUp", powerUpObj with its type, trigger circle.</summary>
     static GameObject PowerUp(Transform parent, string type, float x, float y)
     {
@@ -216,6 +238,7 @@ public static class Prefabs
         var rb = go.AddComponent<Rigidbody2D>();
         rb.gravityScale = 0f;
         Collider<CircleCollider2D>(go, false, c => { c.radius = 0.5f; c.enabled = false; });
+        Collider<CircleCollider2D>(go, true, c => c.radius = 0.5f);  // the sensor on/off switches answer to (level_onOffSwitch)
         go.AddComponent<ParticleSystem>();
         go.AddComponent<ballProperties>();
         go.AddComponent<facialAnimation>();
@@ -318,6 +341,28 @@ public static class Prefabs
         return go;
     }
 
+    /// <summary>popupMenu's store page (coins short): a Canvas whose child 0 is the inactive StorePopup (a UI object) with
+    /// "StoreContainer" (Animator [0] StoreEnter, [1] StoreQuit), the four coin packs, the coin count and the close button.</summary>
+    static GameObject StorePage()
+    {
+        var go = B.Obj("StorePage");
+        go.AddComponent<Canvas>();
+        var storeGo = B.Inactive("StoreCanvas", go.transform);
+        storeGo.AddComponent<Image>();
+        var store = storeGo.AddComponent<StorePopup>();
+        var container = B.Obj("StoreContainer", storeGo.transform);
+        container.AddComponent<Image>();
+        store.storeAnimator = B.Animator(container, "StoreEnter", 0.5f, "StoreQuit", 0.5f);
+        StorePacks(store, container.transform);
+        store.playerCurrency = B.Text("storeCoinText", container.transform);
+        store.purchaseFeedback = B.Obj("PurchaseFeedback", container.transform);
+        store.purchaseFeebbackAnimator = B.Animator(store.purchaseFeedback, "storePagePurchaseFeedbackScaleUp", 0.3f);
+        store.coinsPurchased = B.Text("coinsPurchased", store.purchaseFeedback.transform);
+        store.screenBlockObj = B.Inactive("ScreenBlock", storeGo.transform);
+        B.Button("StoreClose", container.transform, store.leaveScene, "X");
+        return go;
+    }
+
     // ---------------- level layouts ----------------
 
     /// <summary>A layout root with its groups; ingredients go under "Ingredients" (ingredientManager's parent).</summary>
@@ -347,7 +392,8 @@ public static class Prefabs
         return root;
     }
 
-    /// <summary>Level 1: tomatoes straight under the cannon, more around; difficulty adds a tougher tomato.</summary>
+    /// <summary>Level 1: tomatoes straight under the cannon, more around. Each layout takes the difficulty (0 easy, 1 normal,
+    /// 2 hard: level_N, level_N_normal, level_N_hard): the harder ones have a tougher ingredient.</summary>
     static GameObject Level1(int difficulty)
     {
         var (root, ing) = Layout("level_1");
@@ -355,38 +401,62 @@ public static class Prefabs
         Ingredient("Tomato", ing, 0f, 0f, 1 + difficulty);
         Ingredient("Sausage", ing, -1.5f, 2.5f);
         Ingredient("Bacon", ing, 1.5f, 2.5f);
-        Ingredient("Mushroom", ing, -2.5f, -2f);
+        Ingredient("Mushroom", ing, -2.5f, -1.2f);  // on the chili's left bullet line
         Platform(root.transform, "51_BreadA", -3.5f, 0f, 1.5f);
-        PowerUp(root.transform, "Chili", 2.5f, -1f);
+        PowerUp(root.transform, "Chili", 4.05f, -1f);  // where an egg aimed right (the cannon at its limit) falls
         BottomRow(root.transform, "TomatoOmelette");
+        // an oven high on the left with no dish of its own: the recipe bubble goes to the pan
+        Collector(root.transform, "23_Oven1", collectorAnime.AnimationType.Oven, "oven-loop-Animation", "23_Oven1_Dishes", -4.5f, 7.5f, 1f);
         return root;
     }
 
-    static GameObject Level2()
+    static GameObject Level2(int difficulty)
     {
         var (root, ing) = Layout("level_2");
-        Ingredient("Sausage", ing, 0f, 3.5f);
+        Ingredient("Sausage", ing, 0f, 3.5f, 1 + difficulty);
         Ingredient("Corn", ing, 0f, 0.5f);
         Ingredient("Corn", ing, -1.8f, 1.5f);
         Ingredient("Onions", ing, 1.8f, 1.5f);
         Platform(root.transform, "wood_board", 3.5f, -1f, 1.5f);
-        PowerUp(root.transform, "Explosion", -2.5f, -2f);
+        PowerUp(root.transform, "Explosion", -3.3f, 2.9f);  // on the way of an egg aimed left; the corn below is within its blast
         PowerUp(root.transform, "Enlarge", 0f, -3f);
         BottomRow(root.transform, "TomatoOmelette");
         return root;
     }
 
-    static GameObject Level3()
+    static GameObject Level3(int difficulty)
     {
         var (root, ing) = Layout("level_3");
-        Ingredient("Bacon", ing, 0f, 4f);
+        Ingredient("Bacon", ing, 0f, 4f, 1 + difficulty);
         Ingredient("Garlic", ing, -1.5f, 1.5f);
         Ingredient("Cucumber", ing, 1.5f, 1.5f);
         Ingredient("Bacon", ing, 0f, -1f, 2);
-        Platform(root.transform, "51_BreadA", -3.5f, -3f, 1.5f);
-        PowerUp(root.transform, "Split", 2.5f, -2.5f);
+        var bread = Platform(root.transform, "51_BreadA", -3.5f, -3f, 1.5f);
+        Switch(root.transform, -3.3f, 3f, bread);   // on the way of an egg aimed left: it folds the bread away
+        PowerUp(root.transform, "Split", 2.3f, 6.8f);  // on the way of an egg aimed right, before the stove
         Obstacle(root.transform, 2.8f, 4.5f, 1.2f);
         BottomRow(root.transform, "TomatoOmelette");
         return root;
+    }
+
+    /// <summary>The store's titles and its four coin packs (price, coins label, amount), as the map's and the level's store hold them.</summary>
+    public static void StorePacks(StorePopup store, Transform container)
+    {
+        store.store = B.Text("storeTitle", container);
+        store.removeAds = B.Text("removeAdsTitle", container);
+        var gold = new List<Text>();
+        foreach (var pack in new[] { "BuySmall", "BuyMedium", "BuyLarge", "BuyExtraLarge" })
+        {
+            var button = B.Button(pack, container);
+            store.purchaseButtons.Add(button);
+            store.buttonImage.Add(button.GetComponent<Image>());
+            store.buttonText.Add(B.Text("price", button.transform));
+            store.coins.Add(B.Text("coinsLabel", button.transform));
+            gold.Add(B.Text("goldAmount", button.transform));
+        }
+        store.smallGoldText = gold[0];
+        store.mediumGoldText = gold[1];
+        store.largeGoldText = gold[2];
+        store.extraLargeGoldText = gold[3];
     }
 }

@@ -46,6 +46,7 @@ public static class Program
             if (line.Trim() == "quit") break;
             Console.WriteLine(Command(line));
         }
+        PlayerPrefs.Save();
     }
 
     /// <summary>Runs one typed command and returns what it has to say.</summary>
@@ -97,6 +98,7 @@ public static class Program
         {
             if (!t.gameObject.activeSelf) return;
             sb.Append(new string(' ', depth * 2)).Append(t.name);
+            if (depth == 0 && name != null) sb.Append(" at ").Append(((Vector2)t.position).ToString());
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled) sb.Append(" \"").Append(text.text).Append('"');
             var button = t.GetComponent<Button>();
@@ -109,6 +111,7 @@ public static class Program
         var roots = EngineHost.SceneObjects().Where(g => name == null ? g.transform.parent == null : g.name == name && g.activeInHierarchy).ToList();
         if (roots.Count == 0) return "nothing named '" + name + "' on screen";
         foreach (var r in roots) Walk(r.transform, 0);
+        if (name == null) foreach (var label in GUI.labels) sb.Append("[gui] ").Append(label).Append('\n');
         return sb.ToString().TrimEnd();
     }
 }

@@ -30,6 +30,8 @@ public class JsonAchievement : MonoBehaviour
     {
         achievementPath = Path.Combine(Application.persistentDataPath, "achievements_save.json");
 
+        getJsonFiles();
+
         if (!PlayerPrefs.HasKey("nextDay")){
 
             getFutureTime();
@@ -45,8 +47,6 @@ public class JsonAchievement : MonoBehaviour
         }
 
         enableCountdownTimer = true;
-
-        getJsonFiles();
 
         }
 

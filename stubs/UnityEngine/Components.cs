@@ -58,7 +58,8 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+        /// <summary>As in Unity, a filter with no mesh makes a new one when its mesh is asked for.</summary>
+        public Mesh mesh { get => sharedMesh ?? (sharedMesh = new Mesh()); set => sharedMesh = value; }
     }
 
     public class Renderer : Component
@@ -120,11 +121,20 @@ namespace UnityEngine
             return h;
         }
 
+        bool wasInactive;
+
         public void Play(string stateName) { currentState = stateName; stateStart = Time.time; }
         public void Play(string stateName, int layer) => Play(stateName);
         public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
         public void Play(int stateNameHash) => Play(hashes.TryGetValue(stateNameHash, out var n) ? n : stateNameHash.ToString());
         public void Play(int stateNameHash, int layer, float normalizedTime) => Play(stateNameHash);
+
+        /// <summary>As in Unity, an Animator whose object was deactivated starts its state over when it is active again.</summary>
+        internal void ActiveChanged(bool active)
+        {
+            if (!active) wasInactive = true;
+            else if (wasInactive) { wasInactive = false; stateStart = Time.time; }
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
@@ -212,10 +222,12 @@ namespace UnityEngine.Events
     {
         internal readonly List<UnityAction> listeners = new List<UnityAction>();
         public void RemoveAllListeners() => listeners.Clear();
-        internal UnityEventBase Copy()
+        /// <summary>As Unity's Instantiate does, a listener calling a method on an object of the cloned tree calls it on the clone.</summary>
+        internal UnityEventBase Copy(Dictionary<UnityEngine.Object, UnityEngine.Object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            copy.listeners.AddRange(listeners);
+            foreach (var l in listeners)
+                copy.listeners.Add(l.Target is UnityEngine.Object o && map.TryGetValue(o, out var clone) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), clone, l.Method) : l);
             return copy;
         }
     }
@@ -265,9 +277,34 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
+    /// <summary>A touch dragging across the screen moves content with it (on the axes allowed) and sets velocity; once
+    /// let go, content glides on at velocity, which slows by decelerationRate per second, as Unity's inertia does.</summary>
     public class ScrollRect : MonoBehaviour
     {
         public Vector2 velocity;
+        public RectTransform content;
+        public bool horizontal = true, vertical = true;
+        public float decelerationRate = 0.135f;
+
+        void LateUpdate()
+        {
+            if (content == null || Time.deltaTime <= 0) return;
+            if (Input.touchCount > 0)
+            {
+                var touch = Input.GetTouch(0);
+                var delta = new Vector2(horizontal ? touch.deltaPosition.x : 0, vertical ? touch.deltaPosition.y : 0);
+                if (touch.phase == TouchPhase.Began) velocity = Vector2.zero;
+                if (touch.phase != TouchPhase.Moved) return;
+                content.anchoredPosition += delta;
+                velocity = delta / Time.deltaTime;
+            }
+            else if (velocity != Vector2.zero)
+            {
+                content.anchoredPosition += velocity * Time.deltaTime;
+                velocity *= (float)Math.Pow(decelerationRate, Time.deltaTime);
+                if (velocity.magnitude < 1) velocity = Vector2.zero;
+            }
+        }
     }
 
     public class GraphicRaycaster : Behaviour { }

@@ -57,6 +57,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once (as the player does at start-up).</summary>
         public static void LoadScene(string name)
         {
+            PlayerPrefs.Save();
             foreach (var go in sceneObjects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
             Application.loadedLevelName = name;
             if (!sceneBuilders.TryGetValue(name, out var build)) throw new ArgumentException("No scene named " + name);
@@ -70,7 +71,7 @@ namespace UnityEngine
             sceneObjects.Clear(); pendingStart.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             sceneBuilders.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             deferred = null; buildingAsset = 0; pendingScene = null; fixedAccumulator = 0; tweenUpdate = null;
-            errors.Clear(); Time.Reset(); Input.Reset(); Physics2D.Reset(); PlayerPrefs.Reset(); GUI.labels.Clear();
+            errors.Clear(); Time.Reset(); Input.Reset(); Physics2D.Reset(); PlayerPrefs.Reset(); GUI.labels.Clear(); GL.wireframe = false;
             Application.loadedLevelName = ""; asyncLoad = null;
             Application.platform = RuntimePlatform.LinuxPlayer; Application.targetFrameRate = -1; Screen.width = 1080; Screen.height = 1920;
         }
@@ -134,6 +135,7 @@ namespace UnityEngine
             }
             if (!go.activeInHierarchy) StopCoroutines(go);
             else foreach (var audio in go.GetComponents<AudioSource>()) audio.Awaken();
+            foreach (var animator in go.GetComponents<Animator>()) animator.ActiveChanged(go.activeInHierarchy);
             if (recursive)
                 foreach (var child in go.transform.children.ToList()) Refresh(child.gameObject);
         }
@@ -325,6 +327,7 @@ namespace UnityEngine
             Broadcast("OnGUI", mb => mb.enabled);
             foreach (var d in destroyQueue.Where(d => d.due <= Time.time).ToList()) { destroyQueue.Remove(d); DestroyNow(d.obj); }
             asyncLoad?.Advance();
+            PlayerPrefs.SaveIfDue();
             if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
         }
 
@@ -455,7 +458,7 @@ namespace UnityEngine
                     var copy = (IList)Activator.CreateInstance(v.GetType());
                     foreach (var item in list) copy.Add(CopyValue(item, map));
                     return copy;
-                case Events.UnityEventBase e: return e.Copy();
+                case Events.UnityEventBase e: return e.Copy(map);
                 default: return v;
             }
         }

@@ -124,10 +124,19 @@ namespace UnityEngine
             else { ignoredLayers.Remove((a, b)); ignoredLayers.Remove((b, a)); }
         }
 
-        internal static void Reset() { contacts.Clear(); gravity = new Vector2(0, -9.81f); }
+        internal static void Reset() { queryColliders = null; contacts.Clear(); gravity = new Vector2(0, -9.81f); }
 
         static List<Collider2D> Colliders() => EngineHost.SceneObjects().Where(g => g.activeInHierarchy)
             .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
+
+        // Queries within one frame share one list of colliders (the cannon's aimer casts dozens of times a frame).
+        static List<Collider2D> queryColliders;
+        static int queryFrame = -1;
+        static IEnumerable<Collider2D> QueryColliders()
+        {
+            if (queryFrame != Time.frameCount || queryColliders == null) { queryColliders = Colliders(); queryFrame = Time.frameCount; }
+            return queryColliders.Where(c => c != null && (queriesHitTriggers || !c.isTrigger));
+        }
 
         internal static void Step(float dt)
         {
@@ -184,19 +193,20 @@ namespace UnityEngine
             EngineHost.SendMessage(c.gameObject, message, arg);
         }
 
-        public static Collider2D OverlapPoint(Vector2 p) => Colliders().LastOrDefault(c => c.Contains(p, 0));
+        public static Collider2D OverlapPoint(Vector2 p) => QueryColliders().LastOrDefault(c => c.Contains(p, 0));
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
-            Colliders().Where(c => (queriesHitTriggers || !c.isTrigger) && c.Contains(point, radius)).ToArray();
+            QueryColliders().Where(c => c.Contains(point, radius)).ToArray();
 
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction) => CircleCast(origin, radius, direction, 100f);
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance)
         {
             var dir = direction.normalized;
+            if (dir == Vector2.zero) distance = 0; // no direction: a test at the origin only
             float step = Math.Max(0.02f, radius / 2);
             var best = new RaycastHit2D();
             float bestDistance = float.MaxValue;
-            foreach (var c in Colliders().Where(c => queriesHitTriggers || !c.isTrigger))
+            foreach (var c in QueryColliders())
             {
                 // Only step where the cast can touch the collider's bounding circle.
                 Vector2 center = c.Center;

@@ -74,13 +74,31 @@ namespace UnityEngine
             }
         }
 
-        internal static void Reset() => values = null;
-        static void Put(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); Save(); }
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
+        static bool dirty;
+        static float savedAt;
+        internal static void Reset() { values = null; dirty = false; }
+
+        // Like Unity, writes go to memory and reach the file on Save(), a scene load, quitting, or a second after a change.
+        static void Put(string key, object value)
+        {
+            var element = JsonSerializer.SerializeToElement(value);
+            if (Values.TryGetValue(key, out var old) && old.GetRawText() == element.GetRawText()) return;
+            Values[key] = element;
+            dirty = true;
+        }
+
+        public static void Save()
+        {
+            if (values == null) return;
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true }));
+            dirty = false; savedAt = Time.unscaledTime;
+        }
+
+        internal static void SaveIfDue() { if (dirty && Time.unscaledTime - savedAt >= 1f) Save(); }
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) dirty = true; }
+        public static void DeleteAll() { Values.Clear(); dirty = true; }
         public static void SetInt(string key, int value) => Put(key, value);
         public static void SetFloat(string key, float value) => Put(key, value);
         public static void SetString(string key, string value) => Put(key, value ?? "");

@@ -1002,7 +1002,7 @@ public class popupMenu : MonoBehaviour {
 	}
 
 	public void triggerRetryButton(){
-		if (scriptManagerScript.playerManagerScript.hasMinLives ()) {
+		if (!scriptManagerScript.playerManagerScript.hasMinLives ()) {
 			scriptManagerScript.restart ();
 			GAHelper.GAHelperInstance.logEvent ("Progression", "Restart per level", "Level " + basicSettingsScript.currentLevel.ToString (), 0L);
 		}

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 // Runs the 00_Tutorial scene (object "TutorialSettings"). ScriptManager.Start calls startManually once the level
 // is loaded (Level_0). The steps, each with its own instruction object:
@@ -121,36 +120,13 @@ public class Tutorial_Logic : MonoBehaviour {
 
 	private IEnumerator loadMapScene (float waitTime) {
 		yield return new WaitForSeconds(waitTime);
-
-		loadScreen loadScreenComponent = null;
-		GameObject fadeSprite = GameObject.Find("FadeSprite");
-		if (fadeSprite != null) {
-			loadScreenComponent = fadeSprite.GetComponent<loadScreen>();
-		} else {
-			GameObject fadeCanvas = GameObject.Find("FadeCanvas");
-			if (fadeCanvas != null && fadeCanvas.transform.childCount > 0) {
-				loadScreenComponent = fadeCanvas.transform.GetChild(0).GetComponent<loadScreen>();
-			}
-		}
-
-		if (loadScreenComponent != null) {
-			loadScreenComponent.loadSceneAnime("Map");
-		} else {
-			Debug.Log("Tutorial_Logic: no FadeSprite, loading 02_Map directly");
-			SceneManager.LoadScene("02_Map");
-		}
+		GameObject.Find("FadeSprite").GetComponent<loadScreen>().loadSceneAnime("Map");
 	}
 
 	// the top panel (targets) slides down as the ingredients appear, as popupMenu does when a level starts
 	private void slideTopPanelDown () {
-		if (popupMenuComponent == null || popupMenuComponent.woodenPanel == null) {
-			return;
-		}
 		Animator topPanelAnimator = popupMenuComponent.woodenPanel.GetComponent<Animator>();
-		if (topPanelAnimator == null) {
-			return;
-		}
-		if (deviceCheckComponent != null && deviceCheckComponent.modelNumber == "iPhone X") {
+		if (deviceCheckComponent.modelNumber == "iPhone X") {
 			topPanelAnimator.Play("iPhoneXTopPanelSlideDown");
 		} else {
 			topPanelAnimator.Play("TopPanelSlideDown");

@@ -163,10 +163,10 @@ public class collectorManager : MonoBehaviour
                     }
                     else
                     {
-                        selectedCollector = null;
-
                         if (collectorList.Count > 0)
-                            collectorList.Remove(selectedCollector);
+                            collectorList.Remove(selectedCollector.transform.parent.gameObject);
+
+                        selectedCollector = null;
                     }
                 }
             }

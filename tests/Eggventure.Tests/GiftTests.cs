@@ -1,0 +1,76 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static SavedGame;
+
+// M5 (the free gift box on a timer, the extra draw for a video) and M6 (the egg gift: a random skin for 50 coins).
+public class GiftTests : TestBase
+{
+    [Fact]
+    public void FreeGiftComesBackOnItsTimerDrawsOneGiftAndStartsTheNextCycle()
+    {
+        ReturningPlayer(3, 0, 3);
+        PlayerPrefs.SetInt("FreeGiftAvailable", 0);
+        PlayerPrefs.SetInt("FreeGiftTimeCycle", 1);
+        PlayerPrefs.SetString("videoTargetDateTimeSaveKey", DateTime.Now.AddMinutes(-1).ToString());
+        StartIn("02_Map");
+        Do("wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt("FreeGiftAvailable"));
+        Assert.Equal(2, PlayerPrefs.GetInt("FreeGiftTimeCycle"));   // 60 minutes (10, 30, 60, 120, 240)
+        Assert.True(GameObject.Find("GiftBoxExclamation") != null);
+
+        Do("click GiftBoxBtn");
+        Do("wait 1");
+        Assert.Equal("> clicked GiftOpen", Do("click GiftOpen"));
+        Do("wait 3");
+        Assert.Equal(0, PlayerPrefs.GetInt("FreeGiftAvailable"));
+        string speech = TextUnder("GiftSpeechBox", "speechText");
+        int coins = PlayerPrefs.GetInt("PlayerCurrency"), lives = PlayerPrefs.GetInt("PlayerLives"), skins = Skins().Count;
+        if (speech == "+1 Heart") Assert.Equal((0, 4, 1), (coins, lives, skins));
+        else if (speech.EndsWith(" Coins")) Assert.Equal(("+" + coins + " Coins", 3, 1), (speech, lives, skins));
+        else { Assert.StartsWith("I am ", speech); Assert.Equal((0, 3, 2), (coins, lives, skins)); }
+
+        // the next gift in an hour, on the map's button and in the popup
+        Assert.InRange(TimeSpan.Parse(TextOf("GiftBoxTimer")).TotalMinutes, 59, 60);
+        Assert.StartsWith("Next gift in 00:59:", TextOf("GiftTimerText"));
+
+        // the extra draw asks for a video, which never fills: nothing more is drawn
+        Do("click GiftExtraGift");
+        Do("wait 1");
+        Assert.Contains("AdManager: no rewarded ad available (extra draw)", logs);
+        Assert.Equal((coins, lives, skins), (PlayerPrefs.GetInt("PlayerCurrency"), PlayerPrefs.GetInt("PlayerLives"), Skins().Count));
+        Assert.True(GameObject.Find("GiftBoxItem") == null);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void EggGiftBuysASkinFor50CoinsAndOpensTheStoreWhenCoinsAreShort()
+    {
+        ReturningPlayer(3, 60, 3);
+        StartIn("02_Map");
+        Do("wait 1");
+        Do("click EggGiftBtn");
+        Do("wait 1");
+        Assert.Equal("for 50", TextOf("GiftPriceText"));
+        Do("click GiftOpen");
+        Assert.Equal(10, PlayerPrefs.GetInt("PlayerCurrency"));
+        Assert.Equal("10", TextOf("currencyText"));
+        var skins = Skins();
+        Assert.Equal(2, skins.Count);
+        Assert.Equal(1, Achievement("ach_collectedCharacters_1")["currentprogress"].AsInt);
+        Assert.Equal(1, Achievement("ach_giftsOpened_1")["currentprogress"].AsInt);
+        Do("wait 3");
+        Assert.StartsWith("I am ", TextUnder("GiftSpeechBox", "speechText"));
+
+        Do("click GiftSelect");
+        Do("wait 1");
+        Do("click EggGiftBtn");
+        Do("wait 1");
+        Do("click GiftOpen");
+        Do("wait 1");
+        Assert.True(GameObject.Find("StoreContainer") != null);
+        Assert.Equal(10, PlayerPrefs.GetInt("PlayerCurrency"));
+        Assert.Equal(2, Skins().Count);
+        NoScriptErrors();
+    }
+}

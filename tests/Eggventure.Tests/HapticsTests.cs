@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+// T7: an egg bouncing off a platform and the cannon's bonus-stage shots (with Vibration on) reach the device's haptic
+// engine through HapticBridge's native "__Internal" call (the stand-in library prints "[device] haptic impact N").
+public class HapticsTests : TestBase
+{
+    [Theory]
+    [InlineData(1)]
+    [InlineData(0)]
+    public void PlatformHitsAndTheBonusStageCannonReachTheHapticEngine(int vibration)
+    {
+        PlayerPrefs.SetInt("newPlayerKey", 1);
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        PlayerPrefs.SetInt("PlayerLives", 5);
+        PlayerPrefs.SetInt("LastPlayedLevel", 1);
+        PlayerPrefs.SetString("LastPlayedLevelDifficulty", "easy");
+        PlayerPrefs.SetInt("Vibration", vibration);
+        StartIn("03_Level");
+        Do("wait 3");
+        Do("click objectiveStartButton");
+        Do("wait 3");
+        var sfx = GameObject.Find("sfxController").GetComponent<AudioSource>();
+
+        Do("drag 540 1200 100 1200");   // aim left, at the bread platform
+        Do("tap 540 1000");
+        Do("wait 4");
+        Assert.Contains("BreadCollide", sfx.played);
+
+        Do("drag 540 1200 1000 1200");  // the tomatoes under the cannon: the level is won and the bonus stage fires
+        Do("tap 540 1000");
+        Do("wait 5");
+        Assert.Contains("auto fire ball", logs);
+        Assert.Equal(vibration == 1, logs.Contains("cannon vibrate"));
+        NoScriptErrors();
+    }
+}

@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static SavedGame;
+
+// M11: the store's coin packs and Remove Ads go to billing, which answers unpaid: nothing is credited.
+public class StoreTests : TestBase
+{
+    [Fact]
+    public void PacksShowTheirCoinsButUnpaidPurchasesCreditNothing()
+    {
+        ReturningPlayer(3, 100, 3);
+        PlayerPrefs.SetInt("EventGiftBoxes", 0);
+        StartIn("02_Map");
+        Do("wait 1");
+        Do("click StoreBtn");
+        Do("wait 1");
+        var packs = new[] { "BuySmall", "BuyMedium", "BuyLarge", "BuyExtraLarge" };
+        Assert.Equal(new[] { "100", "300", "700", "1500" }, packs.Select(p => TextUnder(p, "goldAmount")));
+
+        foreach (var pack in packs.Append("RemoveAds")) Assert.Equal("> clicked " + pack, Do("click " + pack));
+        Do("wait 2");
+        Assert.Equal(5, logs.Count(l => l.EndsWith("was not completed (no store available)")));
+        Assert.Equal((100, 0), (PlayerPrefs.GetInt("PlayerCurrency"), PlayerPrefs.GetInt("EventGiftBoxes")));
+        Assert.False(PlayerPrefs.HasKey("RemoveAds"));
+        Assert.Equal("100", TextOf("currencyText"));
+        Assert.Equal("", TextOf("coinsPurchased"));
+
+        Do("click StoreClose");
+        Do("wait 1");
+        Assert.True(GameObject.Find("StoreContainer") == null);
+        Assert.True(GameObject.Find("StoreBtn").GetComponent<Button>().interactable);
+        NoScriptErrors();
+    }
+}

@@ -9,6 +9,15 @@ using B = Build;
 /// tag, the scripts on them and the inspector fields they read, the popups and their buttons. ScriptManager on
 /// "GameManager" runs the fixed start order; JsonLoader then instantiates the theme and the level layout
 /// (Prefabs.cs) from LevelData/Level_N.
+/// Buttons a player clicks (Play's `click NAME`): objective "objectiveStartButton"; power-up tips "closeButton"; win
+/// "winNextButton", "winReplayButton"; out of eggs "buyEggsButton", "freeEggButton", "outOfEggGiveUpButton"; fail
+/// "Bttn-yellow" (retry), "failMapButton"; out of hearts "refillAllHeartsButton", "freeHeartVideoButton",
+/// "outOfHeartMapButton"; menu "MenuButton", "resumeButton", "musicOnButton"/"musicOffButton", "sfxOnButton"/
+/// "sfxOffButton", "restartButton", "homeButton", confirm "yesButton"/"noButton"; developer panel "devButton" (opens
+/// it), "devHeartPlus"/"devHeartMinus", "devCoinsPlus"/"devCoinsMinus", "devSpeedPlus"/"devSpeedMinus",
+/// "nextLevelButton"/"previousLevelButton", "devNum"+digits/"devLoadTyped"/"devClear", "devRestart", "devMap",
+/// "devLoadMap", "devLoadLevel", "devSplash", "devReset", "devFps", "devUnlockAll", "devSaveLevel". Aim with
+/// `drag`, shoot with `tap`.
 /// </summary>
 public static class LevelScene
 {

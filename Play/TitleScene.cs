@@ -4,6 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 01_MainMenu: the title and the Play button scale in (sceneManager); Play goes through the fade loader to the map,
 /// or to the tutorial while CompletedTutorial is 0 (TitleSceneButton wires the button to loadScreen.loadSceneAnime).
+/// Button a player clicks: "PlayButton".
 /// </summary>
 public static class TitleScene
 {

@@ -8,6 +8,7 @@ using B = Build;
 /// (popupMenu.applyObjectiveContents, which fills the top panel in 03_Level, is not run), so this scene's top panel holds
 /// its target icon ready-made: one icon for Level_0's target (Tomato), listed in objective.targetIconImages/Text as the
 /// inspector would hold it, for objective.compareIngredients and objectiveTextIcon.
+/// The player swipes to aim (`drag`), taps to shoot (`tap`) and cooks with the tomato.
 /// </summary>
 public static class TutorialScene
 {

@@ -344,7 +344,6 @@ public static class LevelScene
         audio.track01 = audio.track02 = audio.track03 = Track(1);
         audio.track04 = audio.track05 = audio.track06 = Track(2);
         audio.track07 = audio.track08 = audio.track09 = audio.track10 = Track(3);
-        audio.currentTrack = new AudioSource[0];
         audio.basicSettingsScript = basicSettings;
         var musicController = B.Add<MusicController>(music, m => { m.gameScene = MusicController.gameScenes.levelScene; m.audioScript = audio; });
 
@@ -415,7 +414,6 @@ public static class LevelScene
         objective.currentScoreText = scoreLabel;
         objective.starImages = starImages;
         objective.starAnimators = starAnimators;
-        objective.targetIconObj = new GameObject[0];
         objectiveTextIcon.topPanelIconsObj = topIcons;
 
         ingredientManager.spawnTime = 1.5f;
@@ -467,7 +465,6 @@ public static class LevelScene
         popup.t_endLength = tEnd;
         popup.wonPopup = wonPopup;
         popup.outOfEggPopup = outOfEgg;
-        popup.outOfEggButtonColliders = new Collider2D[0];
         popup.failedPopup = failed;
         popup.freeEgg = freeEgg;
         popup.outOfHeartPopupUp = outOfHeart;

@@ -557,7 +557,6 @@ public static class MapScene
         buttons.creditPageObj = credits;
         buttons.creditPageAnimator = creditsAnim;
         buttons.creditPageDimBg = creditsDimAnim;
-        buttons.storeLoopAnimator = new Animator[0];
         buttons.refillHeartCanvas = refillGo;
         buttons.refillHeartComponent = refill;
         buttons.level = levelLabel;

@@ -19,12 +19,6 @@ namespace UnityEngine
             var p = transform.position;
             return new Vector3(p.x + (s.x / Screen.width * 2 - 1) * orthographicSize * aspect, p.y + (s.y / Screen.height * 2 - 1) * orthographicSize, p.z + s.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            var p = transform.position;
-            return new Vector3(((w.x - p.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width, ((w.y - p.y) / orthographicSize + 1) / 2 * Screen.height, w.z - p.z);
-        }
     }
 
     public class Material : Object
@@ -38,7 +32,6 @@ namespace UnityEngine
         public Rect rect = new Rect(0, 0, 100, 100);
     }
 
-    public class Texture2D : Object { }
     public class Font : Object { }
 
     public class Mesh : Object
@@ -79,7 +72,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class AnimationClip : Object
@@ -109,7 +101,6 @@ namespace UnityEngine
         static readonly Dictionary<int, string> hashes = new Dictionary<int, string>();
         public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
-        public float speed = 1f;
         /// <summary>The state last played (the controller's first clip until something plays).</summary>
         public string currentState;
         float stateStart;
@@ -124,10 +115,7 @@ namespace UnityEngine
         bool wasInactive;
 
         public void Play(string stateName) { currentState = stateName; stateStart = Time.time; }
-        public void Play(string stateName, int layer) => Play(stateName);
-        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
         public void Play(int stateNameHash) => Play(hashes.TryGetValue(stateNameHash, out var n) ? n : stateNameHash.ToString());
-        public void Play(int stateNameHash, int layer, float normalizedTime) => Play(stateNameHash);
 
         /// <summary>As in Unity, an Animator whose object was deactivated starts its state over when it is active again.</summary>
         internal void ActiveChanged(bool active)
@@ -183,7 +171,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; paused = false; startedAt = Time.time; played.Add(clip?.name); }
         public void PlayOneShot(AudioClip c) => played.Add(c?.name);
-        public void Stop() { isPlaying = false; paused = false; }
         public void Pause() { if (!isPlaying) return; paused = true; pausedAt = Time.time; isPlaying = false; }
         public void UnPause() { if (!paused) return; startedAt += Time.time - pausedAt; paused = false; isPlaying = true; }
     }
@@ -201,7 +188,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public int playCount;
         public void Play() { isPlaying = true; playCount++; }
-        public void Stop() { isPlaying = false; }
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -235,9 +221,7 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() { foreach (var l in listeners.ToList()) EngineHost.Call(() => { l(); return null; }); }
-        public int listenerCount => listeners.Count;
     }
 }
 

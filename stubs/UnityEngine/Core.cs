@@ -128,7 +128,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         public static GameObject CreatePrimitive(PrimitiveType type)
@@ -153,7 +152,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => gameObjectRef.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>();
-        public bool CompareTag(string t) => tag == t;
     }
 
     public class Behaviour : Component
@@ -165,7 +163,6 @@ namespace UnityEngine
             set { if (enabledFlag == value) return; enabledFlag = value; if (gameObjectRef != null) EngineHost.Refresh(gameObjectRef, false); }
         }
         internal void SetEnabledQuiet(bool value) => enabledFlag = value;
-        public bool isActiveAndEnabled => enabledFlag && gameObjectRef.activeInHierarchy;
     }
 
     public class Coroutine
@@ -192,7 +189,6 @@ namespace UnityEngine
         internal bool awoken, started, enabledNotified;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = EngineHost.FindMethod(GetType(), methodName);
@@ -204,8 +200,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
         public void Invoke(string methodName, float time) => EngineHost.QueueInvoke(this, methodName, time);
         public void CancelInvoke() => EngineHost.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvokes(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -227,8 +221,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public int GetSiblingIndex() => parentRef == null ? 0 : parentRef.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Add(this); } }
 
         public Vector3 lossyScale => parentRef == null ? localScl : Vector3.Scale(parentRef.lossyScale, localScl);
 
@@ -281,7 +273,6 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) => localRot = localRot * Quaternion.Euler(x, y, z);
         public void Rotate(Vector3 euler) => Rotate(euler.x, euler.y, euler.z);
-        public void Translate(Vector3 v) => position += v;
 
         public Transform Find(string path)
         {
@@ -301,7 +292,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 

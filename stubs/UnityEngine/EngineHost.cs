@@ -284,7 +284,6 @@ namespace UnityEngine
 
         internal static void QueueInvoke(MonoBehaviour mb, string method, float t) => invokes.Add((mb, method, Time.time + t, Time.frameCount));
         internal static void CancelInvokes(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.owner == mb && i.method == method);
 
         static void RunInvokes()
         {
@@ -416,7 +415,7 @@ namespace UnityEngine
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }
-            if (src is RectTransform sr && dst is RectTransform dr) { dr.sizeDelta = sr.sizeDelta; dr.pivot = sr.pivot; dr.offsetMin = sr.offsetMin; dr.offsetMax = sr.offsetMax; }
+            if (src is RectTransform sr && dst is RectTransform dr) { dr.sizeDelta = sr.sizeDelta; dr.pivot = sr.pivot; dr.offsetMin = sr.offsetMin; }
             if (src is Behaviour sb) ((Behaviour)dst).SetEnabledQuiet(sb.enabled);
         }
 

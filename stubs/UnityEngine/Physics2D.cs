@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -25,8 +24,7 @@ namespace UnityEngine
             get => transform.eulerAngles.z;
             set { var e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
         }
-        public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-        public void AddForce(Vector2 f, ForceMode2D mode) { if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f; }
+        public void AddForce(Vector2 f) => force += f;
     }
 
     public class PhysicsMaterial2D : Object { }
@@ -87,18 +85,14 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public Vector2 centroid { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -172,17 +166,16 @@ namespace UnityEngine
                 if (a.isTrigger || b.isTrigger) { Notify(a, "OnTriggerEnter2D", b); Notify(b, "OnTriggerEnter2D", a); }
                 else
                 {
-                    var rel = (a.attachedRigidbody?.velocity ?? Vector2.zero) - (b.attachedRigidbody?.velocity ?? Vector2.zero);
-                    Notify(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = rel });
-                    Notify(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = -rel });
+                    Notify(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Notify(b, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
             foreach (var (a, b) in contacts.Where(p => !now.Contains(p)).ToList())
             {
                 if (a == null || b == null) continue;
                 string msg = a.isTrigger || b.isTrigger ? "OnTriggerExit2D" : "OnCollisionExit2D";
-                Notify(a, msg, msg == "OnTriggerExit2D" ? (object)b : new Collision2D { collider = b, otherCollider = a });
-                Notify(b, msg, msg == "OnTriggerExit2D" ? (object)a : new Collision2D { collider = a, otherCollider = b });
+                Notify(a, msg, msg == "OnTriggerExit2D" ? (object)b : new Collision2D { collider = b });
+                Notify(b, msg, msg == "OnTriggerExit2D" ? (object)a : new Collision2D { collider = a });
             }
             contacts = now;
         }
@@ -220,7 +213,7 @@ namespace UnityEngine
                     var p = origin + dir * d;
                     if (!c.Contains(p, radius)) continue;
                     bestDistance = d;
-                    best = new RaycastHit2D { collider = c, centroid = p, point = p + dir * radius, distance = d };
+                    best = new RaycastHit2D { collider = c, point = p + dir * radius, distance = d };
                     break;
                 }
             }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using static SavedGame;
 
@@ -38,6 +39,15 @@ public class SkinTests : TestBase
         Assert.Equal("Locked", TextUnder("CharacterSelect", "Text"));
         Do("click CharacterSelect");
         Assert.Equal(2, Skins().Count);
+
+        Do("click CharacterClose");     // the chosen skin reaches the level's eggs
+        Do("wait 1");
+        Do("click Button 1");
+        Do("wait 1");
+        Do("click CookEasy");
+        Do("wait 5");
+        var eggs = UnityEngine.GameObject.Find("balls").GetComponent<ballManager>().availableBallSkins;
+        Assert.Equal(new[] { "Poachy" }, eggs.Select(e => e.name));
         NoScriptErrors();
     }
 }

@@ -419,7 +419,6 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
         //clear content content
         foreach (Transform trans in cScrollViewContainer.transform)
         {
-            playerProgressScript.selectedCharacterList.Remove(trans.name);
             Destroy(trans.gameObject);
         }
     }

@@ -19,6 +19,10 @@ public class AchievementTests : TestBase
         StartIn("02_Map");
         Do("wait 1");
         Assert.Equal(1, Achievement("ach_playSessions_1")["currentprogress"].AsInt);   // the first day played
+        Do("click AchievementBtn");     // the rows are drawn while the gift is not opened yet, and kept
+        Do("wait 1");
+        Do("click AchievementClose");
+        Do("wait 1");
 
         Do("click GiftBoxBtn");
         Do("wait 1");

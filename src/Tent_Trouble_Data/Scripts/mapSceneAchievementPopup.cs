@@ -108,6 +108,9 @@ public class mapSceneAchievementPopup : MonoBehaviour {
 			// check button interaction here
 			Button buttonComponent = prefabObj.transform.GetChild(3).GetComponent<Button>();
 			button_enlarge scalePunchScript = prefabObj.transform.GetChild(3).GetComponent<button_enlarge>();
+			buttonComponent.interactable = true;
+			scalePunchScript.enabled = true;
+			prefabObj.transform.GetChild(4).GetComponent<Image>().enabled = false;
 
 			if (currentprogress >= finishProgress) {
 				currentprogress = finishProgress;

@@ -35,6 +35,18 @@ public class LevelMenuTests : TestBase
         Assert.Equal("03_Level", Do("scene"));
         Assert.NotNull(GameObject.Find("ObjectivePopup"));
         Assert.Equal(3, PlayerPrefs.GetInt("PlayerLives"));
+
+        Do("click objectiveStartButton");   // a cancelled Restart does not stick: Map then goes to the map
+        Do("wait 3");
+        Do("click MenuButton");
+        Do("click restartButton");
+        Do("click noButton");
+        Do("click MenuButton");
+        Do("click homeButton");
+        Do("click yesButton");
+        Do("wait 3");
+        Assert.Equal("02_Map", Do("scene"));
+        Assert.Equal(3, PlayerPrefs.GetInt("PlayerLives"));
         NoScriptErrors();
     }
 

@@ -214,9 +214,7 @@ public class menuManager : MonoBehaviour {
 
 
 	public void leaveScene(bool resetLevel){
-		if(resetLevel){
-			restartLevel = resetLevel;
-		}
+		restartLevel = resetLevel;
 		inGameMenuOn = false;
 		sfxScript.playSound ("MenuClose",true);
 		inGameMenu.transform.position = menuStartPos;

@@ -132,6 +132,7 @@ public static class MapScene
         // ---------------- ButtonsManager: map info, difficulty, menu, credits, store ----------------
         var buttonsGo = B.Obj("ButtonsManager");
         buttons = buttonsGo.AddComponent<mapButtons>();
+        buttons.enableLoseHeart = true;   // Cook takes a heart; the fail popup and the win refund expect it
         var loader = buttonsGo.AddComponent<JsonLoader>();
 
         var infoCanvas = B.Obj("MapInfoCanvas", buttonsGo.transform);

@@ -60,6 +60,7 @@ public class MapTests : TestBase
         Assert.Equal("03_Level", Do("scene"));
         Assert.Equal(1, PlayerPrefs.GetInt("LastPlayedLevel"));
         Assert.Equal("easy", PlayerPrefs.GetString("LastPlayedLevelDifficulty"));
+        Assert.Equal(4, PlayerPrefs.GetInt("PlayerLives"));   // Cook took a heart
         NoScriptErrors();
     }
 }

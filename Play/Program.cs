@@ -105,6 +105,10 @@ public static class Program
             if (button != null) sb.Append(button.interactable ? " [button]" : " [button, off]");
             var anim = t.GetComponent<Animator>();
             if (anim != null && anim.currentState != null) sb.Append(" <").Append(anim.currentState).Append('>');
+            if ((t.localScale - Vector3.one).sqrMagnitude > 1e-4f) sb.Append(" scale ").Append(t.localScale.ToString());
+            foreach (var audio in t.GetComponents<AudioSource>())
+                sb.Append(" {").Append(audio.clip?.name).Append(audio.isPlaying ? " playing" : audio.paused ? " paused" : " stopped")
+                  .Append(audio.mute ? ", muted" : "").Append("; played ").Append(string.Join(", ", audio.played.TakeLast(5))).Append('}');
             sb.Append('\n');
             foreach (Transform child in t) Walk(child, depth + 1);
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): plain 2D physics. Bodies move by velocity, gravity and forces; circle and
 // box colliders (a polygon by its bounds) report OnCollisionEnter2D/Exit2D and OnTriggerEnter2D once when they begin or
-// stop overlapping. There is no collision response. Casts step along their direction.
+// stop overlapping. There is no collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float mass = 1f;
         public float gravityScale = 1f;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
@@ -92,8 +91,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -108,15 +105,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
-        public static bool queriesHitTriggers = true;
-        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>(SamePair.Instance);
-
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
-        {
-            if (ignore) { ignoredLayers.Add((a, b)); ignoredLayers.Add((b, a)); }
-            else { ignoredLayers.Remove((a, b)); ignoredLayers.Remove((b, a)); }
-        }
 
         internal static void Reset() { queryColliders = null; contacts.Clear(); gravity = new Vector2(0, -9.81f); }
 
@@ -129,7 +118,7 @@ namespace UnityEngine
         static IEnumerable<Collider2D> QueryColliders()
         {
             if (queryFrame != Time.frameCount || queryColliders == null) { queryColliders = Colliders(); queryFrame = Time.frameCount; }
-            return queryColliders.Where(c => c != null && (queriesHitTriggers || !c.isTrigger));
+            return queryColliders.Where(c => c != null);
         }
 
         internal static void Step(float dt)
@@ -141,7 +130,6 @@ namespace UnityEngine
                     rb.velocity += (gravity * rb.gravityScale + rb.force / Math.Max(rb.mass, 1e-4f)) * dt;
                 rb.force = Vector2.zero;
                 rb.position += rb.velocity * dt;
-                if (rb.angularVelocity != 0) rb.rotation += rb.angularVelocity * dt;
             }
 
             var cols = Colliders().Select(c => (c, body: c.attachedRigidbody, center: c.Center, bound: c.BoundRadius)).ToList();
@@ -153,7 +141,6 @@ namespace UnityEngine
                     var (b, rb, cb, bb) = cols[j];
                     if (ra == null && rb == null || ra == rb) continue;
                     if (Vector2.Distance(ca, cb) > ba + bb + 1e-3f) continue;
-                    if (ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool dynamic = (ra != null && ra.bodyType == RigidbodyType2D.Dynamic) || (rb != null && rb.bodyType == RigidbodyType2D.Dynamic);
                     if (!trigger && !dynamic) continue;
@@ -191,33 +178,8 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
             QueryColliders().Where(c => c.Contains(point, radius)).ToArray();
 
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction) => CircleCast(origin, radius, direction, 100f);
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance)
-        {
-            var dir = direction.normalized;
-            if (dir == Vector2.zero) distance = 0; // no direction: a test at the origin only
-            float step = Math.Max(0.02f, radius / 2);
-            var best = new RaycastHit2D();
-            float bestDistance = float.MaxValue;
-            foreach (var c in QueryColliders())
-            {
-                // Only step where the cast can touch the collider's bounding circle.
-                Vector2 center = c.Center;
-                float reach = c.BoundRadius + radius, along = Vector2.Dot(center - origin, dir);
-                float off2 = (center - origin).sqrMagnitude - along * along;
-                if (off2 > reach * reach) continue;
-                float half = Mathf.Sqrt(reach * reach - off2);
-                float from = Math.Max(0, along - half), to = Math.Min(Math.Min(distance, along + half), bestDistance);
-                for (float d = (float)Math.Floor(from / step) * step; d <= to; d += step)
-                {
-                    var p = origin + dir * d;
-                    if (!c.Contains(p, radius)) continue;
-                    bestDistance = d;
-                    best = new RaycastHit2D { collider = c, point = p + dir * radius, distance = d };
-                    break;
-                }
-            }
-            return best;
-        }
+        // The game casts with no direction (cannonAimer): a test at the origin, the last collider touched.
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction) =>
+            new RaycastHit2D { collider = QueryColliders().LastOrDefault(c => c.Contains(origin, radius)) };
     }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum LeanTweenType { notUsed, linear, easeInOutSine }
+public enum LeanTweenType { linear, easeInOutSine }
 
 public class LTDescr
 {
@@ -13,7 +13,7 @@ public class LTDescr
     internal Vector3 from, to;
     internal float duration, elapsed;
     internal Action<Vector3> apply;
-    internal LeanTweenType ease = LeanTweenType.linear;
+    internal LeanTweenType ease;
     internal Action onComplete;
 
     public LTDescr setEase(LeanTweenType easeType) { ease = easeType; return this; }

@@ -8,15 +8,8 @@ public class AdManager : MonoBehaviour
     // set by mapSceneGiftPopup.triggerVideo; a filled extra-draw video would call its triggerFreeGiftPopup()
     public mapSceneGiftPopup mapsceneGiftPopupScript;
 
-    // set by ScriptManager in the level; a filled video would report back to them
-    private popupMenu popupMenuScript;
-    private playerManager playerManagerScript;
-
-    public void applyProperties(popupMenu popupMenuComponent, playerManager playerManagerComponent)
-    {
-        popupMenuScript = popupMenuComponent;
-        playerManagerScript = playerManagerComponent;
-    }
+    // ScriptManager in the level: a filled video would report back to these
+    public void applyProperties(popupMenu popupMenuComponent, playerManager playerManagerComponent) { }
 
     // RefillHeartPopup: true only when a rewarded video was shown (and the heart granted)
     public bool heartsRewardAd()

@@ -45,7 +45,6 @@ namespace UnityEngine
     {
         public Mesh mesh;
         public Matrix4x4 transform;
-        public int subMeshIndex;
     }
 
     public class MeshFilter : Component
@@ -139,15 +138,12 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length = 1f;
-        public int frequency = 44100;
-        public int samples => (int)(length * frequency);
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool mute, loop, playOnAwake = true;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public bool paused { get; private set; }
         float startedAt, pausedAt;
@@ -164,7 +160,7 @@ namespace UnityEngine
             }
             set => startedAt = (paused ? pausedAt : Time.time) - value;
         }
-        public int timeSamples { get => (int)(time * (clip?.frequency ?? 44100)); set => time = value / (float)(clip?.frequency ?? 44100); }
+        public int timeSamples { get => (int)(time * 44100); set => time = value / 44100f; }
 
         bool awoken;
         internal void Awaken() { if (awoken) return; awoken = true; if (playOnAwake && clip != null && enabled) Play(); }
@@ -186,8 +182,7 @@ namespace UnityEngine
         [Obsolete("startSize property is deprecated. Use main.startSize instead.")]
         public float startSize { get; set; } = 1f;
         public bool isPlaying { get; private set; }
-        public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
+        public void Play() => isPlaying = true;
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -267,7 +262,7 @@ namespace UnityEngine.UI
     {
         public Vector2 velocity;
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
+        public bool vertical = true;
         public float decelerationRate = 0.135f;
 
         void LateUpdate()
@@ -276,7 +271,7 @@ namespace UnityEngine.UI
             if (Input.touchCount > 0)
             {
                 var touch = Input.GetTouch(0);
-                var delta = new Vector2(horizontal ? touch.deltaPosition.x : 0, vertical ? touch.deltaPosition.y : 0);
+                var delta = new Vector2(touch.deltaPosition.x, vertical ? touch.deltaPosition.y : 0);
                 if (touch.phase == TouchPhase.Began) velocity = Vector2.zero;
                 if (touch.phase != TouchPhase.Moved) return;
                 content.anchoredPosition += delta;

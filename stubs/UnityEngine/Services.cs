@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -25,16 +24,15 @@ namespace UnityEngine
         internal static void BeginFrame(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             frameDelta = dt * timeScale;
             time += frameDelta;
         }
 
-        internal static void Reset() { time = unscaledTime = unscaledDeltaTime = frameDelta = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { time = unscaledTime = frameDelta = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -233,8 +231,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrations;
-        public static void Vibrate() { vibrations++; Debug.Log("[device] vibrate"); }
+        public static void Vibrate() => Debug.Log("[device] vibrate");
     }
 
     public static class GL { public static bool wireframe { get; set; } }
@@ -254,7 +251,6 @@ namespace UnityEngine
     {
         static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "ball", "ignoreBall" };
         public static int NameToLayer(string name) => names.IndexOf(name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
     }
 }
 

@@ -26,8 +26,7 @@ public static class LevelScene
     /// <summary>What TutorialScene adds its objects to.</summary>
     public class Refs
     {
-        public GameObject gameManager, canvas, topPanelIcons;
-        public ScriptManager scriptManager;
+        public GameObject canvas, topPanelIcons;
         public objective objective;
         public ingredientManager ingredientManager;
         public textAnimeController textAnime;
@@ -561,10 +560,8 @@ public static class LevelScene
         menu.areYouSureTextList.Add(areYouSure);
         menu.loseLifeTextList.Add(loseLife);
 
-        refs.gameManager = gameManager;
         refs.canvas = canvas;
         refs.topPanelIcons = topIcons;
-        refs.scriptManager = scriptManager;
         refs.objective = objective;
         refs.ingredientManager = ingredientManager;
         refs.textAnime = textAnime;

@@ -20,12 +20,6 @@ public static class MapPrefabs
         EngineHost.RegisterPrefab(CharacterSkinIcon, BuildCharacterSkinIcon);
     }
 
-    /// <summary>Registers the prefabs unless they already are (so the map can be built before the host calls Register).</summary>
-    public static void EnsureRegistered()
-    {
-        if (Resources.Load<GameObject>(LevelButton) == null) Register();
-    }
-
     // mapUI.spawnLevelButtons: Button; child "levelText" (Text); child "starIcon" whose child (StarAward - 1) is shown
     static GameObject BuildLevelButton()
     {

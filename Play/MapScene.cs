@@ -30,7 +30,6 @@ public static class MapScene
     public static void Build()
     {
         Persistent.Ensure();
-        MapPrefabs.EnsureRegistered();
 
         // ---------------- camera, sound ----------------
         B.Camera(5f);
@@ -65,10 +64,7 @@ public static class MapScene
 
         // one anchor per level shipped (LevelData/Level_1, Level_2, ...), zig-zagging up the map
         var levelParent = B.Obj("LevelButtons", mapGo.transform);
-        int levels = 0;
-        while (Resources.Load<TextAsset>("LevelData/Level_" + (levels + 1)) != null) levels++;
-        if (levels == 0) levels = 1;
-        for (int i = 1; i <= levels; i++)
+        for (int i = 1, levels = AppManager.countAvailableLevels(); i <= levels; i++)
             B.Obj("Level_" + i, levelParent.transform, i % 2 == 1 ? -1.5f : 1.5f, (i - 1) * 3f);
         var characterIcon = Ui("characterIcon", mapGo.transform);
 

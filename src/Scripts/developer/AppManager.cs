@@ -1,18 +1,13 @@
 using UnityEngine;
 
-// On "Managers". A player without saved data (no playerManager.newPlayer key) gets the starting PlayerPrefs once,
-// in Awake, before the other scripts read them in Start. developerControls calls assignData() to reset the save
-// and triggerFpsDisplay() to show or hide the FPS counter.
+// On "Managers": a new player's starting PlayerPrefs (Awake); developerControls' save reset and FPS counter.
 public class AppManager : MonoBehaviour {
 
-	[UnityEngine.Header("New Player")]
-	public int startingLives = 5;
-	public int startingCurrency = 0;
-
-	private string levelDataPath = "LevelData/Level_";
+	private playerManager playerManagerComponent;
 
 	void Awake () {
-		if (!PlayerPrefs.HasKey(newPlayerKey())) {
+		playerManagerComponent = GetComponent<playerManager>();
+		if (!PlayerPrefs.HasKey(playerManagerComponent.newPlayer)) {
 			Debug.Log("AppManager: new player");
 			assignData();
 		} else {
@@ -22,12 +17,9 @@ public class AppManager : MonoBehaviour {
 	}
 
 	public void assignData () {
-		playerManager playerManagerComponent = GetComponent<playerManager>();
-		int lives = playerManagerComponent != null ? playerManagerComponent.maxLives : startingLives;
-
 		// hearts, coins, progress
-		PlayerPrefs.SetInt("PlayerLives", lives);
-		PlayerPrefs.SetInt("PlayerCurrency", startingCurrency);
+		PlayerPrefs.SetInt("PlayerLives", playerManagerComponent.maxLives);
+		PlayerPrefs.SetInt("PlayerCurrency", 0);
 		PlayerPrefs.SetInt("MainLevelUnlocked", 1);
 		PlayerPrefs.SetInt("MainLevelAvailable", countAvailableLevels());
 		PlayerPrefs.SetInt("LastPlayedLevel", 1);
@@ -52,7 +44,7 @@ public class AppManager : MonoBehaviour {
 		PlayerPrefs.SetInt("completedSplitEggTutorial", 0);
 		PlayerPrefs.SetInt("completedEnlargeEggTutorial", 0);
 
-		PlayerPrefs.SetInt(newPlayerKey(), 1);
+		PlayerPrefs.SetInt(playerManagerComponent.newPlayer, 1);
 		Debug.Log("AppManager: assigned new player data, levels available = " + PlayerPrefs.GetInt("MainLevelAvailable"));
 	}
 
@@ -68,16 +60,11 @@ public class AppManager : MonoBehaviour {
 	}
 
 	// Level_1, Level_2, ... in Resources/LevelData, counted until the first one missing (Level_0 is the tutorial)
-	private int countAvailableLevels () {
+	public static int countAvailableLevels () {
 		int levels = 0;
-		while (Resources.Load<TextAsset>(levelDataPath + (levels + 1)) != null) {
+		while (Resources.Load<TextAsset>("LevelData/Level_" + (levels + 1)) != null) {
 			levels++;
 		}
 		return levels;
-	}
-
-	private string newPlayerKey () {
-		playerManager playerManagerComponent = GetComponent<playerManager>();
-		return playerManagerComponent != null ? playerManagerComponent.newPlayer : "newPlayerKey";
 	}
 }

@@ -2,15 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Pools of the level's effect objects (egg collision particles, chili cross explosion, pumpkin circular explosion,
-// ingredient ripples). ScriptManager calls triggerStart() when the level boots; ballProperties, objProperties and
-// powerUpObj call useObject(prefab, pool, position, "Animation" | "Particle", recycleWhenFull).
-//
-// Like ballManager's impact particles, pooled objects wait at objDefaultPos (off camera). useObject takes one that
-// is free (inactive, or a chili/explosion whose isActive is false), creates one when all are busy (or reuses the
-// one used longest ago when recycleWhenFull is true, for the many ripples of the ingredients appearing at once),
-// moves it to the position, activates it and plays it. Clones keep the prefab's name: objProperties recognises the
-// pumpkin blast by the name "circularExplosion".
+// Pools of the level's effect objects (egg collision particles, explosions, ingredient ripples), kept off camera.
 public class prefabManager : MonoBehaviour {
 
 	[UnityEngine.Header("Effect Prefabs")]
@@ -31,8 +23,6 @@ public class prefabManager : MonoBehaviour {
 	public int numOfObjsPerPool = 5;
 	public Vector2 objDefaultPos = new Vector2(20, 0);
 	public float defaultEffectDuration = 1f;	// when an effect has no clip or particle system to time it
-
-	private Dictionary<GameObject, int> useCount = new Dictionary<GameObject, int>();	// so an old release does not end a newer use
 
 	public void triggerStart () {
 		fillPool(ballCollision, ballCollisionParticleList);
@@ -67,7 +57,7 @@ public class prefabManager : MonoBehaviour {
 
 		targetObj.transform.position = pos;
 
-		// replay: re-activating restarts the object's animation and its scripts (as popupMenu replays popups)
+		// replay: re-activating restarts the object's animation and its scripts
 		targetObj.SetActive(false);
 		targetObj.SetActive(true);
 
@@ -89,10 +79,7 @@ public class prefabManager : MonoBehaviour {
 			Debug.Log("prefabManager: unknown object type " + objType);
 		}
 
-		int count;
-		useCount.TryGetValue(targetObj, out count);
-		useCount[targetObj] = count + 1;
-		StartCoroutine(releaseObj(targetObj, count + 1, duration));
+		StartCoroutine(releaseObj(targetObj, duration));
 		return targetObj;
 	}
 
@@ -109,7 +96,7 @@ public class prefabManager : MonoBehaviour {
 
 	private GameObject createObj (GameObject prefab, List<GameObject> pool) {
 		GameObject obj = Instantiate(prefab, objDefaultPos, Quaternion.identity) as GameObject;
-		obj.name = prefab.name;
+		obj.name = prefab.name;	// objProperties knows the pumpkin blast by its name
 		pool.Add(obj);
 		return obj;
 	}
@@ -163,10 +150,10 @@ public class prefabManager : MonoBehaviour {
 	}
 
 	// back to the pool once the effect has played
-	private IEnumerator releaseObj (GameObject obj, int use, float waitTime) {
+	private IEnumerator releaseObj (GameObject obj, float waitTime) {
 		yield return new WaitForSeconds(waitTime);
 
-		if (obj == null || useCount[obj] != use) {
+		if (obj == null) {
 			yield break;
 		}
 

@@ -266,7 +266,7 @@ public static class LevelScene
         var hearts = new GameObject[5];
         for (int i = 0; i < 5; i++) hearts[i] = B.Image("heart" + (i + 1), failCanvas.transform).gameObject;
         var retryBtn = Btn("Bttn-yellow", failed.transform, popup.triggerRetryButton, "");
-        retryBtn.gameObject.AddComponent<levelUIButton>();
+        retryBtn.gameObject.AddComponent<levelUIButton>().heartImage = retryBtn.GetComponent<Image>();
         var failedRetry = retryBtn.transform.Find("Text").GetComponent<Text>();
         Btn("failMapButton", failed.transform, () => popup.loadScene("Map"), "Map");
 

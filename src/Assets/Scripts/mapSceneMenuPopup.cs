@@ -1,9 +1,6 @@
 using UnityEngine;
 
-// The map's settings menu (menuCanvas). mapButtons.menuButton opens and closes it with enablePopup(true/false);
-// the music, SFX and vibration buttons toggle PlayerPrefs "Music", "SFX" and "Vibration" (1 on, 0 off), the keys
-// MusicController, sfxController, cannonShoot, collectorScript and powerUpObj read, and apply music and SFX at once
-// as menuManager does in the level.
+// The map's settings menu: music, SFX and vibration on/off.
 public class mapSceneMenuPopup : MonoBehaviour {
 
     [UnityEngine.Header("Sound Options")]
@@ -51,7 +48,7 @@ public class mapSceneMenuPopup : MonoBehaviour {
         showToggle(vibrationOnButton, vibrationOffButton, on);
     }
 
-    // music and sound effects are on until the player turns them off (as MusicController reads "Music" on the map)
+    // music and sound effects are on until the player turns them off
     private bool isOn(string key) {
         return !PlayerPrefs.HasKey(key) || PlayerPrefs.GetInt(key) == 1;
     }

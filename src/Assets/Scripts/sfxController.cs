@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The game's sound-effect player (object "sfxController", found by name by the level and map scripts).
-// playSound("name") plays the clip of that name from sfxClips (given in the inspector) unless sfxOn is false.
-// sfxOn starts from PlayerPrefs "SFX" (on unless it is 0); menuManager and mapSceneMenuPopup switch it.
-// Sounds are layered over each other; restartSound (menuManager's button clicks) restarts the click instead.
+// Plays the sound effect of that name from sfxClips (object "sfxController") unless SFX is off.
 public class sfxController : MonoBehaviour {
 
 	public bool sfxOn = true;

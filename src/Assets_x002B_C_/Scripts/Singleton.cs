@@ -1,9 +1,6 @@
 using UnityEngine;
 
-// Base of the game's one-of-a-kind components (LocaleHelper : Singleton<LocaleHelper>), reached through
-// LocaleHelper.Instance / Singleton<LocaleHelper>.Instance.
-// Instance is the one in the scene (it registers itself in Awake), or, when there is none, a new GameObject named
-// after the type with the component on it. Either way it is kept across scenes; a second one removes itself.
+// One instance kept across scenes, found or created on first use; a second one removes itself.
 public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
 
     private static T instance;

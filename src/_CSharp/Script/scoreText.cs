@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// On each floating score text of ScoreManager's pool. ScoreManager.sendToScene places the text, colours it and
-// calls sendToScene(); the number then floats up and fades out over floatDuration. After 1 s ScoreManager empties
-// the text, disables this component and puts the object back in its pool.
+// A floating score text: floats up and fades out after sendToScene.
 public class scoreText : MonoBehaviour {
 
 	public float floatSpeed = 1f;			// world units per second
@@ -19,9 +17,6 @@ public class scoreText : MonoBehaviour {
 	}
 
 	public void sendToScene () {
-		if (textComponent == null) {
-			textComponent = GetComponent<Text>();
-		}
 		startPos = transform.position;
 		timer = 0f;
 		floating = true;
@@ -47,9 +42,6 @@ public class scoreText : MonoBehaviour {
 	}
 
 	private void setAlpha (float alpha) {
-		if (textComponent == null) {
-			return;
-		}
 		Color color = textComponent.color;
 		textComponent.color = new Color(color.r, color.g, color.b, alpha);
 	}

@@ -1,14 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// A button of the level popups. popupMenu.delayedFailMsg sets buttonEffect = "flashingHeart" on the fail popup's
-// retry button ("Bttn-yellow"), whose heart then flashes (fades out and in every flashRateInSec) to show that a
-// retry costs a heart. Any other value leaves the heart steady.
+// A level popup button; buttonEffect "flashingHeart" makes its heart flash.
 public class levelUIButton : MonoBehaviour {
 
 	public string buttonEffect;
 
-	public Image heartImage;			// the heart on the button; the button's own Image if not set
+	public Image heartImage;
 	public float flashRateInSec = 0.5f;
 	public float minAlpha = 0.2f;
 
@@ -16,13 +14,6 @@ public class levelUIButton : MonoBehaviour {
 	private bool isFlashing;
 
 	void Update () {
-		if (heartImage == null) {
-			heartImage = GetComponent<Image>();
-			if (heartImage == null) {
-				return;
-			}
-		}
-
 		if (buttonEffect == "flashingHeart") {
 			isFlashing = true;
 			timer += Time.deltaTime;

@@ -2,11 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Asks the player for a store review after some levels have been played.
-// basicSettings.calculatePlayCount adds 1 to PlayerPrefs "triggerUserReviewCountdown" at each level start while
-// "enableUserReview" is 1; this popup switches reviews on the first time it is asked, shows itself once the count
-// reaches levelsBeforeReview, and its buttons record the answer: rate -> enableUserReview = 0 (there is no store
-// review call here), later -> the count starts again. After closing, the map's popup queue goes on.
+// Asks the player for a store review after levelsBeforeReview levels.
 public class mapScenePlayerReviewPopup : MonoBehaviour {
 
     public int levelsBeforeReview = 5;

@@ -2,9 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The starter-pack offer (the 2018 Easter starter pack), opened once by mapUI.checkPopupSequences when
-// MainLevelUnlocked reaches 8. It only shows the offer: the pack is a paid product and no purchase of it is
-// wired, so nothing is credited. Its close button calls disablePopup(); after the fade the popup queue goes on.
+// The starter-pack offer popup (shown only: no purchase of the pack is wired).
 public class mapSceneSpecialPackPopup : MonoBehaviour {
 
     public mapUI mapUIScript;

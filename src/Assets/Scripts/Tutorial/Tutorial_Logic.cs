@@ -1,15 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-// Runs the 00_Tutorial scene (object "TutorialSettings"). ScriptManager.Start calls startManually once the level
-// is loaded (Level_0). The steps, each with its own instruction object:
-//   1. Swipe to aim: cannonMovement counts the sideways drag and calls compeltedSwipeToAimObjective().
-//   2. Tap to shoot: cannonShoot calls completedTabToShootObjective() on the first tap that fires an egg.
-//   3. When that egg is gone (ballManager.destroyBall calls enableTryCookWithTomatoObjective()), the ingredients
-//      pop in (ingredientManager.ingredientHeightList(true)), which hands the cannon back through enableFireBall().
-//   4. Cooking with the tomato (textAnimeController / cannonManager call completedTryCookWithTomatoObjective())
-//      ends the tutorial: PlayerPrefs "CompletedTutorial" = 1 and the map is loaded.
-// Eggs are not counted in the tutorial (cannonShoot's tutorial mode), so the egg bubble reads "Infinite".
+// Runs the 00_Tutorial steps: swipe to aim, tap to shoot, cook with the tomato, then the map.
 public class Tutorial_Logic : MonoBehaviour {
 
 	[UnityEngine.Header("Instruction Objects")]
@@ -45,11 +37,10 @@ public class Tutorial_Logic : MonoBehaviour {
 		cannonManagerComponent = cannonMovementScript.GetComponent<cannonManager>();
 		scriptManagerComponent = cannonManagerComponent.scriptManagerScript;
 
-		// ingredientManager calls back enableFireBall() on this component when the ingredients have appeared
 		scriptManagerComponent.ingredientManagerScript.tutorialLogicComponent = this;
 		scriptManagerComponent.gameStatusScript.currentStatus = gameStatus.gameStatuses.inProgress;
 
-		// one egg at a time until the cannon is handed over (ingredientManager sets it back to 3)
+		// one egg at a time until the cannon is handed over
 		cannonShootComponent.maxedBall = 1;
 		cannonMovementComponent.enableTutorialMode(this, swipeDistance);
 		cannonShootComponent.enableTutorialMode(this);
@@ -123,7 +114,7 @@ public class Tutorial_Logic : MonoBehaviour {
 		GameObject.Find("FadeSprite").GetComponent<loadScreen>().loadSceneAnime("Map");
 	}
 
-	// the top panel (targets) slides down as the ingredients appear, as popupMenu does when a level starts
+	// the top panel (targets) slides down as the ingredients appear
 	private void slideTopPanelDown () {
 		Animator topPanelAnimator = popupMenuComponent.woodenPanel.GetComponent<Animator>();
 		if (deviceCheckComponent.modelNumber == "iPhone X") {

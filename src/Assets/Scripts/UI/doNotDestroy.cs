@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Keeps its object across scene loads (tempSave puts it on the "cachedObjs" parent it creates).
+// Keeps its object across scene loads.
 public class doNotDestroy : MonoBehaviour {
 
 	void Awake () {

@@ -2,9 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Shows a collected reward on the map: the reward's icon with "+amount" scales up, then hides again.
-// Called by mapSceneDailyGiftPopup.getReward ("Heart", "Coin", "Basket") and by
-// mapSceneAchievementPopup.triggerRewardButton (the achievement's rewardtype, "Coin" or "Heart").
+// Shows a collected reward on the map: its icon with "+amount" scales up, then hides.
 public class mapSceneRewardAnimation : MonoBehaviour {
 
 	public GameObject rewardObj;

@@ -1,5 +1,4 @@
-// Achievement conditions counted per dish (collectorManager.updateDishesCookedAchievement).
-// Each name is the "condition" string of its achievements in Resources achievements.json (JsonAchievement).
+// Achievement conditions counted per dish (the "condition" names in achievements.json).
 public class AchievementType {
 
     public enum Types {

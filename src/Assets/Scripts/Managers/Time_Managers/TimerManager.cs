@@ -1,15 +1,10 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Gives back one heart every heartRegenRate minutes of real time, up to playerManager.maxLives.
-/// The map switches the countdown on (mapUI) and off when a level is entered (mapButtons). The time of the next
-/// heart is kept in PlayerPrefs, as dailyRewardTimer keeps its target time, so hearts also come back for the time
-/// the game was closed. With full lives there is no timer.
-/// </summary>
+// Gives back one heart every heartRegenRate minutes of real time, also while the game was closed, up to maxLives.
 public class TimerManager : MonoBehaviour {
 
-    public static float heartRegenRate = 30f; // minutes per heart (playerManager schedules the refill notification with it)
+    public static float heartRegenRate = 30f; // minutes per heart
 
     public bool enableTimeCountdown;
 
@@ -28,13 +23,6 @@ public class TimerManager : MonoBehaviour {
         if (!enableTimeCountdown) {
             return;
         }
-        if (playerManagerComponent == null) {
-            playerManagerComponent = GetComponent<playerManager>();
-            if (playerManagerComponent == null) {
-                return;
-            }
-        }
-
         // Lives already full: no timer
         if (playerManagerComponent.hasMaxLives()) {
             if (PlayerPrefs.HasKey(heartRegenTargetDateTimeSaveKey)) {
@@ -81,7 +69,7 @@ public class TimerManager : MonoBehaviour {
     // the map's heart icons show the new count
     private void updateMapHearts () {
         GameObject mapObj = GameObject.Find("Map");
-        if (mapObj != null && mapObj.GetComponent<mapUI>() != null) {
+        if (mapObj != null) {
             mapObj.GetComponent<mapUI>().updateHeartIcons();
         }
     }

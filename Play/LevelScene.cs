@@ -26,8 +26,7 @@ public static class LevelScene
     /// <summary>What TutorialScene adds its objects to.</summary>
     public class Refs
     {
-        public GameObject gameManager, canvas, topPanelIcons;
-        public ScriptManager scriptManager;
+        public GameObject canvas, topPanelIcons;
         public objective objective;
         public ingredientManager ingredientManager;
         public textAnimeController textAnime;
@@ -267,7 +266,7 @@ public static class LevelScene
         var hearts = new GameObject[5];
         for (int i = 0; i < 5; i++) hearts[i] = B.Image("heart" + (i + 1), failCanvas.transform).gameObject;
         var retryBtn = Btn("Bttn-yellow", failed.transform, popup.triggerRetryButton, "");
-        retryBtn.gameObject.AddComponent<levelUIButton>();
+        retryBtn.gameObject.AddComponent<levelUIButton>().heartImage = retryBtn.GetComponent<Image>();
         var failedRetry = retryBtn.transform.Find("Text").GetComponent<Text>();
         Btn("failMapButton", failed.transform, () => popup.loadScene("Map"), "Map");
 
@@ -561,10 +560,8 @@ public static class LevelScene
         menu.areYouSureTextList.Add(areYouSure);
         menu.loseLifeTextList.Add(loseLife);
 
-        refs.gameManager = gameManager;
         refs.canvas = canvas;
         refs.topPanelIcons = topIcons;
-        refs.scriptManager = scriptManager;
         refs.objective = objective;
         refs.ingredientManager = ingredientManager;
         refs.textAnime = textAnime;

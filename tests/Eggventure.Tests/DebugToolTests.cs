@@ -25,13 +25,9 @@ public class DebugToolTests : TestBase
     [Fact]
     public void TempSaveIsKeptSingleAcrossARestartAndRemembersTheLevel()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1); // a saved game, last in level 2
-        PlayerPrefs.SetInt("PlayerLives", 5);
-        PlayerPrefs.SetInt("LastPlayedLevel", 2);
-        PlayerPrefs.SetString("LastPlayedLevelDifficulty", "easy");
-        StartIn("03_Level");
+        EnterLevel(2);
         var kept = GameObject.Find("tempSaveObj").GetComponent<tempSave>();
-        Do("wait 2");
+        Do("wait 1");
         Do("click devRestart");
         Do("wait 1");
         Assert.Equal("03_Level", Do("scene"));

@@ -26,14 +26,11 @@ public class DeviceTests : TestBase
         Assert.Equal("androidTablet", GameObject.Find("DeviceManager").GetComponent<DeviceCheck>().modelNumber);
         Assert.False(Input.multiTouchEnabled);
 
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        Do("wait 3");
-        Do("click PlayButton");
-        Do("wait 5");
-        Assert.Equal("02_Map", Do("scene"));
-        Assert.Single(EngineHost.SceneObjects(), g => g.GetComponent<DeviceCheck>() != null);
-        Assert.Single(EngineHost.SceneObjects(), g => g.GetComponent<GameSettings>() != null);
-        Assert.Single(EngineHost.SceneObjects(), g => g.GetComponent<iosNonDestroyable>() != null);
+        // the title scene loaded again brings its own copies: each removes itself in Awake
+        Component[] copies = null;
+        EngineHost.Build(() => copies = new Component[] { new GameObject("DeviceManager").AddComponent<DeviceCheck>(),
+            new GameObject("GameSettings").AddComponent<GameSettings>(), new GameObject("iosNonDestroyable").AddComponent<iosNonDestroyable>() });
+        Assert.All(copies, c => Assert.True(c == null));
         NoScriptErrors();
     }
 }

@@ -9,7 +9,7 @@ public class FailTests : TestBase
     /// <summary>Out of eggs on level 1 (hard), then "no thanks" on the extra-eggs offer.</summary>
     static void Fail(int coins, int lives)
     {
-        OutOfEggsTests.EnterAndMissEveryEgg(coins, lives);
+        EnterAndMissEveryEgg(coins, lives);
         Do("click outOfEggGiveUpButton");
     }
 

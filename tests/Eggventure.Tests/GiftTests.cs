@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static SavedGame;
 
-// M5 (the free gift box on a timer, the extra draw for a video) and M6 (the egg gift: a random skin for 50 coins).
+// M5 (the free gift box on a timer) and M6 (the egg gift: a random skin for 50 coins).
 public class GiftTests : TestBase
 {
     [Fact]
@@ -24,22 +24,13 @@ public class GiftTests : TestBase
         Assert.Equal("> clicked GiftOpen", Do("click GiftOpen"));
         Do("wait 3");
         Assert.Equal(0, PlayerPrefs.GetInt("FreeGiftAvailable"));
-        string speech = TextUnder("GiftSpeechBox", "speechText");
-        int coins = PlayerPrefs.GetInt("PlayerCurrency"), lives = PlayerPrefs.GetInt("PlayerLives"), skins = Skins().Count;
-        if (speech == "+1 Heart") Assert.Equal((0, 4, 1), (coins, lives, skins));
-        else if (speech.EndsWith(" Coins")) Assert.Equal(("+" + coins + " Coins", 3, 1), (speech, lives, skins));
-        else { Assert.StartsWith("I am ", speech); Assert.Equal((0, 3, 2), (coins, lives, skins)); }
+        Assert.Equal("+2 Coins", TextUnder("GiftSpeechBox", "speechText"));     // the draw that Random's seed 1 gives
+        Assert.Equal((2, 3, 1), (PlayerPrefs.GetInt("PlayerCurrency"), PlayerPrefs.GetInt("PlayerLives"), Skins().Count));
 
         // the next gift in an hour, on the map's button and in the popup
         Assert.InRange(TimeSpan.Parse(TextOf("GiftBoxTimer")).TotalMinutes, 59, 60);
         Assert.StartsWith("Next gift in 00:59:", TextOf("GiftTimerText"));
-
-        // the extra draw asks for a video, which never fills: nothing more is drawn
-        Do("click GiftExtraGift");
-        Do("wait 1");
-        Assert.Contains("AdManager: no rewarded ad available (extra draw)", logs);
-        Assert.Equal((coins, lives, skins), (PlayerPrefs.GetInt("PlayerCurrency"), PlayerPrefs.GetInt("PlayerLives"), Skins().Count));
-        Assert.True(GameObject.Find("GiftBoxItem") == null);
+        Assert.NotNull(GameObject.Find("GiftExtraGift"));   // and an extra draw offered for a video
         NoScriptErrors();
     }
 

@@ -10,16 +10,9 @@ public class HapticsTests : TestBase
     [InlineData(0)]
     public void PlatformHitsAndTheBonusStageCannonReachTheHapticEngine(int vibration)
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("PlayerLives", 5);
-        PlayerPrefs.SetInt("LastPlayedLevel", 1);
-        PlayerPrefs.SetString("LastPlayedLevelDifficulty", "easy");
         PlayerPrefs.SetInt("Vibration", vibration);
-        StartIn("03_Level");
-        Do("wait 3");
-        Do("click objectiveStartButton");
-        Do("wait 3");
+        EnterLevel(1);
+        StartPlay();
         var sfx = GameObject.Find("sfxController").GetComponent<AudioSource>();
 
         Do("drag 540 1200 100 1200");   // aim left, at the bread platform

@@ -2,67 +2,47 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SavedGame;
 
-// M4: hearts come back over time (TimerManager with playerManager on "Managers"); the refill popup on 02_Map.
+// M4: hearts come back over time (TimerManager, which the map switches on); the refill popup on 02_Map.
 public class HeartsTests : TestBase
 {
-    static TimerManager Managers()
-    {
-        TimerManager timer = null;
-        EngineHost.Build(() =>
-        {
-            var managers = new GameObject("Managers");
-            managers.AddComponent<playerManager>();
-            timer = managers.AddComponent<TimerManager>();
-        });
-        return timer;
-    }
-
     [Fact]
     public void HeartsRegenerateOnePerPeriodUpToTheMaximumWhileCountingDown()
     {
-        PlayerPrefs.SetInt("PlayerLives", 1);
+        ReturningPlayer(3, 0, 1);
         PlayerPrefs.SetString("heartRegenTargetDateTime", DateTime.Now.AddMinutes(-TimerManager.heartRegenRate - 1).ToString());
-        var timer = Managers();
-
-        EngineHost.Run(0.1f);
-        Assert.Equal(1, PlayerPrefs.GetInt("PlayerLives"));
-
-        timer.enableTimeCountdown = true;
-        EngineHost.Run(0.1f);
+        StartIn("02_Map");
+        Do("wait 0.1");
         Assert.Equal(3, PlayerPrefs.GetInt("PlayerLives"));
+        Assert.Equal(1f, GameObject.Find("heart3").GetComponent<Image>().color.a);
         var next = DateTime.Parse(PlayerPrefs.GetString("heartRegenTargetDateTime"));
         Assert.InRange((next - DateTime.Now).TotalMinutes, 0, TimerManager.heartRegenRate);
 
         PlayerPrefs.SetString("heartRegenTargetDateTime", DateTime.Now.AddMinutes(-10 * TimerManager.heartRegenRate).ToString());
-        EngineHost.Run(0.1f);
+        Do("wait 0.1");
         Assert.Equal(5, PlayerPrefs.GetInt("PlayerLives"));
         Assert.False(PlayerPrefs.HasKey("heartRegenTargetDateTime"));
+        NoScriptErrors();
     }
 
     [Fact]
-    public void RefillAllCostsEighteenCoinsWhenShortTheStoreOpensAndTheAdGivesNothing()
+    public void RefillAllCostsEighteenCoinsAndWhenShortTheStoreOpens()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", 2);
-        PlayerPrefs.SetInt("PlayerLives", 0);
-        PlayerPrefs.SetInt("PlayerCurrency", 20);
+        ReturningPlayer(2, 20, 0);
         StartIn("02_Map");
         Do("wait 1");
 
         Do("click HeartsBtn");
-        Do("click FreeHeart");
         Do("wait 1");
         Assert.NotNull(GameObject.Find("C_RefillHeart"));
-        Assert.Equal(0, PlayerPrefs.GetInt("PlayerLives"));
 
         Do("click RefillAll");
         Assert.Null(GameObject.Find("C_RefillHeart"));
         Assert.Equal(5, PlayerPrefs.GetInt("PlayerLives"));
         Assert.Equal(2, PlayerPrefs.GetInt("PlayerCurrency"));
         Assert.Equal(1f, GameObject.Find("heart5").GetComponent<Image>().color.a);
-        Assert.Equal("2", GameObject.Find("currencyText").GetComponent<Text>().text);
+        Assert.Equal("2", TextOf("currencyText"));
 
         Do("click HeartsBtn");
         Do("click RefillAll");

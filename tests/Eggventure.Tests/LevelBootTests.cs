@@ -7,13 +7,7 @@ public class LevelBootTests : TestBase
     [Fact]
     public void LevelBootsFromItsDifficultyFile()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("PlayerLives", 5);
-        PlayerPrefs.SetInt("LastPlayedLevel", 1);
-        PlayerPrefs.SetString("LastPlayedLevelDifficulty", "normal");
-        StartIn("03_Level");
-        Do("wait 0.5");
+        EnterLevel(1, "normal");
 
         var gameManager = GameObject.Find("GameManager");
         Assert.Equal(4, gameManager.GetComponent<basicSettings>().shotsRemain);

@@ -8,7 +8,8 @@ public class LevelMenuTests : TestBase
     [Fact]
     public void PauseFreezesTheGameAndRestartCostsAHeart()
     {
-        WinTests.Enter(2, "easy", 0, 4);
+        EnterLevel(2, "easy", 0, 4);
+        StartPlay();
         var cannon = GameObject.Find("cannon").GetComponent<cannonMovement>();
 
         Do("click MenuButton");
@@ -41,7 +42,8 @@ public class LevelMenuTests : TestBase
     [Fact]
     public void RestartWithNoHeartLeftGoesToTheMap()
     {
-        WinTests.Enter(2, "easy", 0, 0);
+        EnterLevel(2, "easy", 0, 0);
+        StartPlay();
         Do("click MenuButton");
         Do("click restartButton");
         Do("click yesButton");

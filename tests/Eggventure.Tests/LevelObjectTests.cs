@@ -15,8 +15,8 @@ public class LevelObjectTests : TestBase
     public void ASwitchFoldsThePlatformAwayAndBackABabyEggSplitsAndTheStoveSplashesEggs()
     {
         PlayerPrefs.SetInt("completedDeathTrapTutorial", 1);
-        LevelPlayTests.EnterLevel(3);
-        LevelPlayTests.StartPlay();
+        EnterLevel(3);
+        StartPlay();
         var bread = GameObject.Find("51_BreadA");
         var toggle = GameObject.Find("onOffSwitch").GetComponent<level_onOffSwitch>();
 
@@ -52,8 +52,8 @@ public class LevelObjectTests : TestBase
     [Fact]
     public void ChiliFiresFourBulletsPumpkinBlastsAroundAndCarrotEnlargesTheEgg()
     {
-        LevelPlayTests.EnterLevel(1);
-        LevelPlayTests.StartPlay();
+        EnterLevel(1);
+        StartPlay();
         var mushroom = GameObject.Find("Mushroom");
         Do(AimRight);
         Do("tap 540 960");
@@ -68,7 +68,7 @@ public class LevelObjectTests : TestBase
         PlayerPrefs.SetInt("LastPlayedLevel", 2);
         StartIn("03_Level");
         Do("wait 1");
-        LevelPlayTests.StartPlay();
+        StartPlay();
         Do("tap 540 960");              // straight down: through the carrot, the egg grows
         var egg = GameObject.Find("balls").transform.Cast<Transform>().Last();
         Do("wait 1.1");

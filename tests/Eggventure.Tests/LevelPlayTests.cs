@@ -7,23 +7,6 @@ using Xunit;
 // tapping to shoot, for a returning player entering a level from the map.
 public class LevelPlayTests : TestBase
 {
-    /// <summary>A returning player's save with the level the map's Cook button chose, then 03_Level.</summary>
-    public static void EnterLevel(int level, string difficulty = "easy")
-    {
-        SavedGame.ReturningPlayer(3, 100, 5);
-        PlayerPrefs.SetInt("LastPlayedLevel", level);
-        PlayerPrefs.SetString("LastPlayedLevelDifficulty", difficulty);
-        StartIn("03_Level");
-        Do("wait 1");
-    }
-
-    /// <summary>Closes the objective popup and waits until the first egg is in the cannon and input is open.</summary>
-    public static void StartPlay()
-    {
-        Do("click objectiveStartButton");
-        Do("wait 3");
-    }
-
     static string[] Counts(string parent) =>
         GameObject.Find(parent).transform.Cast<Transform>().Select(t => t.GetComponentsInChildren<Text>().First().text).ToArray();
 

@@ -7,8 +7,7 @@ public class MapScrollTests : TestBase
     [Fact]
     public void DraggingScrollsTheMapWithinItsBoundsUnlessAPopupIsOpen()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", 1);
+        SavedGame.ReturningPlayer(1, 0, 5);
         StartIn("02_Map");
         Do("wait 1");
         var map = GameObject.Find("Map").transform;

@@ -3,24 +3,16 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SavedGame;
 
 // M1 (the map shows progress) and M3 (pick a level and cook it), on 02_Map as Play builds it.
 public class MapTests : TestBase
 {
-    static void ReturningPlayer(int unlocked, int coins, int lives)
-    {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", unlocked);
-        PlayerPrefs.SetInt("PlayerCurrency", coins);
-        PlayerPrefs.SetInt("PlayerLives", lives);
-    }
-
     [Fact]
     public void MapShowsUnlockedLevelsStarsCoinsAndHearts()
     {
         ReturningPlayer(2, 1234, 3);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerScore.json"), "{\"Level 1\":{\"StarAward\":\"2\",\"HiScore\":\"150\"}}");
+        File.WriteAllText(SaveFile("PlayerScore.json"), "{\"Level 1\":{\"StarAward\":\"2\",\"HiScore\":\"150\"}}");
         StartIn("02_Map");
         Do("wait 1");
 
@@ -31,7 +23,7 @@ public class MapTests : TestBase
         var stars = GameObject.Find("Button 1").transform.Find("starIcon");
         Assert.True(stars.GetChild(1).gameObject.activeSelf);
         Assert.False(stars.GetChild(2).gameObject.activeSelf);
-        Assert.Equal("1,234", GameObject.Find("currencyText").GetComponent<Text>().text);
+        Assert.Equal("1,234", TextOf("currencyText"));
         var alphas = Enumerable.Range(1, 5).Select(i => GameObject.Find("heart" + i).GetComponent<Image>().color.a).ToArray();
         Assert.Equal(new[] { 1f, 1f, 1f, 0f, 0f }, alphas);
         NoScriptErrors();

@@ -19,13 +19,8 @@ public class NotificationTests : TestBase
     [Fact]
     public void OpeningTheFreeGiftSchedulesOneNotificationForTheNextGift()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("CompletedGiftBoxTutorial", 1);
-        PlayerPrefs.SetInt("CompletedEggGiftTutorial", 1);
-        PlayerPrefs.SetInt("CompletedCharacterSelectionTutorial", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", 3);
-                PlayerPrefs.SetInt("FreeGiftAvailable", 1);
+        SavedGame.ReturningPlayer(3, 0, 3);
+        PlayerPrefs.SetInt("FreeGiftAvailable", 1);
         PlayerPrefs.SetInt("FreeGiftTimeCycle", 2);   // 60 minutes
         StartIn("02_Map");
         Do("wait 1");

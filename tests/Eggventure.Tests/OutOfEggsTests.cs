@@ -5,24 +5,6 @@ using Xunit;
 // button gets no ad (the ad stand-in never fills).
 public class OutOfEggsTests : TestBase
 {
-    /// <summary>Level 1 (hard, 3 eggs), every egg fired far right, away from the targets.</summary>
-    public static void EnterAndMissEveryEgg(int coins, int lives)
-    {
-        WinTests.Enter(1, "hard", coins, lives);
-        Do("drag 540 960 1080 1900");
-        FireAway(3);
-    }
-
-    public static void FireAway(int eggs)
-    {
-        for (int i = 0; i < eggs; i++)
-        {
-            Do("tap 540 960");
-            Do("wait 3");
-        }
-        Do("wait 2");
-    }
-
     static int ShotsRemain() => GameObject.Find("GameManager").GetComponent<basicSettings>().shotsRemain;
 
     [Fact]

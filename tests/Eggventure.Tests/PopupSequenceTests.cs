@@ -25,13 +25,7 @@ public class PopupSequenceTests : TestBase
     [Fact]
     public void AfterALevelEventGiftFreeGiftAndReviewComeInTurnAndTheStarterPackAtLevel8()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("CompletedGiftBoxTutorial", 1);
-        PlayerPrefs.SetInt("CompletedEggGiftTutorial", 1);
-        PlayerPrefs.SetInt("CompletedCharacterSelectionTutorial", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", 7);
-        PlayerPrefs.SetInt("PlayerLives", 5);
+        SavedGame.ReturningPlayer(7, 0, 5);
         PlayerPrefs.SetInt("EventGiftBoxes", 1);
         PlayerPrefs.SetInt("ObtainedEventGift", 1);
         PlayerPrefs.SetInt("FreeGiftAvailable", 1);

@@ -9,13 +9,9 @@ public class SceneLoadingTests : TestBase
 {
     const string AdAsked = "AdManager: no interstitial ad available";
 
-    static void SavedGame(int unlocked, int lives, int levelPlayed, DateTime nextAd)
+    static void Save(int unlocked, int lives, int levelPlayed, DateTime nextAd)
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("CompletedCharacterSelectionTutorial", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", unlocked);
-        PlayerPrefs.SetInt("PlayerLives", lives);
+        SavedGame.ReturningPlayer(unlocked, 0, lives);
         PlayerPrefs.SetInt("LastPlayedLevel", 1);
         PlayerPrefs.SetInt("LevelPlayed", levelPlayed);
         PlayerPrefs.SetInt("FreeGiftAvailable", 1);
@@ -32,7 +28,7 @@ public class SceneLoadingTests : TestBase
     [Fact]
     public void AfterEnoughLevelsLeavingALevelAsksForAnAdAndTheMapOpensItsPopups()
     {
-        SavedGame(12, 5, 3, DateTime.Now.AddMinutes(2));
+        Save(12, 5, 3, DateTime.Now.AddMinutes(2));
         StartIn("02_Map");
         Do("wait 1");
         Do("click Button 1");
@@ -65,7 +61,7 @@ public class SceneLoadingTests : TestBase
     [InlineData(12, 0, 2, false)]   // timer still running, few levels played
     public void TheAdIsPacedByTimerLevelsAndRemoveAds(int unlocked, int removeAds, int minutesToNextAd, bool adAsked)
     {
-        SavedGame(unlocked, 5, 0, DateTime.Now.AddMinutes(minutesToNextAd));
+        Save(unlocked, 5, 0, DateTime.Now.AddMinutes(minutesToNextAd));
         PlayerPrefs.SetInt("RemoveAds", removeAds);
         StartIn("03_Level");
         Do("wait 1");
@@ -80,7 +76,7 @@ public class SceneLoadingTests : TestBase
     [Fact]
     public void LeavingALevelWithNoHeartsLeftOpensTheRefillPopupOnTheMap()
     {
-        SavedGame(2, 0, 0, DateTime.Now.AddMinutes(2));
+        Save(2, 0, 0, DateTime.Now.AddMinutes(2));
         StartIn("03_Level");
         Do("wait 1");
 

@@ -9,9 +9,7 @@ public class SoundTests : TestBase
     [Fact]
     public void SavedSettingsKeepTheGameQuietUntilThePlayerTurnsSoundBackOn()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("MainLevelUnlocked", 1);
+        SavedGame.ReturningPlayer(1, 0, 5);
         PlayerPrefs.SetInt("Music", 0);
         PlayerPrefs.SetInt("SFX", 0);
         StartIn("01_MainMenu");
@@ -36,23 +34,17 @@ public class SoundTests : TestBase
     [Fact]
     public void LevelMusicLayersFollowTheEggsLeftAndTheInLevelMenu()
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
-        PlayerPrefs.SetInt("PlayerLives", 5);
-        PlayerPrefs.SetInt("LastPlayedLevel", 1);
-        PlayerPrefs.SetString("LastPlayedLevelDifficulty", "normal");
         PlayerPrefs.SetInt("Music", 1);
         PlayerPrefs.SetInt("SFX", 1);
-        StartIn("03_Level");
+        EnterLevel(1, "normal");
         var layers = GameObject.Find("music").GetComponents<AudioSource>();
         bool[] Audible() => layers.Select(l => l.isPlaying && !l.mute).ToArray();
 
-        Do("wait 2");
+        Do("wait 1");
         Assert.Equal(4, GameObject.Find("GameManager").GetComponent<basicSettings>().shotsRemain);
         Assert.Equal(new[] { true, false, true, false }, Audible());
 
-        Do("click objectiveStartButton");
-        Do("wait 3");
+        StartPlay();
         Do("drag 540 1200 100 1200");
         Do("tap 540 1000");
         Do("wait 4");

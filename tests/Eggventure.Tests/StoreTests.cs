@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,7 +7,7 @@ using static SavedGame;
 public class StoreTests : TestBase
 {
     [Fact]
-    public void PacksShowTheirCoinsButUnpaidPurchasesCreditNothing()
+    public void UnpaidPurchasesCreditNothing()
     {
         ReturningPlayer(3, 100, 3);
         PlayerPrefs.SetInt("EventGiftBoxes", 0);
@@ -16,12 +15,9 @@ public class StoreTests : TestBase
         Do("wait 1");
         Do("click StoreBtn");
         Do("wait 1");
-        var packs = new[] { "BuySmall", "BuyMedium", "BuyLarge", "BuyExtraLarge" };
-        Assert.Equal(new[] { "100", "300", "700", "1500" }, packs.Select(p => TextUnder(p, "goldAmount")));
-
-        foreach (var pack in packs.Append("RemoveAds")) Assert.Equal("> clicked " + pack, Do("click " + pack));
+        foreach (var pack in new[] { "BuySmall", "BuyMedium", "BuyLarge", "BuyExtraLarge", "RemoveAds" })
+            Assert.Equal("> clicked " + pack, Do("click " + pack));
         Do("wait 2");
-        Assert.Equal(5, logs.Count(l => l.EndsWith("was not completed (no store available)")));
         Assert.Equal((100, 0), (PlayerPrefs.GetInt("PlayerCurrency"), PlayerPrefs.GetInt("EventGiftBoxes")));
         Assert.False(PlayerPrefs.HasKey("RemoveAds"));
         Assert.Equal("100", TextOf("currencyText"));

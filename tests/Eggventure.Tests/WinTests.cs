@@ -8,24 +8,13 @@ using Xunit;
 // stars, PlayerScore.json and MainLevelUnlocked are saved, achievements counted; Replay and Next.
 public class WinTests : TestBase
 {
-    /// <summary>A returning player's save who pressed Cook on the map (which took a heart), entering 03_Level.</summary>
-    public static void Enter(int level, string difficulty, int coins, int lives, int unlocked = 3)
-    {
-        SavedGame.ReturningPlayer(unlocked, coins, lives);
-        PlayerPrefs.SetInt("LastPlayedLevel", level);
-        PlayerPrefs.SetString("LastPlayedLevelDifficulty", difficulty);
-        StartIn("03_Level");
-        Do("wait 1");
-        Do("click objectiveStartButton");
-        Do("wait 3");
-    }
-
     static bool Shown(string name) => GameObject.Find(name) != null;
 
     [Fact]
     public void BonusStageThenWinPopupWithStarsCoinsAndTheSave()
     {
-        Enter(1, "easy", 100, 4, unlocked: 1);
+        EnterLevel(1, "easy", 100, 4, unlocked: 1);
+        StartPlay();
         Do("tap 540 960");              // straight down through both tomatoes: the level is won with 4 eggs left
         Do("wait 12");
 

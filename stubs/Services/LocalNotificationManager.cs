@@ -1,7 +1,7 @@
 // Stand-in for the local notification service: LocalNotificationManager, the Android local-notification
 // plugin that Notifications.freeGiftNotification uses when UNITY_IOS is not defined. This is a plain
-// stand-in: scheduled notifications are kept in memory (channel -> fire time) and printed with Debug.Log;
-// nothing is posted to a device.
+// stand-in: scheduled notifications are kept in memory (channel -> fire time) for the device (its save folder)
+// and printed with Debug.Log; nothing is posted to a device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,14 +9,15 @@ using UnityEngine;
 public class LocalNotificationManager
 {
     private static LocalNotificationManager instance;
+    private string device;   // the save folder: a new one is a new device, with nothing scheduled
 
     public static LocalNotificationManager Instance
     {
         get
         {
-            if (instance == null)
+            if (instance == null || instance.device != Application.persistentDataPath)
             {
-                instance = new LocalNotificationManager();
+                instance = new LocalNotificationManager { device = Application.persistentDataPath };
             }
             return instance;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,12 +8,6 @@ using Xunit;
 public class NotificationTests : TestBase
 {
     const string GiftChannel = "kChannel_GiftNotifi";
-
-    public NotificationTests()
-    {
-        // the device's notification schedule starts empty, as the engine and PlayerPrefs do
-        typeof(LocalNotificationManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
 
     [Fact]
     public void OpeningTheFreeGiftSchedulesOneNotificationForTheNextGift()

@@ -68,9 +68,6 @@ public class TimerManager : MonoBehaviour {
 
     // the map's heart icons show the new count
     private void updateMapHearts () {
-        GameObject mapObj = GameObject.Find("Map");
-        if (mapObj != null) {
-            mapObj.GetComponent<mapUI>().updateHeartIcons();
-        }
+        GameObject.Find("Map").GetComponent<mapUI>().updateHeartIcons();
     }
 }

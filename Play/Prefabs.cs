@@ -251,8 +251,9 @@ public static class Prefabs
     {
         var go = SpriteObj(name, null, 0, 0);
         go.tag = "theme";
-        // a decoration the egg can brush past (ballProperties restarts its animation)
-        var deco = SpriteObj("decoration", go.transform, -4.5f, 6f);
+        // a decoration the egg can brush past (ballProperties restarts its animation): high on the left, where an egg
+        // aimed far left passes
+        var deco = SpriteObj("decoration", go.transform, -2.6f, 6f);
         deco.tag = "backgroundAsset";
         Box(deco, 1f, 1f, true);
         B.Animator(deco, "decorationSwing", 1f);
@@ -365,13 +366,14 @@ public static class Prefabs
 
     // ---------------- level layouts ----------------
 
-    /// <summary>A layout root with its groups; ingredients go under "Ingredients" (ingredientManager's parent).</summary>
+    /// <summary>A layout root with its groups; ingredients go under "Ingredients" (ingredientManager's parent). The walls'
+    /// inner faces (x = +-4.8) are within reach: an egg aimed at the cannon's limit brushes one at about y = -4.</summary>
     static (GameObject root, Transform ingredients) Layout(string name)
     {
         var root = B.Obj(name);
         var ingredients = B.Obj("Ingredients", root.transform).transform;
-        Wall(root.transform, -5.8f);
-        Wall(root.transform, 5.8f);
+        Wall(root.transform, -5f);
+        Wall(root.transform, 5f);
         return (root, ingredients);
     }
 
@@ -427,10 +429,18 @@ public static class Prefabs
     static GameObject Level3(int difficulty)
     {
         var (root, ing) = Layout("level_3");
+        // straight down, a line through three kinds: the tough ones take two eggs, so the first egg cracks them (three
+        // hits in a row: Nice) and the second breaks bacon, onions and mushroom (Full of Flavor)
         Ingredient("Bacon", ing, 0f, 4f, 1 + difficulty);
-        Ingredient("Garlic", ing, -1.5f, 1.5f);
-        Ingredient("Cucumber", ing, 1.5f, 1.5f);
+        Ingredient("Onions", ing, 0f, 2.4f, 2);
+        Ingredient("Mushroom", ing, 0f, 0.7f, 2);
         Ingredient("Bacon", ing, 0f, -1f, 2);
+        // once play starts the garlic turns (its label kept upright) and the cucumber slides right and back
+        var garlic = Ingredient("Garlic", ing, -1.5f, 1.5f);
+        B.Add<basicRotation>(garlic, r => r.speed = 0.5f);
+        B.Add<stopRotation>(SpriteObj("label", garlic.transform, 0, -0.7f), s => s.rotationType = stopRotation.rotationTypes.StopSelf);
+        var cucumber = Ingredient("Cucumber", ing, 1.5f, 1.5f);
+        B.Add<basicMovement>(cucumber, m => { m.movePath = new[] { new Vector3(1.5f, 1.5f), new Vector3(2.7f, 1.5f) }; m.moveDur = 1.5f; });
         var bread = Platform(root.transform, "51_BreadA", -3.5f, -3f, 1.5f);
         Switch(root.transform, -3.3f, 3f, bread);   // on the way of an egg aimed left: it folds the bread away
         PowerUp(root.transform, "Split", 2.3f, 6.8f);  // on the way of an egg aimed right, before the stove

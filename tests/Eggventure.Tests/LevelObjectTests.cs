@@ -22,7 +22,9 @@ public class LevelObjectTests : TestBase
 
         Do(AimLeft);
         Do("tap 540 960");
-        Do("wait 2");                   // past the switch: the bread shrinks away before the egg gets there
+        Do("wait 1");                   // it brushed the theme's decoration, whose swing starts over
+        Assert.True(GameObject.Find("decoration").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime < 1f);
+        Do("wait 1");                   // past the switch: the bread shrinks away before the egg gets there
         Assert.Equal(level_onOffSwitch.statuses.off, toggle.status);
         Assert.Equal(0f, bread.transform.localScale.x);
         Assert.DoesNotContain("BreadCollide", Sfx.played);

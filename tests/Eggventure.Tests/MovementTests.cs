@@ -1,50 +1,59 @@
 using UnityEngine;
 using Xunit;
 
-// C1: level objects that move on their own: an ingredient tweened along a looping path (basicMovement), one spun by
-// tweens (basicRotation), a kinematic body spinning and one orbiting a centre (basicRotationV2), labels kept upright
-// (stopRotation). All of them hold still until play starts.
+// C1: level objects that move on their own: level 3's cucumber slides along its two-point path (basicMovement) and its
+// garlic turns by tweens (basicRotation) with its label kept upright (stopRotation); a kinematic body spinning and one
+// orbiting a centre (basicRotationV2). All of them hold still until play starts.
 public class MovementTests : TestBase
 {
-    static GameObject StartLevelWith(System.Action<Transform> build)
+    static basicSettings StartLevel3(System.Action build = null)
     {
+        PlayerPrefs.SetInt("newPlayerKey", 1);
+        PlayerPrefs.SetInt("CompletedTutorial", 1);
+        PlayerPrefs.SetInt("completedDeathTrapTutorial", 1);
+        PlayerPrefs.SetInt("LastPlayedLevel", 3);
         StartIn("03_Level");
-        EngineHost.Build(() => build(GameObject.Find("Ingredients").transform));
+        if (build != null) EngineHost.Build(build);
         Do("wait 2");
-        return GameObject.Find("GameManager");
+        return GameObject.Find("GameManager").GetComponent<basicSettings>();
+    }
+
+    static void StartPlay(basicSettings settings)
+    {
+        Do("click objectiveStartButton");
+        while (!settings.gameStarted && Time.time < 10) EngineHost.Frame();
     }
 
     [Fact]
-    public void MovingAndSpinningIngredientsStartWithPlayAndKeepLooping()
+    public void TheLayoutsCucumberSlidesAndGarlicTurnsOncePlayStartsWithItsLabelUpright()
     {
-        GameObject mover = null, spinner = null;
-        var gm = StartLevelWith(ingredients =>
-        {
-            // an ingredient of the level layout with a path, as the game's levels place them (Prefabs.Ingredient)
-            mover = Prefabs.Ingredient("Corn", ingredients, -4f, 6f);
-            mover.AddComponent<basicMovement>().movePath = new[] { new Vector3(-4f, 6f, 0), new Vector3(-2f, 6f, 0) };
-            mover.GetComponent<basicMovement>().moveDur = 1f;
-            spinner = Prefabs.Ingredient("Onions", ingredients, 4f, 6f);
-            spinner.AddComponent<basicRotation>().speed = 1f;
-        });
-        Assert.Equal(new Vector3(-4f, 6f, 0), mover.transform.localPosition);
-        Assert.Equal(0f, spinner.transform.eulerAngles.z, 3);
+        var settings = StartLevel3();
+        var cucumber = GameObject.Find("Cucumber").transform;
+        var garlic = GameObject.Find("Garlic").transform;
+        var label = garlic.Find("label");
+        Assert.Equal(new Vector3(1.5f, 1.5f, 0), cucumber.localPosition);
+        Assert.Equal(0f, garlic.eulerAngles.z, 3);
 
-        Do("click objectiveStartButton");
-        while (!gm.GetComponent<basicSettings>().gameStarted && Time.time < 10) EngineHost.Frame();
-        float reachedEnd = -1, backAtStart = -1, turned = 0, lastZ = spinner.transform.eulerAngles.z;
-        for (float t0 = Time.time; Time.time < t0 + 2.5f; EngineHost.Frame())
+        StartPlay(settings);
+        Assert.Equal(new Vector3(1.5f, 1.5f, 0), cucumber.localPosition);
+        Assert.Equal(0f, garlic.eulerAngles.z, 3);
+        float reachedEnd = -1, backAtStart = -1, turned = 0, lastZ = 0, off = 0, tilt = 0;
+        for (float t0 = Time.time; Time.time < t0 + 3.5f; EngineHost.Frame())
         {
-            float x = mover.transform.localPosition.x;
-            if (reachedEnd < 0 && x > -2.01f) reachedEnd = Time.time - t0;
-            if (reachedEnd >= 0 && backAtStart < 0 && x < -3.99f) backAtStart = Time.time - t0;
-            float z = spinner.transform.eulerAngles.z;
+            float x = cucumber.localPosition.x;
+            if (reachedEnd < 0 && x > 2.69f) reachedEnd = Time.time - t0;
+            if (reachedEnd >= 0 && backAtStart < 0 && x < 1.51f) backAtStart = Time.time - t0;
+            float z = garlic.eulerAngles.z;
             turned += ((z - lastZ + 540f) % 360f) - 180f;
             lastZ = z;
+            off = Mathf.Max(off, Mathf.Abs(cucumber.localPosition.y - 1.5f));
+            tilt = Mathf.Max(tilt, Mathf.Abs(((label.eulerAngles.z + 180f) % 360f) - 180f));
         }
-        Assert.InRange(reachedEnd, 0.9f, 1.1f);
-        Assert.InRange(backAtStart, 1.9f, 2.1f);
-        Assert.InRange(turned, 280f, 320f); // 120 degrees a second, one tween after another
+        Assert.InRange(reachedEnd, 1.4f, 1.6f);
+        Assert.InRange(backAtStart, 2.9f, 3.1f);
+        Assert.InRange(turned, 190f, 230f); // 60 degrees a second, one third of a turn after another
+        Assert.Equal(0f, off, 3);           // the cucumber keeps to its path
+        Assert.InRange(tilt, 0f, 1.01f);    // the label upright, but for the garlic's turn in the frame (1 degree)
         NoScriptErrors();
     }
 
@@ -52,7 +61,7 @@ public class MovementTests : TestBase
     public void SpinningAndOrbitingBodiesTurnAtTheirSpeedsWithLabelsUpright()
     {
         GameObject centre = null, orbiter = null, wheel = null, label = null;
-        var gm = StartLevelWith(_ =>
+        var settings = StartLevel3(() =>
         {
             centre = new GameObject("orbitCentre");
             orbiter = new GameObject("orbitingPlatform");
@@ -76,8 +85,7 @@ public class MovementTests : TestBase
         Assert.Equal(new Vector3(3f, 0, 0), orbiter.transform.position);
         Assert.Equal(0f, wheel.transform.eulerAngles.z, 3);
 
-        Do("click objectiveStartButton");
-        while (!gm.GetComponent<basicSettings>().gameStarted && Time.time < 10) EngineHost.Frame();
+        StartPlay(settings);
         Do("wait 1");
         Assert.True(centre.GetComponent<Rigidbody2D>().isKinematic);
         Assert.Equal(3f, orbiter.transform.position.magnitude, 2);

@@ -8,13 +8,10 @@ public class MovementTests : TestBase
 {
     static basicSettings StartLevel3(System.Action build = null)
     {
-        PlayerPrefs.SetInt("newPlayerKey", 1);
-        PlayerPrefs.SetInt("CompletedTutorial", 1);
         PlayerPrefs.SetInt("completedDeathTrapTutorial", 1);
-        PlayerPrefs.SetInt("LastPlayedLevel", 3);
-        StartIn("03_Level");
+        EnterLevel(3);
         if (build != null) EngineHost.Build(build);
-        Do("wait 2");
+        Do("wait 1");
         return GameObject.Find("GameManager").GetComponent<basicSettings>();
     }
 

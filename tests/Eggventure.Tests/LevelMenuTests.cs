@@ -37,8 +37,7 @@ public class LevelMenuTests : TestBase
         Assert.NotNull(GameObject.Find("ObjectivePopup"));
         Assert.Equal(3, PlayerPrefs.GetInt("PlayerLives"));
 
-        Do("click objectiveStartButton");   // a cancelled Restart does not stick: Map then goes to the map
-        Do("wait 3");
+        StartPlay();                    // a cancelled Restart does not stick: Map then goes to the map
         Do("click MenuButton");
         Do("click restartButton");
         Do("click noButton");

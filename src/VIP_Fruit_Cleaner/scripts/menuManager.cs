@@ -86,7 +86,7 @@ public class menuManager : MonoBehaviour {
 	}
 	public void triggerLevelScene(){
 		Time.timeScale = 1;
-		GameObject.Find("FadeSprite").GetComponent<loadScreen>().loadSceneAnime("Map");
+		GameObject.Find("FadeSprite").GetComponent<loadScreen>().loadSceneAnime("Level");
 		sfxScript.playSound ("MenuClose",true);
 	}
 	private void textLocalisation(){

@@ -153,7 +153,7 @@ public class ScriptManager : MonoBehaviour
                 // update icon
                 icon.GetComponent<Text>().text = objectiveScript.targetRemain[arrayIndex].ToString(); // update icon number on init
                 iconText.text = objectiveScript.targetRemain[arrayIndex].ToString(); // update icon number on run (practically same as above)
-                iconSprite.sprite = Resources.Load<Sprite>("Graphics/Sprites/" + objectiveScript.targetName[arrayIndex]);
+                iconSprite.sprite = Resources.Load<Sprite>("Graphics/Sprites/" + objectiveScript.targetName[arrayIndex].name);
 
                 childNum++;
             }

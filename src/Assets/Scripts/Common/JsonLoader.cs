@@ -52,6 +52,7 @@ public class JsonLoader : MonoBehaviour
 			GameObject playerProgressionObj = GameObject.Find ("playerProgression");
 			playerProgressionScript = playerProgressionObj.GetComponent <jsonProgression> ();
 			Debug.Log ("jsonLoader_end");
+			return;
 		}
 
 		if (Application.loadedLevelName == "03_Level" || Application.loadedLevelName == "00_Tutorial") {
@@ -182,7 +183,7 @@ public class JsonLoader : MonoBehaviour
 
 			GAHelper.GAHelperInstance.logEvent("Progression", "first time", lastPlayedLevel.ToString(), 0);
 
-		if (Resources.Load ("LevelData/Level_" + lastPlayedLevel) == null) {
+		if (Resources.Load ("LevelData/Level_" + lastPlayedLevel + difficultyString) == null) {
 			Debug.Log ("Level " + playerProgressionScript.lastPlayedLevel + " doesn't exist");
 			return;
 		}

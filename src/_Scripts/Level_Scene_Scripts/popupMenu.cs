@@ -533,8 +533,8 @@ public class popupMenu : MonoBehaviour {
 				tempIngredientPrefab.GetComponent<RectTransform>().anchoredPosition = new Vector2(newPosX, 0);
 				tempIngredientPrefab.GetComponent<RectTransform>().localScale = new Vector2(1f, 1f);
 			
-				if (objectiveScript.targetName [i] != null) {
-					tempIngredientPrefab.transform.GetChild (1).GetComponent<SpriteRenderer> ().sprite = objectiveScript.targetName [i].GetComponent<SpriteRenderer> ().sprite;
+				if (targetName [i] != null) {
+					tempIngredientPrefab.transform.GetChild (1).GetComponent<SpriteRenderer> ().sprite = targetName [i].GetComponent<SpriteRenderer> ().sprite;
 					tempIngredientPrefab.transform.GetChild (0).GetComponent<Text> ().text = tempTargetRemainList [i].ToString ();
 				}
 			}
@@ -558,7 +558,7 @@ public class popupMenu : MonoBehaviour {
 				tempIngredientPrefab.GetComponent<RectTransform>().anchoredPosition = new Vector2(newPosX, -25);
 				tempIngredientPrefab.GetComponent<RectTransform>().localScale = new Vector2(1f, 1f);
 
-				if (objectiveScript.targetName [i] != null) {
+				if (targetName [i] != null) {
 					tempIngredientPrefab.transform.GetComponent<Image> ().sprite = Resources.Load<SpriteRenderer> (t_targetPrefabPath + tempTargetNameList [i]).sprite;
 
 					objectiveScript.targetIconImages.Add (tempIngredientPrefab.transform.GetComponent<Image>());
@@ -723,7 +723,7 @@ public class popupMenu : MonoBehaviour {
                     extraAchievementAchieved = objectiveScript.starAwarded - achievementAlreadyAchieved;
 
                     //-----coin earned text preview-----
-                    coinsEarnedText.text = "+" + (extraAchievementAchieved );
+                    coinsEarnedText.text = "+" + (extraAchievementAchieved * objectiveScript.goldEarnPerStarAward);
 
                     goldEarnedFromAchievement = extraAchievementAchieved * objectiveScript.goldEarnPerStarAward;
                     scriptManagerScript.jsonAchievementComponent.updateAchievementList("coinsAchieved", goldEarnedFromAchievement);
@@ -740,7 +740,7 @@ public class popupMenu : MonoBehaviour {
 				}
 
 				//update level score 
-				playerProgressionScript.modifyPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, objectiveScript.starAwarded, starAwarded);
+				playerProgressionScript.modifyPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, System.Math.Max (objectiveScript.starAwarded, achievementAlreadyAchieved), starAwarded);
 			}
 
 			GameObject.Find("finalScoreText").GetComponent<Text>().text = basicSettingsScript.totalScore.ToString();
@@ -1137,7 +1137,7 @@ public class popupMenu : MonoBehaviour {
 			wonPopup.GetComponent<Animator>().Play(leaveSceneDownwardName);
 			break;
 		case "outOfEggs":
-			if (outOfEggPopup.GetComponent<Animator> ().enabled == false) {
+			if (outOfEggPopup.GetComponent<Animator> ().enabled == true) {
 				outOfEggPopup.GetComponent<Animator> ().Play (leaveSceneDownwardName);
 			}
 			break;

@@ -198,6 +198,7 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, args));
         }
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void Invoke(string methodName, float time) => EngineHost.QueueInvoke(this, methodName, time);
         public void CancelInvoke() => EngineHost.CancelInvokes(this, null);
         public static void print(object message) => Debug.Log(message);

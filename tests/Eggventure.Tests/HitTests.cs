@@ -54,6 +54,7 @@ public class HitTests : TestBase
         Assert.Equal(1, GameObject.Find("GameManager").GetComponent<objective>().targetRemain[0]);
         Assert.Equal("23_Pan1_dishes", pan.GetComponent<Animator>().currentState);
         Assert.Equal(1, collectors.friedEggCooked);
+        Assert.Null(GameObject.Find("iconSpawner"));   // nothing touched the egg as the pan took it: no marker, and no empty one left
         Assert.Contains(GameObject.Find("ScoreManager").GetComponentsInChildren<Text>(), t => t.text == "200" && t.transform.position.x == -1.25f);
         Assert.Equal(620f, Score());
         Assert.Equal(new[] { true, true, false }, stars.Select(s => s.enabled));

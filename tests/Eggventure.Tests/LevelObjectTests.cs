@@ -77,6 +77,7 @@ public class LevelObjectTests : TestBase
         Assert.Null(GameObject.Find("Enlarge"));
         Assert.True(egg.localScale.x > 0.6f);
         Assert.Equal(2f, egg.GetComponent<Rigidbody2D>().mass);
+        Assert.Equal(1.5f, egg.GetComponent<ballProperties>().enlargeSize);   // the size it grows to, kept for a next time
         Assert.Contains("Enlarge_01", Sfx.played);
 
         var corn = GameObject.Find("Ingredients").transform.Cast<Transform>().First(t => t.name == "Corn" && t.position.x < 0);

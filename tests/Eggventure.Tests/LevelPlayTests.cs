@@ -82,6 +82,10 @@ public class LevelPlayTests : TestBase
         Do("wait 0.1");
         Assert.Equal(290f, cannon.transform.eulerAngles.z);
         Assert.Equal(5, GameObject.Find("GameManager").GetComponent<basicSettings>().shotsRemain);
+        // the dots trace a flight towards the target point (a second's travel) falling at the egg's gravity scale (1.5)
+        Vector3 c = cannon.transform.position, v = GameObject.Find("targetPoint").transform.position - c;
+        float g = Physics2D.gravity.magnitude * cannon.GetComponent<cannonShoot>().gravityScale;
+        Assert.All(Used(), p => { float t = (p.x - c.x) / v.x; Assert.Equal(c.y + v.y * t - g * t * t / 2, p.y, 2); });
         NoScriptErrors();
     }
 

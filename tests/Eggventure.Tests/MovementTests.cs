@@ -3,7 +3,7 @@ using Xunit;
 
 // C1: level objects that move on their own: level 3's cucumber slides along its two-point path (basicMovement) and its
 // garlic turns by tweens (basicRotation) with its label kept upright (stopRotation); a kinematic body spinning and one
-// orbiting a centre (basicRotationV2). All of them hold still until play starts.
+// orbiting a centre (basicRotationV2). All of them hold still until play starts (outside a level, until switched on).
 public class MovementTests : TestBase
 {
     static basicSettings StartLevel3(System.Action build = null)
@@ -90,6 +90,24 @@ public class MovementTests : TestBase
         Assert.InRange(wheel.transform.eulerAngles.z, 260f, 280f); // clockwise: -90
         Assert.Equal(0f, label.transform.eulerAngles.z, 3);
         Assert.Equal(new Vector3(-3f, -4f, 0), wheel.transform.position);
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void OutsideALevelABodyWaitsForItsSwitchWithoutErrors()
+    {
+        GameObject wheel = null;
+        StartIn("01_MainMenu");         // no GameManager: no game start to turn it on
+        EngineHost.Build(() =>
+        {
+            wheel = new GameObject("spinningWheel");
+            wheel.AddComponent<Rigidbody2D>();
+            var spin = wheel.AddComponent<basicRotationV2>();
+            spin.isSelfRotate = true;
+            spin.selfRotateSpeed = 90f;
+        });
+        Do("wait 1");
+        Assert.Equal(0f, wheel.transform.eulerAngles.z, 3);
         NoScriptErrors();
     }
 }

@@ -29,7 +29,7 @@ public class SelfDestroyTests : TestBase
     }
 
     [Fact]
-    public void OneShotParticleWaitsLifetimeTimesDurationThenGoes()
+    public void OneShotParticleWaitsItsDurationAndLifetimeThenGoes()
     {
         GameObject looping = null, oneShot = null;
         EngineHost.Build(() =>
@@ -44,7 +44,7 @@ public class SelfDestroyTests : TestBase
             oneShot.AddComponent<testParticle>();
         });
 
-        EngineHost.Run(0.9f);
+        EngineHost.Run(2.4f);           // the last particle, sent at the end of the 2 s, lives 0.5 s
         Assert.True(oneShot != null);
         EngineHost.Run(0.2f);
         Assert.True(oneShot == null);

@@ -125,7 +125,7 @@ public class collectorScript : MonoBehaviour {
 		for(int i = 0; i < targetNames.Count; i++){
 			if(string.IsNullOrEmpty(targetNames[i])){
 				targetNames.Remove(targetNames[i]);
-				targetRemains.Remove(targetRemains[i]);
+				targetRemains.RemoveAt(i);
 
 				--i;
 			}

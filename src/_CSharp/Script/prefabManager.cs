@@ -24,6 +24,8 @@ public class prefabManager : MonoBehaviour {
 	public Vector2 objDefaultPos = new Vector2(20, 0);
 	public float defaultEffectDuration = 1f;	// when an effect has no clip or particle system to time it
 
+	private Dictionary<GameObject, Coroutine> releases = new Dictionary<GameObject, Coroutine>();
+
 	public void triggerStart () {
 		fillPool(ballCollision, ballCollisionParticleList);
 		fillPool(crossExplosion, crossExplosionAnimeList);
@@ -79,7 +81,11 @@ public class prefabManager : MonoBehaviour {
 			Debug.Log("prefabManager: unknown object type " + objType);
 		}
 
-		StartCoroutine(releaseObj(targetObj, duration));
+		// a recycled object's earlier release would cut its new effect short
+		if (releases.ContainsKey(targetObj)) {
+			StopCoroutine(releases[targetObj]);
+		}
+		releases[targetObj] = StartCoroutine(releaseObj(targetObj, duration));
 		return targetObj;
 	}
 

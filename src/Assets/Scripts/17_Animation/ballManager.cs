@@ -121,7 +121,7 @@ public class ballManager : MonoBehaviour
     IEnumerator removeImpactParticle(GameObject particle)
     {
         particleComponent = particle.GetComponent<ParticleSystem>();
-        float effectDuration = (particleComponent.startLifetime * particleComponent.duration);
+        float effectDuration = (particleComponent.startLifetime + particleComponent.duration);
         particle.GetComponent<ParticleSystem>().Play();
         yield return new WaitForSeconds(effectDuration);
         particle.transform.position = eggImpactDefaultPos;

@@ -63,7 +63,7 @@ public class basicRotationV2 : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (!enableRotation && basicSettingsComponent.gameStarted) {
+        if (!enableRotation && basicSettingsComponent != null && basicSettingsComponent.gameStarted) {
             enableRotation = true;
         }
     }

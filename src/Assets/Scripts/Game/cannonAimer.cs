@@ -47,7 +47,7 @@ public class cannonAimer : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        cameraHeight = Screen.height / Camera.main.orthographicSize;
+        cameraHeight = Camera.main.orthographicSize * 2f;
     }
 
     // Update is called once per frame
@@ -148,7 +148,7 @@ public class cannonAimer : MonoBehaviour
         {
 
             dx = pointVel * fTime * Mathf.Cos(angle * Mathf.Deg2Rad);
-            dy = (pointVel * fTime * Mathf.Sin(angle * Mathf.Deg2Rad)) - (Physics2D.gravity.magnitude * fTime * fTime / 2.0f);
+            dy = (pointVel * fTime * Mathf.Sin(angle * Mathf.Deg2Rad)) - (Physics2D.gravity.magnitude * cannonGravity * fTime * fTime / 2.0f);
             curPos = new Vector3(dx, dy, 0f);
 
             fTime = fTime + dtValue;
@@ -172,7 +172,7 @@ public class cannonAimer : MonoBehaviour
             }
 
 
-            hit = Physics2D.CircleCast(curPos + pStartPosition, ballColliderRadius, Vector2.zero);
+            hit = Physics2D.CircleCast(curPos + pStartPosition, ballColliderRadius * ballScale, Vector2.zero);
             if (hit.collider != null && hit.collider.tag != "backgroundAsset" && hit.collider.tag != "ball" && hit.collider.tag != "powerUp" && hit.collider.tag != "Untagged")
             {
                 setStop = true;
@@ -188,7 +188,7 @@ public class cannonAimer : MonoBehaviour
             }
             else
             {
-                if (dotCount >= numOfTrajectoryPoints || Vector3.Distance(transform.position, curPos) > cameraHeight)
+                if (dotCount >= numOfTrajectoryPoints || Vector3.Distance(transform.position, curPos + pStartPosition) > cameraHeight)
                 {
                     setStop = true;
 

@@ -15,7 +15,7 @@ public class basicMovement : MonoBehaviour{
 
     public void updateMovePath()  {
 
-        if (movePath.Length == 0)
+        if (movePath.Length < 2)
             return;
 
         if (targetMovedIndex == -1) {

@@ -13,7 +13,7 @@ public class testParticle : MonoBehaviour {
 			Debug.Log("life time = " + obj.startLifetime);
 			Debug.Log("duration = " + obj.duration);
 
-			var ParticleLife = obj.startLifetime * obj.duration;
+			var ParticleLife = obj.startLifetime + obj.duration;
 			Debug.Log(ParticleLife);
 			StartCoroutine(delayDebug(ParticleLife));
 		}

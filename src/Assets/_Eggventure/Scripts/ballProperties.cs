@@ -96,7 +96,7 @@ public class ballProperties : MonoBehaviour
     destroyedObjDict.Clear();
     this.transform.parent = scriptManagerScript.ballManagerScript.gameObject.transform;
     ((Component) transform.parent).GetComponent<ballManager>().ballNumOnScene++;
-    ballManagerScript.ballNumOnScene++;
+    ballManagerScript.splitBallOnScene++;
   }
 
   private void Update()
@@ -115,7 +115,7 @@ public class ballProperties : MonoBehaviour
       identicalCount = 0;
       foreach (Vector2 vector2 in ballPositionList)
       {
-        if (vector2.x < ballPosition.x + 1f && vector2.y > ballPosition.y - 1f && (vector2.y < ballPosition.y + 1f && vector2.y > ballPosition.y - 1f))
+        if (vector2.x < ballPosition.x + 1f && vector2.x > ballPosition.x - 1f && (vector2.y < ballPosition.y + 1f && vector2.y > ballPosition.y - 1f))
         {
           ++identicalCount;
           triggerCountDown = identicalCount == 5;
@@ -137,6 +137,7 @@ public class ballProperties : MonoBehaviour
       destroyBallCountDown = 0.0f;
     if (triggerEnlarge)
     {
+      this.scriptManagerScript.sfxControllerScript.playSound("Enlarge_01", false);
       StartCoroutine(enlargeBall(0.1f));
       triggerEnlarge = false;
     }
@@ -192,6 +193,7 @@ public class ballProperties : MonoBehaviour
         break;
     }
     this.otherObj = other.gameObject;
+    this.collidedObj = other.gameObject;
     this.objectiveScript.triggerStarAward();
   }
 
@@ -285,9 +287,9 @@ public class ballProperties : MonoBehaviour
 
   public void beforeBallDestroyed()
   {
-    this.iconSpawnerObj = new GameObject("iconSpawner");
     if (!((UnityEngine.Object) this.collidedObj != (UnityEngine.Object) null))
       return;
+    this.iconSpawnerObj = new GameObject("iconSpawner");
     if (this.collidedObj.tag == "collector")
       this.iconSpawnerObj.transform.position = this.collidedObj.transform.position;
     else
@@ -299,7 +301,6 @@ public class ballProperties : MonoBehaviour
   private System.Collections.IEnumerator enlargeBall(float seconds)
   {
     yield return new WaitForSeconds(seconds);
-    this.scriptManagerScript.sfxControllerScript.playSound("Enlarge_01", false);
     this.ballScale = ((Component) this).transform.localScale.x;
     if ((double) ((Component) this).transform.localScale.x < (double) this.enlargeSize)
     {
@@ -310,8 +311,8 @@ public class ballProperties : MonoBehaviour
     else
     {
       ParticleSystem component = ((Component) this).GetComponent<ParticleSystem>();
-      this.enlargeSize -= this.defaultSize;
-      component.startSize += this.enlargeSize;
+      float num = this.enlargeSize - this.defaultSize;
+      component.startSize += num;
       this.rigidbody2dComponent.mass = 2f;
     }
   }

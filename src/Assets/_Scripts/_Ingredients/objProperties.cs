@@ -195,7 +195,7 @@ public class objProperties : MonoBehaviour
         {
             tempObj = Resources.Load<GameObject>("Prefabs/powerUps/effects/Chilli/chilliExplosion");
             damage = tempObj.GetComponent<chili>().chiliDamage;
-            takeDamage(other.gameObject, 1, false);
+            takeDamage(other.gameObject, damage, false);
             ballManagerScript.triggerImpactParticle(transform.position);
             comboScore = calculateCombosScore(ballManagerScript, ballScript);
             basicSettingsScript.UpdatePlayerScore(comboScore);

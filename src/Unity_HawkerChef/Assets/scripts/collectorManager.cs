@@ -63,49 +63,49 @@ public class collectorManager : MonoBehaviour
 
     public void updateDishesCookedAchievement()
     {
-        if (pizzaCooked > 1)
+        if (pizzaCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.pizzaCooked.ToString(),
                 pizzaCooked);
         }
 
-        if (omeletteCooked > 1)
+        if (omeletteCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.omeletteCooked.ToString(),
                 omeletteCooked);
         }
 
-        if (breakfastCooked > 1)
+        if (breakfastCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.breakfastCooked.ToString(),
                 breakfastCooked);
         }
 
-        if (toastCooked > 1)
+        if (toastCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.toastCooked.ToString(),
                 toastCooked);
         }
 
-        if (friedEggCooked > 1)
+        if (friedEggCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.friedEgg.ToString(),
                 friedEggCooked);
         }
 
-        if (eggSoupCooked > 1)
+        if (eggSoupCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.eggSoup.ToString(),
                 eggSoupCooked);
         }
 
-        if (boiledEggCooked > 1)
+        if (boiledEggCooked > 0)
         {
             scriptManagerScript.jsonAchievementComponent.updateAchievementList(
                 AchievementType.Types.boiledEgg.ToString(),

@@ -740,7 +740,7 @@ public class popupMenu : MonoBehaviour {
 				}
 
 				//update level score 
-				playerProgressionScript.modifyPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, System.Math.Max (objectiveScript.starAwarded, achievementAlreadyAchieved), starAwarded);
+				playerProgressionScript.modifyPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, Mathf.Max (objectiveScript.starAwarded, achievementAlreadyAchieved), starAwarded);
 			}
 
 			GameObject.Find("finalScoreText").GetComponent<Text>().text = basicSettingsScript.totalScore.ToString();

@@ -255,14 +255,14 @@ public class jsonProgression : MonoBehaviour
 			Debug.Log ("not on map scene");
 			GameObject gameManager = GameObject.Find ("GameManager");
 			if (gameManager.GetComponent <objective> ().hasCompletedAllObjectives ()) {
-				for (int i = 0; i < jsonNode["levels"].Count;i++) {
-					if (level == jsonNode["levels"] [i] ["level"].AsInt) {
+				for (int i = 0; i < playerScoreNode["levels"].Count;i++) {
+					if (level == playerScoreNode["levels"] [i] ["level"].AsInt) {
 						Debug.Log ("save level " + level);
-						if (gameManager.GetComponent <objective> ().starAwarded > jsonNode["levels"] [i] ["starAwards"].AsInt) {
-							jsonNode["levels"] [i] ["starAwards"].AsInt = gameManager.GetComponent <objective> ().starAwarded;
+						if (gameManager.GetComponent <objective> ().starAwarded > playerScoreNode["levels"] [i] ["starAwards"].AsInt) {
+							playerScoreNode["levels"] [i] ["starAwards"].AsInt = gameManager.GetComponent <objective> ().starAwarded;
 						}
-						if (gameManager.GetComponent <basicSettings> ().totalScore > jsonNode["levels"] [i] ["hiScore"].AsInt) {
-							jsonNode["levels"] [i] ["hiScore"].AsFloat = gameManager.GetComponent <basicSettings> ().totalScore;
+						if (gameManager.GetComponent <basicSettings> ().totalScore > playerScoreNode["levels"] [i] ["hiScore"].AsInt) {
+							playerScoreNode["levels"] [i] ["hiScore"].AsFloat = gameManager.GetComponent <basicSettings> ().totalScore;
 						}
 						updateJsonFile (playerScoreDirectory, playerScoreNode);
 					}

@@ -20,7 +20,9 @@ public class HapticBridge : MonoBehaviour {
     #endregion
 
     public void iosShapticImpactOccured(vibrateStrengths impactLevel) {
-        _iosShapticImpactOccured(impactLevel);
+        if (Application.platform == RuntimePlatform.IPhonePlayer) {
+            _iosShapticImpactOccured(impactLevel);
+        }
     }
 
 }

@@ -120,10 +120,10 @@ public class Notifications : MonoBehaviour {
 
         //  iOS local notification
         n.fireDate = fireDate;
-        n.alertBody = text;
+        n.alertBody = LocaleHelper.Instance.GetLocalizedValue(text); // localized text
         n.userInfo = customTripInfo;
 
-        n.repeatInterval = Calendar.CalendarUnit.Day;
+        n.repeatInterval = 0; // fires once
 
         // Schedule notification with notice id
         NotificationServices.ScheduleLocalNotification(n, noticeID);

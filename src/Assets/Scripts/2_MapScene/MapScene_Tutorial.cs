@@ -149,6 +149,7 @@ public class MapScene_Tutorial : MonoBehaviour {
 
             
             tutorialType = TutorialTypes.None;
+            CancelInvoke();
 
 
 

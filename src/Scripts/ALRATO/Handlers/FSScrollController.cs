@@ -154,7 +154,7 @@ namespace ALRATO.Handlers
 						scrollPosition.y = scrollPosition.y + frameVelocity * Time.deltaTime;
 
 						// after N seconds, we've stopped
-						if (t >= inertiaDuration)
+						if (t >= 1.0f)
 							scrollVelocity = 0f;
 
 						ForceBoundary();

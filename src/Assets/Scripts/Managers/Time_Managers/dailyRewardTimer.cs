@@ -98,7 +98,7 @@ public class dailyRewardTimer : MonoBehaviour {
     {
         span = targetTime.Subtract(DateTime.Now);
 
-        timeVariance = ((span.Hours * 60 * 60) + (span.Minutes * 60) + (span.Seconds));
+        timeVariance = ((span.Days * 24 * 60 * 60) + (span.Hours * 60 * 60) + (span.Minutes * 60) + (span.Seconds));
 
         if (timeVariance <= 0)
         {
@@ -127,6 +127,6 @@ public class dailyRewardTimer : MonoBehaviour {
     {
         targetTime = DateTime.Now.AddSeconds(countdownSeconds);
         Notifications.dailyGiftNotification(countdownSeconds);
-        PlayerPrefs.SetString(dailyRewardTargetDateTimeSaveKey, targetTimeString);
+        PlayerPrefs.SetString(dailyRewardTargetDateTimeSaveKey, targetTime.ToString());
     }
 }

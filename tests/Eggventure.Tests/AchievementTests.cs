@@ -36,6 +36,7 @@ public class AchievementTests : TestBase
         Do("wait 1");
         var rows = Rows();
         Assert.Equal("Open a gift 1/1", Row(rows[0]));
+        Assert.Equal(500f, rows[0].GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.x);   // the bar full, in a row drawn partial before
         Assert.True(rows[0].GetChild(3).GetComponent<Button>().interactable);
         Assert.False(rows[1].GetChild(3).GetComponent<Button>().interactable);
         Assert.Contains("Play on 3 days 1/3", rows.Select(Row));

@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // T4: the device check names the model from the screen and zooms the title camera for an iPhone X;
-// the app-wide settings objects stay single across scenes.
+// the app-wide settings objects stay single across scenes; the map's popups do without it in a scene run on its own.
 public class DeviceTests : TestBase
 {
     [Fact]
@@ -32,5 +33,23 @@ public class DeviceTests : TestBase
             new GameObject("GameSettings").AddComponent<GameSettings>(), new GameObject("iosNonDestroyable").AddComponent<iosNonDestroyable>() });
         Assert.All(copies, c => Assert.True(c == null));
         NoScriptErrors();
+    }
+
+    [Theory]
+    [InlineData("CharacterBtn", "CharacterPanel", "Map_iPhoneSlideUp", "CharacterClose")]
+    [InlineData("AchievementBtn", "AchievementPanel", "Map_iPhoneSlideUp", "AchievementClose")]
+    [InlineData("StoreBtn", "StoreContainer", "StoreEnter", "StoreClose")]
+    public void WithoutTheDeviceManagerTheMapPopupsStillOpenAndClose(string button, string panel, string entered, string close)
+    {
+        SavedGame.ReturningPlayer(3, 100, 3);
+        StartWithoutDeviceManager("02_Map");
+        int errors = EngineHost.errors.Count;   // mapSceneReScalePos's, at the start
+        Do("click " + button);
+        Do("wait 1");
+        Assert.Equal(entered, GameObject.Find(panel).GetComponent<Animator>().currentState);
+        Do("click " + close);
+        Do("wait 1");
+        Assert.True(GameObject.Find(button).GetComponent<Button>().interactable);
+        Assert.Equal(errors, EngineHost.errors.Count);
     }
 }

@@ -35,6 +35,25 @@ public class GiftTests : TestBase
     }
 
     [Fact]
+    public void FreeGiftsAreCoinsAtTheConfiguredShare()
+    {
+        ReturningPlayer(3, 0, 3);
+        StartIn("02_Map");
+        Do("wait 1");
+        int coins = 0;
+        for (int i = 0; i < 60; i++)   // the gift is drawn as it is opened
+        {
+            PlayerPrefs.SetInt("FreeGiftAvailable", 1);
+            int before = PlayerPrefs.GetInt("PlayerCurrency");
+            Do("click GiftBoxBtn");
+            Do("click GiftOpen");
+            if (PlayerPrefs.GetInt("PlayerCurrency") > before) coins++;
+        }
+        Assert.InRange(coins, 18, 24);   // 35 of the 101 draws (skin 11, coins 35, heart 55): about 21 of 60
+        NoScriptErrors();
+    }
+
+    [Fact]
     public void EggGiftBuysASkinFor50CoinsAndOpensTheStoreWhenCoinsAreShort()
     {
         ReturningPlayer(3, 60, 3);

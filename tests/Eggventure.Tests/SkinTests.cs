@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static SavedGame;
 
@@ -48,6 +49,19 @@ public class SkinTests : TestBase
         Do("wait 5");
         var eggs = UnityEngine.GameObject.Find("balls").GetComponent<ballManager>().availableBallSkins;
         Assert.Equal(new[] { "Poachy" }, eggs.Select(e => e.name));
+        NoScriptErrors();
+    }
+
+    [Fact]
+    public void ThePageOpensCenteredOnTheLastSkinWhenSetToFocusIt()
+    {
+        ReturningPlayer(3, 0, 3);
+        StartIn("02_Map");
+        Object.FindObjectOfType<mapSceneCharacterSelectionPopup>().characterSkinFocus = mapSceneCharacterSelectionPopup.characterSkinDisplay.fromLast;
+        Do("click CharacterBtn");
+        Do("wait 1");
+        var skins = GameObject.Find("CharacterContainer").transform;
+        Assert.Equal(GameObject.Find("CharacterCenterPoint").transform.position.x, skins.GetChild(skins.childCount - 1).position.x, 3);
         NoScriptErrors();
     }
 }

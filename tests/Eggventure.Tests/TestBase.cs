@@ -30,6 +30,15 @@ public abstract class TestBase : IDisposable
         EngineHost.Frame();
     }
 
+    /// <summary>StartIn, with the scene run on its own: without the DeviceManager that Play (and the title scene) provides.</summary>
+    protected static void StartWithoutDeviceManager(string scene)
+    {
+        Scenes.Register();
+        EngineHost.LoadScene(scene);
+        UnityEngine.Object.DestroyImmediate(GameObject.Find("DeviceManager"));
+        EngineHost.Frame();
+    }
+
     /// <summary>A typed Play command (wait S, click NAME, tap X Y, drag X1 Y1 X2 Y2, show, prefs, scene).</summary>
     protected static string Do(string command) => Program.Command(command);
 

@@ -405,7 +405,7 @@ public class mapButtons : MonoBehaviour
 
         lengthPerSession = distance / numOfObjectives;
 
-        for (int k = 0; k < numOfObjectives; k++)
+        for (int k = 0; k < numOfObjectives - 1; k++)
         {
             if (ingredientImage[k] != null && ingredientText != null)
             {

@@ -585,7 +585,7 @@ public class mapSceneGiftPopup : MonoBehaviour
                 
                 return giftCharacter;
             }
-            else if (coinChance > 0 && giftDraw <= coinChance)
+            else if (coinChance > 0 && giftDraw <= characterChance + coinChance)
             {
                 int randomResult = Random.Range(0, 101);
                 int randomGold;

@@ -135,7 +135,7 @@ public class mapSceneAchievementPopup : MonoBehaviour {
 				progressBar.sizeDelta = new Vector2(calculated, progressBar.sizeDelta.y);
 			}
 			else {
-				prefabObj.transform.GetChild(1).GetChild(0).localScale = new Vector2(1, prefabObj.transform.GetChild(1).GetChild(0).localScale.y);
+				prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(calculated, prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
 				prefabObj.transform.GetChild(3).GetChild(1).gameObject.SetActive(false);
 			}
 
@@ -218,7 +218,7 @@ public class mapSceneAchievementPopup : MonoBehaviour {
 			dimbackgroundImage.enabled = true;
 			dimbackgroundAnimator.Play(fadeInAnimationName);
 
-			if (deviceCheckComponent.modelNumber != "iPad") {
+			if (deviceCheckComponent == null || deviceCheckComponent.modelNumber != "iPad") {
 				panelAnimator.GetComponent<Animator>().Play(iPhoneSlideUpAnimeName);
 			}
 			else {
@@ -232,7 +232,7 @@ public class mapSceneAchievementPopup : MonoBehaviour {
 		sfxScript.playSound("MenuClose", false);
 		characterClose.interactable = false;
 		dimbackgroundAnimator.Play(fadeOutAnimationName);
-		if (deviceCheckComponent.modelNumber != "iPad") {
+		if (deviceCheckComponent == null || deviceCheckComponent.modelNumber != "iPad") {
 			panelAnimator.Play(iPhoneSlideDownAnimeName);
 		}
 		else {

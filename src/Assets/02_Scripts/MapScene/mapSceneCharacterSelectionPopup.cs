@@ -337,7 +337,7 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
             characterDimBackground.GetComponent<Animator>().Play(fadeInAnimationName);
 
             //animate panel slide
-            if (deviceCheckComponent.modelNumber != "iPad")
+            if (deviceCheckComponent == null || deviceCheckComponent.modelNumber != "iPad")
             {
                 characterPanel.GetComponent<Animator>().Play(iPhoneSlideUpAnimeName);
             }
@@ -385,7 +385,7 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
         Animator animatorComponent = characterPanel.GetComponent<Animator>();
 
         //animate panel slide
-        if (deviceCheckComponent.modelNumber != "iPad")
+        if (deviceCheckComponent == null || deviceCheckComponent.modelNumber != "iPad")
         {
             characterPanel.GetComponent<Animator>().Play(iPhoneSlideDownAnimeName);
         }
@@ -525,14 +525,9 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
             }
 
             //move scrollview contents so the last or desired character skin focus is on the center
-            float childPosX = cScrollViewContainer.transform.GetChild(0).transform.position.x;
+            float childPosX = cScrollViewContainer.transform.GetChild(indexOfChild).transform.position.x;
             float scrollViewPosX = cScrollViewContainer.transform.position.x;
-            float newPos = childPosX + scrollViewPosX;
-
-            if (characterSkinFocus == characterSkinDisplay.fromFirst)
-            {
-                newPos *= -1;
-            }
+            float newPos = scrollViewPosX + cScrollViewCenterPoint.transform.position.x - childPosX;
 
             cScrollViewContainer.transform.position = new Vector2(newPos, cScrollViewContainer.transform.position.y);
         }

@@ -75,6 +75,12 @@ public class RefillHeartPopup : MonoBehaviour {
                 }
 
                 freeHeartText.color = dimmedColor;
+            } else {
+                for (int i = 0; i < freeHeartButtonImages.Count; i++) {
+                    freeHeartButtonImages[i].color = defaultColor;
+                }
+
+                freeHeartText.color = defaultColor;
             }
         } else {
             base.gameObject.SetActive(false);

@@ -89,7 +89,7 @@ public class StorePopup : MonoBehaviour
 
         if (Application.loadedLevelName == "02_Map") {
             Debug.Log("storeContainerObj = " + storeContainerObj);
-            if (deviceCheckComponent.modelNumber == "iPad") {
+            if (deviceCheckComponent != null && deviceCheckComponent.modelNumber == "iPad") {
                 Debug.Log("iPad");
                 RectTransform rt = storeContainerObj.GetComponent<RectTransform>();
                 rt.pivot = new Vector2 (0.2f,rt.pivot.y);
@@ -110,7 +110,7 @@ public class StorePopup : MonoBehaviour
                  RectTransform rt = base.gameObject.GetComponent<RectTransform>();
                  rt.pivot = new Vector2 (0.47f, 0.56f);
              } 
-                    if (deviceCheckComponent.modelNumber == "iPhone X") {
+                    else if (deviceCheckComponent.modelNumber == "iPhone X") {
                     RectTransform rt = GetComponent<RectTransform>();
                     rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, 1611.0f);
 
@@ -377,6 +377,8 @@ public class StorePopup : MonoBehaviour
             eventGiftFeebbackAnimator.Play ("storePagePurchaseFeedbackScaleUp");
 
             Invoke ("disableGiftBoxFeedbacks", 0.5f);
+        } else {
+            triggerStoreButton (true);
         }
 
         purchaseFeebbackAnimator.Play ("storePagePurchaseFeedbackScaleDown");

@@ -135,7 +135,7 @@ public class mapSceneAchievementPopup : MonoBehaviour {
 				progressBar.sizeDelta = new Vector2(calculated, progressBar.sizeDelta.y);
 			}
 			else {
-				prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(calculated, prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
+				prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(progressionBarDefaultLength, prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
 				prefabObj.transform.GetChild(3).GetChild(1).gameObject.SetActive(false);
 			}
 

@@ -722,10 +722,10 @@ public class popupMenu : MonoBehaviour {
 				if (objectiveScript.starAwarded > achievementAlreadyAchieved) {
                     extraAchievementAchieved = objectiveScript.starAwarded - achievementAlreadyAchieved;
 
-                    //-----coin earned text preview-----
-                    coinsEarnedText.text = "+" + (extraAchievementAchieved * objectiveScript.goldEarnPerStarAward);
-
                     goldEarnedFromAchievement = extraAchievementAchieved * objectiveScript.goldEarnPerStarAward;
+
+                    //-----coin earned text preview-----
+                    coinsEarnedText.text = "+" + (goldEarnedFromAchievement );
                     scriptManagerScript.jsonAchievementComponent.updateAchievementList("coinsAchieved", goldEarnedFromAchievement);
 
     				playerGold = PlayerPrefs.GetInt ("PlayerCurrency") + goldEarnedFromAchievement;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SavedGame;
 
-// M10: achievements counted as the player plays, listed claimable first, claimed for coins or hearts, tier by tier.
+// Achievements counted as the player plays, listed claimable first, claimed for coins or hearts, tier by tier.
 public class AchievementTests : TestBase
 {
     static Transform[] Rows() => GameObject.Find("AchievementContainer").transform.Cast<Transform>().ToArray();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C2: idle animations replayed at intervals (delayAnimation), the cover fade (coverFadeEffect), the pop-in burst
+// Idle animations replayed at intervals (delayAnimation), the cover fade (coverFadeEffect), the pop-in burst
 // (enlargeFadeout), the spin-and-shrink (scaleDownRotate) and the delayed reveal (testCountDown), each on an object
 // of its own (nothing in the game's scripts places them).
 public class AnimationTests : TestBase

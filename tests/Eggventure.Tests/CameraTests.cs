@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C4: the level camera's size helpers (cameraProperties, handed the camera by ScriptManager) and its shake for each
+// The level camera's size helpers (cameraProperties, handed the camera by ScriptManager) and its shake for each
 // bonus egg (CameraShake, set going by cannonShoot); the aspect fitting (cameraAspect, which nothing in the game
 // places or calls) on a camera of its own.
 public class CameraTests : TestBase

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SavedGame;
 
-// M7: the daily gift, a 7-day calendar on a 24-hour timer.
+// The daily gift, a 7-day calendar on a 24-hour timer.
 public class DailyGiftTests : TestBase
 {
     static bool[] Ticks() => Enumerable.Range(1, 7).Select(d => GameObject.Find("Day" + d).transform.Find("tick").gameObject.activeSelf).ToArray();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// C5: the debug tools: the FPS display the developer panel toggles (AppManager.triggerFpsDisplay), the level's
+// The debug tools: the FPS display the developer panel toggles (AppManager.triggerFpsDisplay), the level's
 // tempSave holder, and, on objects of their own (nothing in the game places them), wireframe (debugMode), the
 // sprite swap on tap (spriteTest) and mesh combining (CombineChildren).
 public class DebugToolTests : TestBase

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// L17: the developer panel on 03_Level (developerControls): level and coins shown, hearts and coins up and down, game
+// The developer panel on 03_Level (developerControls): level and coins shown, hearts and coins up and down, game
 // speed, previous/next/typed level, unlock all levels, and resetting the save (AppManager.assignData and the JSON files).
 public class DeveloperPanelTests : TestBase
 {

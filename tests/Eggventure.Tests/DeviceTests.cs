@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// T4: the device check names the model from the screen and zooms the title camera for an iPhone X;
+// The device check names the model from the screen and zooms the title camera for an iPhone X;
 // the app-wide settings objects stay single across scenes; the map's popups do without it in a scene run on its own.
 public class DeviceTests : TestBase
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static SavedGame;
 
-// M8: event gift baskets, each holding a heart, 10 coins and an egg skin.
+// Event gift baskets, each holding a heart, 10 coins and an egg skin.
 public class EventGiftTests : TestBase
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// L14: failing a level: the fail popup shows the hearts left with the lost one flashing, Retry starts the level again;
+// Failing a level: the fail popup shows the hearts left with the lost one flashing, Retry starts the level again;
 // with no hearts left the out-of-hearts popup refills them for retryCost coins, or opens the store when coins are short.
 public class FailTests : TestBase
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static SavedGame;
 
-// M5 (the free gift box on a timer) and M6 (the egg gift: a random skin for 50 coins).
+// The free gift box on a timer, and the egg gift: a random skin for 50 coins.
 public class GiftTests : TestBase
 {
     [Fact]

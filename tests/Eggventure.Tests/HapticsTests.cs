@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// T7: an egg bouncing off a platform and the cannon's bonus-stage shots (with Vibration on) reach HapticBridge, which on
+// An egg bouncing off a platform and the cannon's bonus-stage shots (with Vibration on) reach HapticBridge, which on
 // iOS calls the device's haptic engine through its native "__Internal" call (the stand-in library prints "[device] haptic
 // impact N"); other platforms have no such entry point, and it calls nothing there.
 public class HapticsTests : TestBase

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SavedGame;
 
-// M4: hearts come back over time (TimerManager, which the map switches on); the refill popup on 02_Map.
+// Hearts come back over time (TimerManager, which the map switches on); the refill popup on 02_Map.
 public class HeartsTests : TestBase
 {
     [Fact]

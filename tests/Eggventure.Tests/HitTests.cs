@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// L6-L7, L10-L11 on 03_Level: an egg shot straight down on level 1 (hard) goes through a tomato and into a tougher one,
+// On 03_Level, an egg shot straight down on level 1 (hard) goes through a tomato and into a tougher one,
 // then cooks a dish in the pan (its recipe bubble over it); the star meter lights a star as the score passes each threshold.
 public class HitTests : TestBase
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// L1: booting a level loads Level_N with its difficulty, the layout, shots, targets, star thresholds and pools.
+// Booting a level loads Level_N with its difficulty, the layout, shots, targets, star thresholds and pools.
 public class LevelBootTests : TestBase
 {
     [Fact]

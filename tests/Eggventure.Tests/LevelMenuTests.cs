@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// L15: the in-level menu (menuManager): pause and resume, Restart costs a heart after "are you sure", and with no heart
+// The in-level menu (menuManager): pause and resume, Restart costs a heart after "are you sure", and with no heart
 // left it goes to the map instead.
 public class LevelMenuTests : TestBase
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// L8-L9 on 03_Level: what an egg meets besides ingredients (platforms, on/off switches, the stove) and the power-ups.
+// On 03_Level, what an egg meets besides ingredients (platforms, on/off switches, the stove) and the power-ups.
 public class LevelObjectTests : TestBase
 {
     const string AimLeft = "drag 540 960 0 1700";      // the cannon at its left limit (70)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// L2-L5 on 03_Level as Play builds it: the objective popup and top panel, starting play, aiming by dragging and
+// On 03_Level as Play builds it: the objective popup and top panel, starting play, aiming by dragging and
 // tapping to shoot, for a returning player entering a level from the map.
 public class LevelPlayTests : TestBase
 {

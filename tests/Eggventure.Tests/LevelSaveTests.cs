@@ -4,7 +4,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// L18: the level editor's save (JsonLoader.jsonSave, on the developer panel's Save button) writes the level's JSON:
+// The level editor's save (JsonLoader.jsonSave, on the developer panel's Save button) writes the level's JSON:
 // theme, shots, win flags, score, targets, to Assets/Resources/LevelData/Level_N[difficulty].json under the
 // project folder (the working directory, as in the Unity editor: here a temp folder).
 public class LevelSaveTests : TestBase

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// T3: texts come from Locale/LocaleString in the saved language; a key with no text gives the key back.
+// Texts come from Locale/LocaleString in the saved language; a key with no text gives the key back.
 public class LocaleTests : TestBase
 {
     [Fact]

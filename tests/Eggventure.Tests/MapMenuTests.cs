@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// M12: the gallery, the settings menu and the credits on 02_Map, each counted as an open popup while it shows.
+// The gallery, the settings menu and the credits on 02_Map, each counted as an open popup while it shows.
 public class MapMenuTests : TestBase
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// M2: the map scrolls with a drag, stays within its bounds, and holds still while a popup is open.
+// The map scrolls with a drag, stays within its bounds, and holds still while a popup is open.
 public class MapScrollTests : TestBase
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SavedGame;
 
-// M1 (the map shows progress) and M3 (pick a level and cook it), on 02_Map as Play builds it.
+// The map shows progress, and a level is picked and cooked, on 02_Map as Play builds it.
 public class MapTests : TestBase
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// M14: the first map visit after level 1 walks the player through the gift box, the egg gift and the character page.
+// The first map visit after level 1 walks the player through the gift box, the egg gift and the character page.
 public class MapTutorialTests : TestBase
 {
     static bool Shown(string name) => GameObject.Find(name) != null;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C1: level objects that move on their own: level 3's cucumber slides along its two-point path (basicMovement) and its
+// Level objects that move on their own: level 3's cucumber slides along its two-point path (basicMovement) and its
 // garlic turns by tweens (basicRotation) with its label kept upright (stopRotation); a kinematic body spinning and one
 // orbiting a centre (basicRotationV2). All of them hold still until play starts (outside a level, until switched on).
 public class MovementTests : TestBase

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T6: opening the free gift schedules a "free gift" notification for when the next gift is due (Android:
+// Opening the free gift schedules a "free gift" notification for when the next gift is due (Android:
 // LocalNotificationManager, once per channel while one is pending).
 public class NotificationTests : TestBase
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// L13: out of eggs: 3 extra eggs for revivalCost coins, once per level; the store when the coins are short; the video
+// Out of eggs: 3 extra eggs for revivalCost coins, once per level; the store when the coins are short; the video
 // button gets no ad (the ad stand-in never fills).
 public class OutOfEggsTests : TestBase
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// M13: back on the map from a level, the waiting popups come one at a time (event gift, free gift, review), and the
+// Back on the map from a level, the waiting popups come one at a time (event gift, free gift, review), and the
 // starter pack offer comes alone the first time the player is back with level 8 unlocked.
 public class PopupSequenceTests : TestBase
 {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// T2: scenes change behind the fade loader; leaving a level asks for an interstitial when the pacing allows it
+// Scenes change behind the fade loader; leaving a level asks for an interstitial when the pacing allows it
 // (more than 10 levels unlocked, and the timer ran out or more than 3 levels played; never with Remove Ads),
 // and the map then opens the refill-hearts popup at 0 lives, else its popup sequence.
 public class SceneLoadingTests : TestBase

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C3: the self-destroy helpers, each on an object of its own as the game places them.
+// The self-destroy helpers, each on an object of its own as the game places them.
 public class SelfDestroyTests : TestBase
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static SavedGame;
 
-// M9: choosing the egg skins to play with (CharacterSkin.json: "1" selected, "0" owned but not selected).
+// Choosing the egg skins to play with (CharacterSkin.json: "1" selected, "0" owned but not selected).
 public class SkinTests : TestBase
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// T5: sound effects play only while SFX is on; the title/map music and the level's layered music follow PlayerPrefs
+// Sound effects play only while SFX is on; the title/map music and the level's layered music follow PlayerPrefs
 // Music, and the level music switches its layers with the eggs left.
 public class SoundTests : TestBase
 {

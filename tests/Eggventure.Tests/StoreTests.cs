@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SavedGame;
 
-// M11: the store's coin packs and Remove Ads go to billing, which answers unpaid: nothing is credited.
+// The store's coin packs and Remove Ads go to billing, which answers unpaid: nothing is credited.
 public class StoreTests : TestBase
 {
     [Fact]

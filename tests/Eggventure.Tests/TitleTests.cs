@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// T1: the title pops in, and Play goes through the fade loader to the tutorial for a new player, else to the map.
+// The title pops in, and Play goes through the fade loader to the tutorial for a new player, else to the map.
 public class TitleTests : TestBase
 {
     [Fact]

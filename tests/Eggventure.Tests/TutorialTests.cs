@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// L16: the tutorial level 00_Tutorial (Tutorial_Logic): swipe to aim, tap to shoot, then cook with the tomato with
+// The tutorial level 00_Tutorial (Tutorial_Logic): swipe to aim, tap to shoot, then cook with the tomato with
 // eggs that never run out; then CompletedTutorial is set and the map follows.
 public class TutorialTests : TestBase
 {

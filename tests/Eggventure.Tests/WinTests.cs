@@ -4,7 +4,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// L12: winning a level: the bonus stage fires the eggs left, the win popup shows the stars and the coins earned for new
+// Winning a level: the bonus stage fires the eggs left, the win popup shows the stars and the coins earned for new
 // stars, PlayerScore.json and MainLevelUnlocked are saved, achievements counted; Replay and Next.
 public class WinTests : TestBase
 {

@@ -90,14 +90,14 @@ public class objective : MonoBehaviour
   {
     for (int index = 0; index < 5; ++index)
     {
-      if ((UnityEngine.Object)targetName[index] != (UnityEngine.Object)null && targetName[index].name == ingredientName)
+      if (targetName[index] != null && targetName[index].name == ingredientName)
       {
         if (targetRemain[index] == 0)
-          ((Behaviour)targetIconText[index]).enabled = false;
+          targetIconText[index].enabled = false;
         else
         {
           --targetRemain[index];
-          ((Behaviour)targetIconText[index]).enabled = true;
+          targetIconText[index].enabled = true;
         }
       }
     }
@@ -137,75 +137,72 @@ public class objective : MonoBehaviour
 
   public bool hasCompletedAllObjectives()
   {
-    bool flag = false;
-    bool objectivesCompleted1 = true;
-    bool objectivesCompleted2 = true;
-    bool objectivesCompleted3 = true;
+    bool allCompleted = false;
+    bool scoreReached = true;
+    bool targetsCleared = true;
+    bool hiddenObjsFound = true;
     bool complete = true;
     if (basicSettingsScript.totalScore < scoreRequired)
-      objectivesCompleted1 = false;
+      scoreReached = false;
     this.totalTargetRemain = this.targetRemain[0] + this.targetRemain[1] + this.targetRemain[2] + this.targetRemain[3] + this.targetRemain[4];
     if (this.winByClearingObj && this.totalTargetRemain > 0)
-      objectivesCompleted2 = false;
+      targetsCleared = false;
     if (winByHiddenObj && this.totalHiddenRemain > 0)
-      objectivesCompleted3 = false;
+      hiddenObjsFound = false;
     if (winByCollectObj)
     {
-      int num = 0;
+      int uncollectedCount = 0;
       for (int index = 0; index < collectorObjsList.Count; ++index)
       {
         if (!collectorObjsList[index].GetComponent<collectorScript>().targetsCollected)
-          ++num;
+          ++uncollectedCount;
       }
-      if (num > 0)
+      if (uncollectedCount > 0)
         complete = false;
     }
 
-    if (objectivesCompleted1 && objectivesCompleted2 && (objectivesCompleted3 && complete))
+    if (scoreReached && targetsCleared && (hiddenObjsFound && complete))
     {
       this.objectivesCompleted = true;
-      flag = true;
+      allCompleted = true;
     }
-    return flag;
+    return allCompleted;
   }
 
   private void calculateStarAward()
   {
-    float num1 = 0.0f;
+    float totalSceneScore = 0.0f;
     for(int count = 0; count < sceneInfoScript.objDict.Count; count++)
     {
-      float num2 = 0f;
-      num2 = this.scriptManagerScript.ScoreManagerScript.GetComponent<ScoreManager>().getScore(sceneInfoScript.objDict.Keys.ElementAt(count), sceneInfoScript.objDict.Values.ElementAt(count));
-      num1 += num2;
+      totalSceneScore += this.scriptManagerScript.ScoreManagerScript.GetComponent<ScoreManager>().getScore(sceneInfoScript.objDict.Keys.ElementAt(count), sceneInfoScript.objDict.Values.ElementAt(count));
     }
-    this.oneStarScoreMultiplier *= num1;
-    this.twoStarsScoreMultiplier *= num1;
-    this.threeStarsScoreMultiplier *= num1;
+    this.oneStarScoreMultiplier *= totalSceneScore;
+    this.twoStarsScoreMultiplier *= totalSceneScore;
+    this.threeStarsScoreMultiplier *= totalSceneScore;
 
     scoreRequired = (int)(oneStarScoreMultiplier * 1f);
 
-    string[] strArray = new string[7]{ "calculateStarAward > [One Star:", oneStarScoreMultiplier.ToString(), " Two Stars:", twoStarsScoreMultiplier.ToString(), " Three Stars:", threeStarsScoreMultiplier.ToString(), "]" };
-    UnityEngine.Debug.Log("objective: " + string.Concat(strArray));
+    UnityEngine.Debug.Log("objective: " + string.Concat(new string[7]{ "calculateStarAward > [One Star:", oneStarScoreMultiplier.ToString(), " Two Stars:", twoStarsScoreMultiplier.ToString(), " Three Stars:", threeStarsScoreMultiplier.ToString(), "]" }));
   }
 
   public void triggerStarAward()
   {
-    if ((double)basicSettingsScript.totalScore >= oneStarScoreMultiplier && (double)basicSettingsScript.totalScore < twoStarsScoreMultiplier)
+    if (basicSettingsScript.totalScore >= oneStarScoreMultiplier && basicSettingsScript.totalScore < twoStarsScoreMultiplier)
       this.starAwarded = 1;
-    else if ((double)basicSettingsScript.totalScore >= twoStarsScoreMultiplier && (double)basicSettingsScript.totalScore < threeStarsScoreMultiplier)
+    else if (basicSettingsScript.totalScore >= twoStarsScoreMultiplier && basicSettingsScript.totalScore < threeStarsScoreMultiplier)
       this.starAwarded = 2;
-    else if ((double)basicSettingsScript.totalScore >= threeStarsScoreMultiplier)
+    else if (basicSettingsScript.totalScore >= threeStarsScoreMultiplier)
       this.starAwarded = 3;
     this.starVariance = this.starAwarded - this.starsActivated;
     if (this.starAwarded <= this.starsActivated)
       return;
-    for (int starsActivated = this.starsActivated; starsActivated < this.starAwarded; ++starsActivated)
+    for (int starIndex = this.starsActivated; starIndex < this.starAwarded; ++starIndex)
     {
-      if (!((Behaviour) this.starImages[starsActivated]).enabled)
+      if (!this.starImages[starIndex].enabled)
       {
-        UnityEngine.Debug.Log((object) (">>>>>>> activate star " + (object) starsActivated));
-        ((Behaviour) this.starImages[starsActivated]).enabled = true;
-        this.starAnimators[starsActivated].Play(this.starAnimationName);
+        UnityEngine.Debug.Log(">>>>>>> activate star " + starIndex);
+        this.starImages[starIndex].enabled = true;
+        this.starAnimators[starIndex].Play(this.starAnimationName);
         ++this.starsActivated;
       }
     }

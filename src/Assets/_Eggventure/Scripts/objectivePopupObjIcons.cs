@@ -11,9 +11,9 @@ public class objectivePopupObjIcons : MonoBehaviour
 
   private void LateUpdate()
   {
-    if ((Object) this.GetComponent<Text>() != (Object) null && !string.IsNullOrEmpty(this.textNumber))
+    if (this.GetComponent<Text>() != null && !string.IsNullOrEmpty(this.textNumber))
       this.GetComponent<Text>().text = this.upperText + this.textNumber + this.lowerText;
-    if ((Object) this.GetComponent<SpriteRenderer>() == (Object) null || string.IsNullOrEmpty(this.spriteName))
+    if (this.GetComponent<SpriteRenderer>() == null || string.IsNullOrEmpty(this.spriteName))
       return;
     this.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Graphics/Sprites/objects/" + this.spriteName);
   }

@@ -6,7 +6,7 @@ public class LevelInfo : MonoBehaviour {
 	private Dictionary<int, bool> hasMovementOrRotation;
 
 	public LevelInfo(){
-		Dictionary <int, bool> levelMovRotStatus = new Dictionary<int, bool>{
+		hasMovementOrRotation = new Dictionary<int, bool>{
 			{1, false},
 			{2, false},
 			{3, false},
@@ -40,7 +40,6 @@ public class LevelInfo : MonoBehaviour {
 			{31, false},
 			{32, false}
 		};
-		hasMovementOrRotation = levelMovRotStatus;
 	}
 
 	void Start () {

@@ -27,7 +27,7 @@ public class ScoreManager : MonoBehaviour {
         // >>>>>>>>>>>>>>> key [string] should be object name 
         scoreTextObjList = new List<GameObject>();
         scoreTextObjCount = 5;
-        Dictionary<string, float> tempDict = new Dictionary<string, float>
+        scoreDict = new Dictionary<string, float>
         {
             { "Bacon", 200f },
             { "Corn", 100f },
@@ -48,7 +48,6 @@ public class ScoreManager : MonoBehaviour {
 
             { "Test", 350f},
         };
-        scoreDict = tempDict;
     }
 
     // Use this for initialization

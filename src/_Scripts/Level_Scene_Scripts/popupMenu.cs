@@ -309,9 +309,9 @@ public class popupMenu : MonoBehaviour {
 		bool targetTimeReached = false;
 
         TimeSpan diff = targetTime.Subtract (DateTime.Now);
-        double milliseconds = diff.TotalSeconds;
+        double seconds = diff.TotalSeconds;
 
-		if (milliseconds < 0)
+		if (seconds < 0)
 			targetTimeReached = true;
 
 		return targetTimeReached;
@@ -704,15 +704,15 @@ public class popupMenu : MonoBehaviour {
                 basicSettingsScript.calculateClearStageTimer();
 
 
-				int starAwarded = playerProgressionScript.getPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, false);
+				int hiScore = playerProgressionScript.getPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, false);
 
 				//update level unlocked
 				int tempLevelUnlocked = basicSettingsScript.currentLevel + 1;
 				if (tempLevelUnlocked > PlayerPrefs.GetInt ("MainLevelUnlocked"))
 					PlayerPrefs.SetInt ("MainLevelUnlocked", tempLevelUnlocked);
 
-				if (starAwarded < basicSettingsScript.totalScore) {
-					starAwarded = (int)basicSettingsScript.totalScore;
+				if (hiScore < basicSettingsScript.totalScore) {
+					hiScore = (int)basicSettingsScript.totalScore;
 				}
 
 				achievementAlreadyAchieved = playerProgressionScript.getPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, true);
@@ -740,7 +740,7 @@ public class popupMenu : MonoBehaviour {
 				}
 
 				//update level score 
-				playerProgressionScript.modifyPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, Mathf.Max (objectiveScript.starAwarded, achievementAlreadyAchieved), starAwarded);
+				playerProgressionScript.modifyPlayerScore(basicSettingsScript.currentLevel, basicSettingsScript.levelDifficultyString, Mathf.Max (objectiveScript.starAwarded, achievementAlreadyAchieved), hiScore);
 			}
 
 			GameObject.Find("finalScoreText").GetComponent<Text>().text = basicSettingsScript.totalScore.ToString();
@@ -948,7 +948,7 @@ public class popupMenu : MonoBehaviour {
 			failedPopup.SetActive (true);
 			popupActivated = PopupActivated.FailPopup;
 
-			int numOfHeartLost = 0;
+			int heartsLeft = 0;
 
 			//sometime the player lives increase... 
 			//---the length of player hearts in the popup = max 5 hearts, else, it's counted as extra hearts after its > 5
@@ -966,10 +966,10 @@ public class popupMenu : MonoBehaviour {
 					heart.SetActive (false);
 				}
 
-				numOfHeartLost = PlayerPrefs.GetInt ("PlayerLives");
-				flashingHeartObj = playerHearts [numOfHeartLost];
+				heartsLeft = PlayerPrefs.GetInt ("PlayerLives");
+				flashingHeartObj = playerHearts [heartsLeft];
 
-				for (int i = 0; i < numOfHeartLost; i++) {
+				for (int i = 0; i < heartsLeft; i++) {
 					playerHearts [i].SetActive (true);
 				}
 

@@ -12,7 +12,7 @@ public class JsonAchievement : MonoBehaviour
 
     string achievementFileName = "achievements";
     string playerProgressFileName = "achievements_save";
-    string playerProgressText;
+    string playerProgressPath;
     string achievementPath;
 
     public List <AchievementData> achievementList = new List<AchievementData>();
@@ -245,9 +245,9 @@ public class JsonAchievement : MonoBehaviour
         }
 
 
-        playerProgressText = Path.Combine(Application.persistentDataPath, "achievements_save.json");
+        playerProgressPath = Path.Combine(Application.persistentDataPath, "achievements_save.json");
 
-        playerProgressJsonNode = JSONNode.Parse(File.ReadAllText (playerProgressText));
+        playerProgressJsonNode = JSONNode.Parse(File.ReadAllText (playerProgressPath));
 
         playerProgressJsonArray = playerProgressJsonNode["AchievementsProgress"].AsArray;
 
@@ -363,7 +363,7 @@ public class JsonAchievement : MonoBehaviour
 
         playerProgressJsonArray.Add(entry);
 
-        File.WriteAllText(playerProgressText.ToString(), playerProgressJsonNode.ToString()); 
+        File.WriteAllText(playerProgressPath.ToString(), playerProgressJsonNode.ToString()); 
 
     }
 
@@ -406,7 +406,7 @@ public class JsonAchievement : MonoBehaviour
 
         playerProgressJsonArray.Add(entry);
 
-        File.WriteAllText(playerProgressText.ToString(), playerProgressJsonNode.ToString());
+        File.WriteAllText(playerProgressPath.ToString(), playerProgressJsonNode.ToString());
 
     }
 

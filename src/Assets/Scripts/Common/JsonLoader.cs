@@ -133,16 +133,16 @@ public class JsonLoader : MonoBehaviour
 			jsonNode.Add("targetScore", new JSONData (objectiveScript.scoreRequired));
 			jsonNode.Add("hiddenObjRequired", new JSONData (objectiveScript.hiddenObjRequired));
 
-			int go = 0;
+			int targetIndex = 0;
 			foreach(GameObject obj in objectiveScript.targetName) {
-				if (obj != null && objectiveScript.targetRemain [go] > 0) {
+				if (obj != null && objectiveScript.targetRemain [targetIndex] > 0) {
 					JSONClass subObj = new JSONClass ();
 					subObj.Add ("name", new JSONData (obj.GetComponent<objProperties> ().objectID));
-					subObj.Add ("remain", new JSONData (objectiveScript.targetRemain [go]));
+					subObj.Add ("remain", new JSONData (objectiveScript.targetRemain [targetIndex]));
 					objectiveArray.Add (subObj);
 					Debug.Log (subObj);
 				}
-				go++;
+				targetIndex++;
 			}
 			jsonNode ["targets"] = objectiveArray;
 

@@ -52,7 +52,7 @@ public class playerManager : MonoBehaviour {
         Debug.Log("adjustPlayerHearts");
         bool triggered = false;
 
-        int newMoney = PlayerPrefs.GetInt ("PlayerLives") + addHearts;
+        int newLives = PlayerPrefs.GetInt ("PlayerLives") + addHearts;
 
         if (overTheLimit) {
             PlayerPrefs.SetInt ("PlayerLives", PlayerPrefs.GetInt ("PlayerLives") + addHearts);

@@ -182,8 +182,8 @@ public class developerControls : MonoBehaviour {
 		coinText.text = PlayerPrefs.GetInt("PlayerCurrency").ToString() + " " +  Singleton<LocaleHelper>.Instance.GetLocalizedValue("Coins");
 	}
 
-	public void insertNumber(int num){
-		levelText.text += num.ToString();
+	public void insertNumber(int digit){
+		levelText.text += digit.ToString();
 	}
 
 	public void loadLevel(){

@@ -95,7 +95,7 @@ public class ballProperties : MonoBehaviour
       return;
     destroyedObjDict.Clear();
     this.transform.parent = scriptManagerScript.ballManagerScript.gameObject.transform;
-    ((Component) transform.parent).GetComponent<ballManager>().ballNumOnScene++;
+    transform.parent.GetComponent<ballManager>().ballNumOnScene++;
     ballManagerScript.splitBallOnScene++;
   }
 
@@ -113,9 +113,9 @@ public class ballProperties : MonoBehaviour
         ballPositionList.RemoveAt(0);
       ballPositionList.Add(ballPosition);
       identicalCount = 0;
-      foreach (Vector2 vector2 in ballPositionList)
+      foreach (Vector2 pastPosition in ballPositionList)
       {
-        if (vector2.x < ballPosition.x + 1f && vector2.x > ballPosition.x - 1f && (vector2.y < ballPosition.y + 1f && vector2.y > ballPosition.y - 1f))
+        if (pastPosition.x < ballPosition.x + 1f && pastPosition.x > ballPosition.x - 1f && (pastPosition.y < ballPosition.y + 1f && pastPosition.y > ballPosition.y - 1f))
         {
           ++identicalCount;
           triggerCountDown = identicalCount == 5;
@@ -126,7 +126,7 @@ public class ballProperties : MonoBehaviour
     if (triggerCountDown)
     {
       destroyBallCountDown += Time.deltaTime;
-      if (isBonusBall && (double) destroyBallCountDown > bonusBallTimer)
+      if (isBonusBall && destroyBallCountDown > bonusBallTimer)
       {
         Debug.Log("bonus ball countdown");
         beforeBallDestroyed();
@@ -159,8 +159,7 @@ public class ballProperties : MonoBehaviour
 
   public int getBallDamage()
   {
-    int ballDamage = this.ballDamage;
-    return ballDamage;
+    return this.ballDamage;
   }
 
   private void OnCollisionEnter2D(Collision2D other)
@@ -173,8 +172,8 @@ public class ballProperties : MonoBehaviour
       case "collector":
         break;
       case "obj":
-        objProperties component = other.gameObject.GetComponent<objProperties>();
-        if (component == null)
+        objProperties objScript = other.gameObject.GetComponent<objProperties>();
+        if (objScript == null)
           Debug.Log("missing obj = " + other.gameObject.name);
         break;
       case "obstacle":
@@ -199,12 +198,12 @@ public class ballProperties : MonoBehaviour
 
   public int collidedWithIngredient(int ingredientScore)
   {
-    int num = 0;
-    this.basicSettingsScript.UpdatePlayerScore(num);
+    int score = 0;
+    this.basicSettingsScript.UpdatePlayerScore(score);
     this.textAnimeControllerScript.fullOfFlavorCheck(this.gameObject, this.destroyedObjDict.Count);
     this.textAnimeControllerScript.fullOfFlavorCheck(this.gameObject, this.destroyedObjDict.Count);
     this.GetComponent<facialAnimation>().setBallStatus(facialAnimation.BallStatuses.collide);
-    return num;
+    return score;
   }
 
   public void collidedIngredientCheck(string ingredientID)
@@ -212,8 +211,8 @@ public class ballProperties : MonoBehaviour
     this.collidedIngredient.Add(ingredientID);
     if (this.collidedIngredient.Count > this.textAnimeControllerScript.ingredientsNeeded)
       this.collidedIngredient.Remove(this.collidedIngredient[0]);
-    List<string> collection = this.collidedIngredient.FindAll((System.Predicate<string>) (target => target == this.collidedIngredient[0]));
-    if (collection.Count != this.textAnimeControllerScript.ingredientsNeeded)
+    List<string> sameAsFirst = this.collidedIngredient.FindAll(target => target == this.collidedIngredient[0]);
+    if (sameAsFirst.Count != this.textAnimeControllerScript.ingredientsNeeded)
       return;
     this.textAnimeControllerScript.soSmoothCheck();
   }
@@ -234,15 +233,15 @@ public class ballProperties : MonoBehaviour
       this.gameObject.AddComponent<AudioSource>().clip = ballManagerScript.comboSounds[ballCombo - 1];
     else
       this.gameObject.AddComponent<AudioSource>().clip = ballManagerScript.comboSounds[this.ballManagerScript.comboSounds.Count - 1];
-    AudioSource[] components = this.GetComponents<AudioSource>();
-    AudioSource audioSource = components[components.Length - 1];
-    ((Behaviour) audioSource).enabled = false;
-    ((Behaviour) audioSource).enabled = true;
+    AudioSource[] audioSources = this.GetComponents<AudioSource>();
+    AudioSource audioSource = audioSources[audioSources.Length - 1];
+    audioSource.enabled = false;
+    audioSource.enabled = true;
   }
 
   private void OnCollisionExit2D(Collision2D other)
   {
-    this.collidedObj = (GameObject) null;
+    this.collidedObj = null;
   }
 
   public void spawnCollideParticle()
@@ -264,21 +263,21 @@ public class ballProperties : MonoBehaviour
 
   private void triggerBackgroundAnimation(Collider2D collider2D)
   {
-    Animator[] componentsInChildren = collider2D.gameObject.GetComponentsInChildren<Animator>();
-    int num = 0;
-    if (componentsInChildren.Length <= 0)
+    Animator[] animators = collider2D.gameObject.GetComponentsInChildren<Animator>();
+    int playingCount = 0;
+    if (animators.Length <= 0)
       return;
-    for (int index = 0; index < componentsInChildren.Length; ++index)
+    for (int index = 0; index < animators.Length; ++index)
     {
-      if (!((Behaviour) componentsInChildren[index]).enabled)
+      if (!animators[index].enabled)
       {
-        ((Behaviour) componentsInChildren[index]).enabled = true;
-        ++num;
+        animators[index].enabled = true;
+        ++playingCount;
       }
-      else if ((double) componentsInChildren[index].GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0)
-        ++num;
+      else if (animators[index].GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
+        ++playingCount;
     }
-    if (num == 0)
+    if (playingCount == 0)
     {
       collider2D.gameObject.SetActive(false);
       collider2D.gameObject.SetActive(true);
@@ -287,7 +286,7 @@ public class ballProperties : MonoBehaviour
 
   public void beforeBallDestroyed()
   {
-    if (!((UnityEngine.Object) this.collidedObj != (UnityEngine.Object) null))
+    if (!(this.collidedObj != null))
       return;
     this.iconSpawnerObj = new GameObject("iconSpawner");
     if (this.collidedObj.tag == "collector")
@@ -301,18 +300,17 @@ public class ballProperties : MonoBehaviour
   private System.Collections.IEnumerator enlargeBall(float seconds)
   {
     yield return new WaitForSeconds(seconds);
-    this.ballScale = ((Component) this).transform.localScale.x;
-    if ((double) ((Component) this).transform.localScale.x < (double) this.enlargeSize)
+    this.ballScale = this.transform.localScale.x;
+    if (this.transform.localScale.x < this.enlargeSize)
     {
       this.ballScale += 0.25f;
-      ((Component) this).transform.localScale = (Vector3) new Vector2(this.ballScale, this.ballScale);
+      this.transform.localScale = (Vector3) new Vector2(this.ballScale, this.ballScale);
       this.StartCoroutine(this.enlargeBall(0.01f));
     }
     else
     {
-      ParticleSystem component = ((Component) this).GetComponent<ParticleSystem>();
-      float num = this.enlargeSize - this.defaultSize;
-      component.startSize += num;
+      ParticleSystem particles = this.GetComponent<ParticleSystem>();
+      particles.startSize += this.enlargeSize - this.defaultSize;
       this.rigidbody2dComponent.mass = 2f;
     }
   }
@@ -322,10 +320,7 @@ public class ballProperties : MonoBehaviour
     ++this.collideCount;
     if (!(this.otherObj.gameObject.tag != "wall") && !(this.otherObj.gameObject.tag != "Untagged"))
       return;
-    ballProperties ballProperties = this;
-    Vector3 position = this.transform.position;
-    string str = position.x.ToString("f1");
-    ballProperties.impactLoc = str;
+    this.impactLoc = this.transform.position.x.ToString("f1");
     this.thirdImpactLoc = this.secondImpactLoc;
     this.secondImpactLoc = this.firstImpactLoc;
     float.TryParse(this.impactLoc, out this.firstImpactLoc);
@@ -340,14 +335,14 @@ public class ballProperties : MonoBehaviour
 
   public void spawnParticles()
   {
-    GameObject gameObject = Object.Instantiate<GameObject>(this.ballManagerScript.eggImpactParticle, this.transform.position, Quaternion.identity);
-    gameObject.GetComponent<ParticleSystemRenderer>().material = this.ballManagerScript.particleMat;
+    GameObject particle = Object.Instantiate<GameObject>(this.ballManagerScript.eggImpactParticle, this.transform.position, Quaternion.identity);
+    particle.GetComponent<ParticleSystemRenderer>().material = this.ballManagerScript.particleMat;
   }
 
   public void applyBallLayer()
   {
     this.ballSprites = this.GetComponentsInChildren<SpriteRenderer>();
     foreach (SpriteRenderer ballSprite in this.ballSprites)
-      ((Renderer) ballSprite).sortingLayerName = "Eggs";
+      ballSprite.sortingLayerName = "Eggs";
   }
 }

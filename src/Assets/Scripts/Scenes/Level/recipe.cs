@@ -57,27 +57,27 @@ public class recipe : MonoBehaviour
 		
 		if (dishList.Count > 0) {
 
-			int _INT = Random.Range (0, dishList.Count);
+			int dishIndex = Random.Range (0, dishList.Count);
 
-			if (dishList [_INT] != null) {
-				dishProperties dishPropertiesScript = dishList [_INT].GetComponent <dishProperties> ();
-				int _INDEX = 0;
+			if (dishList [dishIndex] != null) {
+				dishProperties dishPropertiesScript = dishList [dishIndex].GetComponent <dishProperties> ();
+				int ingredientIndex = 0;
 				int invalidCount = 0;
 				foreach (GameObject obj in dishPropertiesScript.ingredients) {
 					objProperties objPropertiesScript = obj.GetComponent <objProperties> ();
 
-					if (!sceneInfoScript.compareRecipeWithSceneObj (objPropertiesScript.objectName, dishPropertiesScript.quantity [_INDEX])) {
+					if (!sceneInfoScript.compareRecipeWithSceneObj (objPropertiesScript.objectName, dishPropertiesScript.quantity [ingredientIndex])) {
 						invalidCount++;
 					}
-					_INDEX++;
+					ingredientIndex++;
 				}
 
 				if (invalidCount > 0) {
 					Debug.Log ("[[[[[ NOT ENOUGH INGREDIENTS TO COMPLETE RECIPE ]]]]] - invalidCount = " + invalidCount);
-					dishList.Remove (dishList [_INT]);
+					dishList.Remove (dishList [dishIndex]);
 					randomiseDish ();
 				} else {
-					theDish = dishList [_INT];	
+					theDish = dishList [dishIndex];	
 					addIngredientToList ();
 					ingredientDebugText (false);
 					collectorManagerScript.fillBubble (true);
@@ -93,17 +93,17 @@ public class recipe : MonoBehaviour
 	}
 
 	public void compareAgainstScene() {
-		int _INDEX = 0;
+		int ingredientIndex = 0;
 		int invalidCount = 0;
 
 		dishProperties dishPropertiesScript = collectorManagerScript.selectedCollector.GetComponent <recipe> ().theDish.GetComponent <dishProperties>();
 		foreach (GameObject obj in dishPropertiesScript.ingredients) {
 			objProperties objPropertiesScript = obj.GetComponent <objProperties> ();
 
-			if (!sceneInfoScript.compareRecipeWithSceneObj (objPropertiesScript.objectName, dishPropertiesScript.quantity [_INDEX])) {
+			if (!sceneInfoScript.compareRecipeWithSceneObj (objPropertiesScript.objectName, dishPropertiesScript.quantity [ingredientIndex])) {
 				invalidCount++;
 			}
-			_INDEX++;
+			ingredientIndex++;
 		}
 
 		if (invalidCount > 0) {
@@ -122,9 +122,9 @@ public class recipe : MonoBehaviour
 		ingredients.Clear ();
 		ingredNameConverter.Clear ();
 		dishProperties dishPropertiesScript = theDish.GetComponent <dishProperties> ();
-		for (int _INT = 0; _INT < dishPropertiesScript.ingredients.Count; _INT++) {
-			ingredients.Add (dishPropertiesScript.ingredients [_INT].GetComponent<objProperties> ().objectName, dishPropertiesScript.quantity [_INT]);
-			ingredNameConverter.Add (dishPropertiesScript.ingredients [_INT].GetComponent <objProperties>().objectName, dishPropertiesScript.ingredients[_INT].GetComponent <SpriteRenderer>().sprite);
+		for (int ingredientIndex = 0; ingredientIndex < dishPropertiesScript.ingredients.Count; ingredientIndex++) {
+			ingredients.Add (dishPropertiesScript.ingredients [ingredientIndex].GetComponent<objProperties> ().objectName, dishPropertiesScript.quantity [ingredientIndex]);
+			ingredNameConverter.Add (dishPropertiesScript.ingredients [ingredientIndex].GetComponent <objProperties>().objectName, dishPropertiesScript.ingredients[ingredientIndex].GetComponent <SpriteRenderer>().sprite);
 		}
 
 		collectorManagerScript.fillBubble (true);
@@ -144,20 +144,20 @@ public class recipe : MonoBehaviour
 	}
 
 	public bool checkCompletion() {
-		bool _BOOL = false;
-		int _INT = 0;
+		bool completed = false;
+		int ingredientsLeft = 0;
 		foreach (KeyValuePair<string,int> KV in ingredients) {
 			
-			_INT += KV.Value;
+			ingredientsLeft += KV.Value;
 		}
-		if (_INT == 0) {
-			_BOOL = true;
+		if (ingredientsLeft == 0) {
+			completed = true;
 			collectorManagerScript.resetBubbleIcons ();
 		} else {
-			_BOOL = false;
+			completed = false;
 		}
 
-		return _BOOL;
+		return completed;
 	}
 
 	public void ingredientDebugText(bool setNull) {

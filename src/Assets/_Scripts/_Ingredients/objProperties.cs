@@ -148,14 +148,12 @@ public class objProperties : MonoBehaviour
 
     public Vector2 startPos()
     {
-        Vector2 startingVec2 = startingPos;
-        return startingVec2;
+        return startingPos;
     }
 
     public Vector3 startRot()
     {
-        Vector3 startingVec3 = startingRot;
-        return startingVec3;
+        return startingRot;
     }
 
     public void OnTriggerEnter2D(Collider2D other)

@@ -136,7 +136,7 @@ public class cannonAimer : MonoBehaviour
     void setTrajectoryPoints(Vector3 pStartPosition, Vector3 pVelocity)
     {
         pointVel = Mathf.Sqrt(pVelocity.x * pVelocity.x + pVelocity.y * pVelocity.y);
-        angle = 57.29578f * Mathf.Atan2(pVelocity.y, pVelocity.x);
+        angle = Mathf.Rad2Deg * Mathf.Atan2(pVelocity.y, pVelocity.x);
         fTime = 0.1f;
 
         setStop = false;

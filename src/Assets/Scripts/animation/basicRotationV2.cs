@@ -77,7 +77,7 @@ public class basicRotationV2 : MonoBehaviour
                 if (isSelfRotate && isRotateAround)
                 {
                     rigidbody2d.rotation += selfRotateSpeed * Time.fixedDeltaTime;
-                    newPosition = circleAlgorithm(rigidbody2d.position, centerPointRigidbody2d.position, rotateAroundSpeed * 0.01745329252f);
+                    newPosition = circleAlgorithm(rigidbody2d.position, centerPointRigidbody2d.position, rotateAroundSpeed * Mathf.Deg2Rad);
                     rigidbody2d.position = newPosition;
                 }
                 else
@@ -91,7 +91,7 @@ public class basicRotationV2 : MonoBehaviour
                     {
                         Debug.Log("name = " + this.name);
 
-                        newPosition = circleAlgorithm(rigidbody2d.position, centerPointRigidbody2d.position, rotateAroundSpeed * 0.01745329252f);
+                        newPosition = circleAlgorithm(rigidbody2d.position, centerPointRigidbody2d.position, rotateAroundSpeed * Mathf.Deg2Rad);
                         rigidbody2d.position = newPosition;
                     }
 
@@ -112,7 +112,7 @@ public class basicRotationV2 : MonoBehaviour
             //Note: It is not equal to Mathf.Atan(thisObject - center.y/..) as it will not take into account of - / -
             //Atan2 takes into account the sign of the input values to return an angle that ranges between -π and π, 
             //whereas Atan will just return an angle between -π/2 and π/2 (as the division will result in the same value for -1/1 and 1/-1).
-            angle = Mathf.Atan2(thisObjectPosition.y - centerPosition.y, thisObjectPosition.x - centerPosition.x) * 57.2957795f;
+            angle = Mathf.Atan2(thisObjectPosition.y - centerPosition.y, thisObjectPosition.x - centerPosition.x) * Mathf.Rad2Deg;
             rigidbody2d.rotation = angle + 90;
         }
 

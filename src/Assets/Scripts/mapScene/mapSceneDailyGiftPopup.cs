@@ -113,7 +113,7 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 	public void updateContents() {
 
 		string currentLoginDay;
-		int x;
+		int day;
 		string quantityTxt = string.Empty;
 
 		if (PlayerPrefs.GetInt("LoginDay7") == 1) {
@@ -133,8 +133,8 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 
 		for (int i = 0; i < rewardTypes.Count; i++) {
 
-			x = 1 + i;
-			currentLoginDay = "LoginDay" + x;
+			day = 1 + i;
+			currentLoginDay = "LoginDay" + day;
 
 			if (PlayerPrefs.GetInt(currentLoginDay) == 0) {
 
@@ -175,9 +175,9 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 			quantityText[i].text = quantityTxt;
 			rewardImage[i].SetNativeSize();
 
-			if (PlayerPrefs.GetInt("dailyRewardDay") == x) {
+			if (PlayerPrefs.GetInt("dailyRewardDay") == day) {
 
-				Debug.Log("dailyRewardDay = " + PlayerPrefs.GetInt("dailyRewardDay") + " equals to " + x);
+				Debug.Log("dailyRewardDay = " + PlayerPrefs.GetInt("dailyRewardDay") + " equals to " + day);
 
 				if (!PlayerPrefs.HasKey(currentLoginDay)) {
 					Debug.Log(currentLoginDay + " doesnt exist, create new key");
@@ -189,14 +189,14 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 		}
 	}
 
-	public void getReward(int i) {
+	public void getReward(int dayIndex) {
 		
 
 		Debug.Log("hang out reward");
 		dailyRewardTimerComponent.triggerCountdown(true);
-		int rewardAmt = rewardAmount[i];
-		int x = 1 + i;
-		string thisLoginDay = "LoginDay" + x;
+		int rewardAmt = rewardAmount[dayIndex];
+		int day = 1 + dayIndex;
+		string thisLoginDay = "LoginDay" + day;
 
 		if (PlayerPrefs.GetInt(thisLoginDay) == 1) {
 			return;
@@ -209,9 +209,9 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 			triggerNotificationBtnAnime(false);
 			PlayerPrefs.SetInt(thisLoginDay, 1);
 			PlayerPrefs.SetInt("dailyRewardAvailability", 0);
-			tickAnimator[i].gameObject.SetActive(true);
+			tickAnimator[dayIndex].gameObject.SetActive(true);
 
-			if (rewardTypes[i] == rewardType.hearts) {
+			if (rewardTypes[dayIndex] == rewardType.hearts) {
 				Debug.Log(rewardAmt + " hearts rewarded");
 				int newHeartAmt = PlayerPrefs.GetInt("PlayerLives") + rewardAmt;
 				PlayerPrefs.SetInt("PlayerLives", newHeartAmt);
@@ -220,7 +220,7 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 
 			}
 
-			else if (rewardTypes[i] == rewardType.coins) {
+			else if (rewardTypes[dayIndex] == rewardType.coins) {
 				Debug.Log(rewardAmt + " coins rewarded");
 				int newCoinAmt = PlayerPrefs.GetInt("PlayerCurrency") + rewardAmt;
 				PlayerPrefs.SetInt("PlayerCurrency", newCoinAmt);
@@ -228,7 +228,7 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 				rewardAnimationComponent.playScaleUpAnimation("Coin", rewardAmt);
 			}
 
-			else if (rewardTypes[i] == rewardType.basket) {
+			else if (rewardTypes[dayIndex] == rewardType.basket) {
 				Debug.Log(rewardAmt + " basket rewarded");
 				int newBasketAmt = PlayerPrefs.GetInt("EventGiftBoxes") + rewardAmt;
 				PlayerPrefs.SetInt("EventGiftBoxes", newBasketAmt);
@@ -299,15 +299,13 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 
 	float playFadeInAnimation() {
 		dimBackgroundAnimator.Play("map_background_fade_in");
-		float animationTime = dimBackgroundAnimator.runtimeAnimatorController.animationClips[0].length;
-		return animationTime;
+		return dimBackgroundAnimator.runtimeAnimatorController.animationClips[0].length;
 	}
 
 	float playFadeOutAnimation() {
 		Debug.Log("fade out");
 		dimBackgroundAnimator.Play("map_background_fade_out");
-		float animationTime = dimBackgroundAnimator.runtimeAnimatorController.animationClips[1].length;
-		return animationTime;
+		return dimBackgroundAnimator.runtimeAnimatorController.animationClips[1].length;
 
 	}
 
@@ -316,17 +314,17 @@ public class mapSceneDailyGiftPopup : MonoBehaviour {
 		PlayerPrefs.SetInt("dailyRewardDay", 1);
 
 		for (int i = 1; i < 8; i++) {
-			string x = "LoginDay" + i;
-			PlayerPrefs.DeleteKey(x);
-			Debug.Log(i + " = " + x);
+			string loginDayKey = "LoginDay" + i;
+			PlayerPrefs.DeleteKey(loginDayKey);
+			Debug.Log(i + " = " + loginDayKey);
 		}
 	}
 
 	void setText() {
 
 		for (int i = 0; i < dayText.Count; i++) {
-        	string day2 = (i+1).ToString();
-			dayText[i].text = Singleton<LocaleHelper>.Instance.GetLocalizedValue("day") + " " + day2;
+        	string dayNumber = (i+1).ToString();
+			dayText[i].text = Singleton<LocaleHelper>.Instance.GetLocalizedValue("day") + " " + dayNumber;
 		}
 
 		rewardButtonText.text = Singleton<LocaleHelper>.Instance.GetLocalizedValue("claim");

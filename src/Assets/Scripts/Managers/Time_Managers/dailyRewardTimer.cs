@@ -67,12 +67,12 @@ public class dailyRewardTimer : MonoBehaviour {
 
                 // Trigger reward available status
                 PlayerPrefs.SetInt(dailyRewardAvailabilityKey, 1);
-                string k = "LoginDay" + PlayerPrefs.GetInt(dailyRewardDayKey).ToString();
-                PlayerPrefs.SetInt(k, 1);
+                string loginDayKey = "LoginDay" + PlayerPrefs.GetInt(dailyRewardDayKey).ToString();
+                PlayerPrefs.SetInt(loginDayKey, 1);
 
                 // Increment day
-                int l = PlayerPrefs.GetInt(dailyRewardDayKey) + 1;
-                PlayerPrefs.SetInt(dailyRewardDayKey, l);
+                int nextRewardDay = PlayerPrefs.GetInt(dailyRewardDayKey) + 1;
+                PlayerPrefs.SetInt(dailyRewardDayKey, nextRewardDay);
 
                 if (dailyGiftPopupComponent != null)
                 {

@@ -396,29 +396,26 @@ public class mapSceneEventGiftPopup : MonoBehaviour
 
     private Sprite getRandomEggBox()
     {
-        Sprite newRandomEggBackground = eggSpriteList[Random.Range(0, eggSpriteList.Count)];
-        return newRandomEggBackground;
+        return eggSpriteList[Random.Range(0, eggSpriteList.Count)];
     }
 
     private Sprite getRandomEggSkin()
     {
-        Sprite newRandomEggBackground = drawableSkins[Random.Range(0, drawableSkins.Length)];
-        Debug.Log("random skin = " + newRandomEggBackground.name);
+        Sprite randomSkin = drawableSkins[Random.Range(0, drawableSkins.Length)];
+        Debug.Log("random skin = " + randomSkin.name);
 
-        return newRandomEggBackground;
+        return randomSkin;
     }
 
 	float playFadeInAnimation() {
 		dimBackgroundAniamtor.Play("map_background_fade_in");
-		float animationTime = dimBackgroundAniamtor.runtimeAnimatorController.animationClips[0].length;
-		return animationTime;
+		return dimBackgroundAniamtor.runtimeAnimatorController.animationClips[0].length;
 	}
 
 	float playFadeOutAnimation() {
 		Debug.Log("fade out");
 		dimBackgroundAniamtor.Play("map_background_fade_out");
-		float animationTime = dimBackgroundAniamtor.runtimeAnimatorController.animationClips[1].length;
-		return animationTime;
+		return dimBackgroundAniamtor.runtimeAnimatorController.animationClips[1].length;
 	}
 
     private void objectTracker(bool addObject, GameObject targetObject)

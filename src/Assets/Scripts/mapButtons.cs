@@ -329,11 +329,10 @@ public class mapButtons : MonoBehaviour
                 MapInfoContainer.SetActive(true);
                 levelText.text = levelInt.ToString();
 
-                Dictionary<string, int> newObject;
-                newObject = jsonLoaderScript.getData("objective", levelInt);
+                Dictionary<string, int> objectives = jsonLoaderScript.getData("objective", levelInt);
 
-                assignSpritesTexts(newObject);
-                positionSpritesTexts(newObject);
+                assignSpritesTexts(objectives);
+                positionSpritesTexts(objectives);
             }
         }
     }
@@ -421,8 +420,8 @@ public class mapButtons : MonoBehaviour
 
     public void mapInfoCookButton(string difficulty)
     {
-        GameObject newObj = GameObject.Find("playerProgression");
-        jsonProgression temp = newObj.GetComponent<jsonProgression>();
+        GameObject progressionObj = GameObject.Find("playerProgression");
+        jsonProgression progression = progressionObj.GetComponent<jsonProgression>();
 
         playerManager comp = GameObject.Find("Managers").GetComponent<playerManager>();
 
@@ -459,7 +458,7 @@ public class mapButtons : MonoBehaviour
                 mapUiScript.enterLevelScene = true;
             }
 
-            temp.updateJsonProgress(true, targetLevel, false);
+            progression.updateJsonProgress(true, targetLevel, false);
         }
         else
         {

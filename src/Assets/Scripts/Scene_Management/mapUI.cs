@@ -205,11 +205,11 @@ public class mapUI : MonoBehaviour {
         }
 
         // Get relevant elements and values
-        foreach (Transform i in levelButtonParent.transform) {
+        foreach (Transform levelObj in levelButtonParent.transform) {
             if (this.name.Contains("Level")) {
-                string k = i.gameObject.name.Replace("Level ", string.Empty);
-                Debug.Log(i);
-                i.transform.Find("levelText").gameObject.GetComponent<Text>().text = i.gameObject.name.Replace(LocaleHelper.Instance.GetLocalizedValue("Level"), string.Empty);
+                string levelNumber = levelObj.gameObject.name.Replace("Level ", string.Empty);
+                Debug.Log(levelObj);
+                levelObj.transform.Find("levelText").gameObject.GetComponent<Text>().text = levelObj.gameObject.name.Replace(LocaleHelper.Instance.GetLocalizedValue("Level"), string.Empty);
             }
         }
 
@@ -334,8 +334,8 @@ public class mapUI : MonoBehaviour {
 
             if (PlayerPrefs.GetInt("PlayerLives") > (playerManagerScript.maxLives))
             {
-                int i = (PlayerPrefs.GetInt("PlayerLives") - playerManagerScript.maxLives);
-                extraHeartText.text = LocaleHelper.Instance.GetLocalizedValue("Extra_Lives") + " +" + i;
+                int extraLives = (PlayerPrefs.GetInt("PlayerLives") - playerManagerScript.maxLives);
+                extraHeartText.text = LocaleHelper.Instance.GetLocalizedValue("Extra_Lives") + " +" + extraLives;
             } else
             {
                 extraHeartText.text = string.Empty;
@@ -352,7 +352,7 @@ public class mapUI : MonoBehaviour {
     #region Spawn Level Button
     void spawnLevelButtons() {
         Debug.Log("spawnLevelButton()");
-        for (int x = levelButtonParent.transform.childCount, i = 1; i <= x; i++) {
+        for (int levelCount = levelButtonParent.transform.childCount, i = 1; i <= levelCount; i++) {
             GameObject levelButton = Instantiate(buttonPrefab) as GameObject;
             levelButton.name = "Button " + i;
             levelButton.transform.SetParent(levelButtonParent.transform.GetChild(i - 1));
@@ -372,10 +372,10 @@ public class mapUI : MonoBehaviour {
                 tempButton.interactable = false;
             } else if (i < PlayerPrefs.GetInt("MainLevelUnlocked"))
             {
-                int nextScore = jsonProgressionScript.getPlayerScore(i, "easy", true);
-                if (nextScore > 0)
+                int starAward = jsonProgressionScript.getPlayerScore(i, "easy", true);
+                if (starAward > 0)
                 {
-                    levelButton.transform.Find("starIcon").transform.GetChild(nextScore - 1).gameObject.SetActive(true);
+                    levelButton.transform.Find("starIcon").transform.GetChild(starAward - 1).gameObject.SetActive(true);
                 }
             }
         }

@@ -434,16 +434,16 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
 
         //instantiate object from character list
         float sizeDeltaSum = 0.0f;
-        foreach (var trans in currentUnlockedSkin)
+        foreach (var skin in currentUnlockedSkin)
         {
-            if (Resources.Load(characterSkinPath + trans) != null)
+            if (Resources.Load(characterSkinPath + skin) != null)
             {
                 GameObject targetIcon = Instantiate(characterSkinPrefab);
                 RectTransform targetRectTransform = targetIcon.GetComponent<RectTransform>();
 
                 //set object info
-                targetIcon.name = trans;
-                Sprite targetSkin = Resources.Load<Sprite>(characterSkinPath + trans);
+                targetIcon.name = skin;
+                Sprite targetSkin = Resources.Load<Sprite>(characterSkinPath + skin);
                 targetIcon.GetComponent<Image>().sprite = targetSkin;
 
                 //set object position
@@ -452,7 +452,7 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
                 targetIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(targetSkin.rect.width, targetSkin.rect.height);
 
                 //disable target if it is disable currently
-                if (playerProgressScript.selectedCharacterList.Contains(trans) == false)
+                if (playerProgressScript.selectedCharacterList.Contains(skin) == false)
                 {
                     targetIcon.GetComponent<Image>().color = inactiveColor;
                     targetIcon.transform.GetChild(0).GetComponent<Image>().enabled = false;
@@ -462,16 +462,16 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
         }
 
         //do the same for disabled character
-        foreach (var trans in currentLockedSkin)
+        foreach (var skin in currentLockedSkin)
         {
-            if (Resources.Load(characterSkinPath + trans) != null)
+            if (Resources.Load(characterSkinPath + skin) != null)
             {
                 GameObject targetIcon = Instantiate(characterSkinPrefab);
                 RectTransform targetRectTransform = targetIcon.GetComponent<RectTransform>();
 
                 //set object info
-                targetIcon.name = trans;
-                Sprite targetSkin = Resources.Load<Sprite>(characterSkinPath + trans);
+                targetIcon.name = skin;
+                Sprite targetSkin = Resources.Load<Sprite>(characterSkinPath + skin);
                 targetIcon.GetComponent<Image>().sprite = targetSkin;
 
                 //set object position
@@ -480,7 +480,7 @@ public class mapSceneCharacterSelectionPopup : MonoBehaviour
                 targetIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(targetSkin.rect.width, targetSkin.rect.height);
 
                 //disable target if it is disable currently
-                if (playerProgressScript.selectedCharacterList.Contains(trans) == false)
+                if (playerProgressScript.selectedCharacterList.Contains(skin) == false)
                 {
                     targetIcon.GetComponent<Image>().color = unavailableColor;
                     targetIcon.transform.GetChild(0).GetComponent<Image>().enabled = false;

@@ -92,9 +92,7 @@ namespace ALRATO.Handlers
 					break;
 
 				case TouchPhase.Moved:
-					float temp = scrollPosition.y;
-					temp = temp + deltaPosition.y * speedFactor;
-					scrollPosition.y = temp;
+					scrollPosition.y = scrollPosition.y + deltaPosition.y * speedFactor;
 
 					float curScrollVelocity = deltaPosition.y / Time.deltaTime * speedFactor;
 					scrollVelocity = 0.8f * curScrollVelocity + 0.2f * scrollVelocity;

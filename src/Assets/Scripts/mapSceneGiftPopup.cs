@@ -137,9 +137,9 @@ public class mapSceneGiftPopup : MonoBehaviour
 
     private void getFreeGiftTimer()
     {
-        foreach (float i in giftCycleInMinutes)
+        foreach (float cycleMinutes in giftCycleInMinutes)
         {
-            timeInHr = i / 60;
+            timeInHr = cycleMinutes / 60;
         }
     }
 

@@ -126,13 +126,13 @@ public class mapSceneAchievementPopup : MonoBehaviour {
 
 			float ratio = (currentprogress / finishProgress);
 
-			float calculated = ratio * progressionBarDefaultLength;
+			float progressLength = ratio * progressionBarDefaultLength;
 
 			if (jsonAchievementComponent.rearrangedList[i].currentprogress < jsonAchievementComponent.rearrangedList[i].finishProgress) {
 				buttonComponent.interactable = false;
 				RectTransform progressBar = prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>();
 				prefabObj.transform.GetChild(3).GetChild(1).gameObject.SetActive(true);
-				progressBar.sizeDelta = new Vector2(calculated, progressBar.sizeDelta.y);
+				progressBar.sizeDelta = new Vector2(progressLength, progressBar.sizeDelta.y);
 			}
 			else {
 				prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(progressionBarDefaultLength, prefabObj.transform.GetChild(1).GetChild(0).GetComponent<RectTransform>().sizeDelta.y);
